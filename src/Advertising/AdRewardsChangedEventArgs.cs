@@ -1,0 +1,18 @@
+/*
+ * Declares the argument type of AdvertisingManager.AdRewardsChanged. It has no Activatable
+ * attribute, so apps cannot create one, and beyond its type it exposes only IStringable text.
+ */
+#pragma warning disable 0108 // new keyword hiding
+namespace SeldaLor.Advertising
+{
+    [global::Windows.Foundation.Metadata.MarshalingBehavior(global::Windows.Foundation.Metadata.MarshalingType.Agile)]
+    [global::Windows.Foundation.Metadata.Threading(global::Windows.Foundation.Metadata.ThreadingModel.Both)]
+    [global::Windows.Foundation.Metadata.Version(17301504u)]
+    public sealed class AdRewardsChangedEventArgs : global::SeldaLor.Advertising.IAdRewardsChangedEventArgsClass,
+        global::Windows.Foundation.IStringable
+    {
+        // Explicit interface implementation
+        extern string global::Windows.Foundation.IStringable.ToString();
+    }
+}
+#pragma warning restore 0108 // new keyword hiding

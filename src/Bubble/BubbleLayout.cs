@@ -1,0 +1,19 @@
+/*
+ * Gives the bubble layout a fixed maximum size of 1024 by 768.
+ */
+using System.CodeDom.Compiler;
+using System.Runtime.CompilerServices;
+using SeldaLor.Bubble;
+using Windows.Foundation.Metadata;
+using Windows.Storage;
+
+namespace SeldaLor.Bubble
+{
+    internal sealed partial class BubbleLayout
+    {
+        public BubbleLayout()
+        {
+            MaxWidth = 1024; MaxHeight = 768;
+        }
+    }
+}

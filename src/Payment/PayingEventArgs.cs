@@ -1,0 +1,24 @@
+/*
+ * Event data for a payment call, built from its content text. Null content throws
+ * ArgumentNullException, while an empty string is accepted.
+ */
+using System;
+
+namespace SeldaLor.Payment
+{
+    /// <summary>
+    /// 包含在调用 ms_paying 函数时通常与支付事件一起发送的信息。
+    /// </summary>
+    internal sealed partial class PayingEventArgs : IMSPayingEventArgsClass
+    {
+        #region Constructors
+
+        internal PayingEventArgs(String content)
+        {
+            if (content == null) throw new ArgumentNullException("ms_Paying content");
+            this.Content = content;
+        }
+
+        #endregion
+    }
+}

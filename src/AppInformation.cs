@@ -4,7 +4,6 @@
  * It also declares DisplayLocation with the two values InApp and InSystem.
  */
 using Windows.ApplicationModel;
-using System.Resources.Core;
 using System;
 
 namespace SeldaLor {

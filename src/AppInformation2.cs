@@ -13,5 +13,7 @@ namespace SeldaLor
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal string Key { get; set; }
+
+        internal int PlayerLevel { get; set; }
     }
 }

@@ -329,7 +329,7 @@ namespace SeldaLor
         /// <summary>
         /// 好评Event
         /// </summary>
-        public static event EventHandler<RatingReviewEventArgs2> RatingReviewEvents;
+        public static event EventHandler<RatingReviewEventArgs> RatingReviewEvents;
 
         /// <summary>
         /// 显示Rating Review
@@ -364,7 +364,7 @@ namespace SeldaLor
                                     // The backend is told about the rating before the event fires,
                                     // and the event is raised with a null sender.
                                     await HttpPost.PostAsync(UrlInvariant.RatingReviewUrl, parms);
-                                    RatingReviewEvents?.Invoke(null, new RatingReviewEventArgs2("success", Token, Info.Key, AuthenticationManager2.UserProfile.Id));
+                                    RatingReviewEvents?.Invoke(null, new RatingReviewEventArgs("success", Token, Info.Key, AuthenticationManager2.UserProfile.Id));
                                 }
                             }
                         }

@@ -11,7 +11,7 @@ namespace SeldaLor
     [global::Windows.Foundation.Metadata.ExclusiveTo(typeof(global::SeldaLor.ApplicationManager))]
     internal interface IApplicationManagerStatic 
     {
-        event global::Windows.Foundation.EventHandler<global::SeldaLor.SeldaLorEvent.RatingReviewEventArgs> RatingReviewEvents;
+        event global::System.EventHandler<global::SeldaLor.SeldaLorEvent.RatingReviewEventArgs> RatingReviewEvents;
         global::SeldaLor.AppInformation Info { get; }
         bool SetupCompletedSuccessfully { get; }
         bool IsRatingReview();

@@ -132,6 +132,10 @@ namespace SeldaLor
 
         public bool H5 { get; set; }
 
+        public Boolean IsBackgroundLayerVisible { get; set; }
+
+        public Windows.UI.Color BackgroundLayerColor { get; set; }
+
         #endregion
 
         #region Overriden Membres
@@ -412,6 +416,12 @@ namespace SeldaLor
 
         int _DigitalGoodsCount = 1;
         public Int32 DigitalGoodsCount { get { return this._DigitalGoodsCount; } set { if (0 >= value) { throw new ArgumentOutOfRangeException("DigitalGoodsCount must be greater than zero."); } this._DigitalGoodsCount = value; } }
+
+        public String DigitalGoodsKey { get; set; }
+
+        public Boolean IsOnlyShowMSPay { get; set; }
+
+        public Int32 PlayerLevel { get; set; }
 
         bool _h5;
         public bool H5 { get { return this._h5; } set { _h5 = value; } }

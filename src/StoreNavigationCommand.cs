@@ -18,11 +18,25 @@ namespace SeldaLor
         global::Windows.Foundation.IStringable
     {
         // Constructors
-        public extern StoreNavigationCommand();
+        internal readonly StoreNavigationCommand2 Body = new StoreNavigationCommand2();
+
+        public StoreNavigationCommand() { }
+
+        public string CallbackId { get { return this.Body.CallbackId; } set { this.Body.CallbackId = value; } }
+
+        public bool CanHandleBackRequest { get { return this.Body.CanHandleBackRequest; } set { this.Body.CanHandleBackRequest = value; } }
+
+        public string Comment { get { return this.Body.Comment; } set { this.Body.Comment = value; } }
+
+        public object ParentContainer { get { return this.Body.ParentContainer; } set { this.Body.ParentContainer = value; } }
+
+        public bool H5 { get { return this.Body.H5; } set { this.Body.H5 = value; } }
+
+        DisplayLocation global::SeldaLor.INavigationCommand.Type { get { return this.Body.Type; } set { this.Body.Type = value; } }
         // Methods
-        public override extern string ToString();
+        public override string ToString() { return this.Body.ToString(); }
         // Explicit interface implementation
-        extern string global::Windows.Foundation.IStringable.ToString();
+        string global::Windows.Foundation.IStringable.ToString() { return this.Body.ToString(); }
     }
 }
 #pragma warning restore 0108 // new keyword hiding

@@ -11,6 +11,8 @@ namespace SeldaLor.Advertising
 {
     internal sealed partial class AdRewardsChangedEventArgs2 : IAdRewardsChangedEventArgsClass
     {
+        internal IEnumerable<AdReward2> AdRewards { get; private set; }
+
         internal AdRewardsChangedEventArgs2(IEnumerable<AdReward2> adRewards)
         {
             if (adRewards == null)

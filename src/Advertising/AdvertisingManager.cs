@@ -15,10 +15,10 @@ namespace SeldaLor.Advertising
         global::Windows.Foundation.IStringable
     {
         // Methods
-        public static extern event global::Windows.Foundation.EventHandler<global::SeldaLor.Advertising.AdRewardsChangedEventArgs> AdRewardsChanged;
-        public static extern event global::Windows.Foundation.EventHandler<string> BubbleIntegralWallFirePwChangeEvents;
-        public static extern event global::Windows.Foundation.EventHandler<string> BubbleIntegralWallRewardsChanged;
-        public static extern event global::Windows.Foundation.EventHandler<object> IntegralWallClosed;
+        public static extern event global::System.EventHandler<global::SeldaLor.Advertising.AdRewardsChangedEventArgs> AdRewardsChanged;
+        public static extern event global::System.EventHandler<string> BubbleIntegralWallFirePwChangeEvents;
+        public static extern event global::System.EventHandler<string> BubbleIntegralWallRewardsChanged;
+        public static extern event global::System.EventHandler<object> IntegralWallClosed;
         public static extern int ExitAd();
         /// <summary>
         /// Overload gives each variant its own metadata name, OpenIntegralWall1 or

@@ -11,10 +11,10 @@ namespace SeldaLor.Advertising
     [global::Windows.Foundation.Metadata.ExclusiveTo(typeof(global::SeldaLor.Advertising.AdvertisingManager))]
     internal interface IAdvertisingManagerStatic 
     {
-        event global::Windows.Foundation.EventHandler<global::SeldaLor.Advertising.AdRewardsChangedEventArgs> AdRewardsChanged;
-        event global::Windows.Foundation.EventHandler<string> BubbleIntegralWallFirePwChangeEvents;
-        event global::Windows.Foundation.EventHandler<string> BubbleIntegralWallRewardsChanged;
-        event global::Windows.Foundation.EventHandler<object> IntegralWallClosed;
+        event global::System.EventHandler<global::SeldaLor.Advertising.AdRewardsChangedEventArgs> AdRewardsChanged;
+        event global::System.EventHandler<string> BubbleIntegralWallFirePwChangeEvents;
+        event global::System.EventHandler<string> BubbleIntegralWallRewardsChanged;
+        event global::System.EventHandler<object> IntegralWallClosed;
         int ExitAd();
         [global::Windows.Foundation.Metadata.Overload("OpenIntegralWall1")]
         void OpenIntegralWall();

@@ -12,8 +12,10 @@ namespace SeldaLor.Payment
     /// <summary>
     /// 包含在添加新GameAsset时通常与Store.AssetsChanged事件一起发送的信息。
     /// </summary>
-    internal sealed partial class AssetsChangedEventArgs2 : IAssetsChangedEventArgsClass
+    public sealed partial class AssetsChangedEventArgs2 : IAssetsChangedEventArgsClass
     {
+        internal IEnumerable<PaymentAsset> Assets { get; private set; }
+
         #region Constructor
 
         internal AssetsChangedEventArgs2(IEnumerable<PaymentAsset> assets)

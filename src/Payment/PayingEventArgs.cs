@@ -9,8 +9,10 @@ namespace SeldaLor.Payment
     /// <summary>
     /// 包含在调用 ms_paying 函数时通常与支付事件一起发送的信息。
     /// </summary>
-    internal sealed partial class PayingEventArgs : IMSPayingEventArgsClass
+    public sealed partial class PayingEventArgs : IMSPayingEventArgsClass
     {
+        public String Content { get; private set; }
+
         #region Constructors
 
         internal PayingEventArgs(String content)

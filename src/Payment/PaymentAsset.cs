@@ -13,7 +13,7 @@ namespace SeldaLor.Payment
     /// <summary>
     /// 表示用户购买的GameAsset。
     /// </summary>
-    internal sealed class PaymentAsset : IAssetClass
+    public sealed class PaymentAsset : IAssetClass
     {
         #region Constructors
 

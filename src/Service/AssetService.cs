@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using SeldaLor.Utilities;
 using Windows.Data.Xml.Dom;
-using SeldaLor.Payment.UI.PayChannel;
 using SeldaLor.Service.Http;
 using SeldaLor.Payment;
 namespace SeldaLor.Service

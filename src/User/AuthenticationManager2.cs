@@ -27,12 +27,10 @@ using Windows.UI.Xaml.Controls;
 using Windows.ApplicationModel.Core;
 using SeldaLor.Service;
 using SeldaLor.Tools;
-using SeldaLor.Tools.Analysis;
 using SeldaLor.Utilities;
 using Windows.Data.Xml.Dom;
 using Windows.Security.Cryptography;
 using Windows.Security.Cryptography.DataProtection;
-using SeldaLor.Tools.Extend;
 
 namespace SeldaLor.User
 {
@@ -59,7 +57,7 @@ namespace SeldaLor.User
         /// </summary>
         private static bool _IsOpened = false;
         private static SignInControl _SignInControl = null;
-        private static NewSignInControl _NewSignInControl = null;
+        private static SignInControl _NewSignInControl = null;
         /// <summary>
         /// User id captured at the start of each flow; DetectType compares the current profile
         /// against it.
@@ -307,7 +305,7 @@ namespace SeldaLor.User
                     AuthenticateInIE(callback);
                     return;
                 }
-                _NewSignInControl = new NewSignInControl(command.ParentContainer);
+                _NewSignInControl = new SignInControl();
                 _NewSignInControl.LoadCommand(command, true);
             }
             catch (Exception ex)

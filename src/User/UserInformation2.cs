@@ -3,7 +3,6 @@
  * extra account strings. Sign-in status is computed from Id, not stored. Clear nulls Id along with
  * Token, the account and the flags, so IsSignedIn becomes false afterwards.
  */
-using simp.cjy;
 using System;
 using SeldaLor.User;
 

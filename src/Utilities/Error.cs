@@ -12,8 +12,6 @@ using SeldaLor.Tools;
 using Windows.Security.Cryptography;
 using Windows.Security.Cryptography.Core;
 using SeldaLor.Service;
-using SeldaLor.Service.SeldaLor.Standard;
-using SeldaLor.Service.SeldaLor.Standard.Repositories;
 using Windows.ApplicationModel.Store;
 
 namespace SeldaLor.Utilities

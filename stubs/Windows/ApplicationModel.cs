@@ -134,13 +134,13 @@ namespace Windows.ApplicationModel.Resources
                     if (resource.EndsWith("." + file, StringComparison.OrdinalIgnoreCase) || resource == file)
                     {
                         using var stream = assembly.GetManifestResourceStream(resource);
-                        Read(System.Xml.Linq.XDocument.Load(stream));
+                        Read(global::System.Xml.Linq.XDocument.Load(stream));
                     }
                 }
             }
         }
 
-        void Read(System.Xml.Linq.XDocument doc)
+        void Read(global::System.Xml.Linq.XDocument doc)
         {
             foreach (var data in doc.Root.Elements("data"))
             {

@@ -67,9 +67,12 @@ namespace Windows.UI.Xaml.Controls
     {
         public Frame Frame { get; internal set; }
         public NavigationCacheMode NavigationCacheMode { get; set; }
-        protected internal virtual void OnNavigatedTo(NavigationEventArgs e) { }
-        protected internal virtual void OnNavigatedFrom(NavigationEventArgs e) { }
-        protected internal virtual void OnNavigatingFrom(NavigatingCancelEventArgs e) { }
+        protected virtual void OnNavigatedTo(NavigationEventArgs e) { }
+        internal void RaiseOnNavigatedTo(NavigationEventArgs e) => OnNavigatedTo(e);
+        protected virtual void OnNavigatedFrom(NavigationEventArgs e) { }
+        internal void RaiseOnNavigatedFrom(NavigationEventArgs e) => OnNavigatedFrom(e);
+        protected virtual void OnNavigatingFrom(NavigatingCancelEventArgs e) { }
+        internal void RaiseOnNavigatingFrom(NavigatingCancelEventArgs e) => OnNavigatingFrom(e);
     }
 
     /// <summary>Shows one page at a time and keeps the back stack.</summary>
@@ -108,9 +111,9 @@ namespace Windows.UI.Xaml.Controls
         {
             var e = new NavigatingCancelEventArgs(mode, type) { Parameter = parameter };
             Navigating?.Invoke(this, e);
-            if (Content is Page old && !e.Cancel) old.OnNavigatingFrom(e);
+            if (Content is Page old && !e.Cancel) old.RaiseOnNavigatingFrom(e);
             if (e.Cancel) return false;
-            if (Content is Page left) left.OnNavigatedFrom(new NavigationEventArgs(left, parameter, type, mode));
+            if (Content is Page left) left.RaiseOnNavigatedFrom(new NavigationEventArgs(left, parameter, type, mode));
             return true;
         }
 
@@ -121,7 +124,7 @@ namespace Windows.UI.Xaml.Controls
             Content = page;
             _Current = (type, parameter);
             var args = new NavigationEventArgs(page, parameter, type, mode);
-            (page as Page)?.OnNavigatedTo(args);
+            (page as Page)?.RaiseOnNavigatedTo(args);
             Navigated?.Invoke(this, args);
         }
     }
@@ -367,7 +370,7 @@ namespace Windows.UI.Xaml.Controls
 
     public sealed class WebView : FrameworkElement
     {
-        static readonly System.Net.Http.HttpClient _Http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+        static readonly global::System.Net.Http.HttpClient _Http = new global::System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(20) };
         readonly Dictionary<string, object> _AllowedObjects = new();
         readonly Stack<Uri> _History = new();
 

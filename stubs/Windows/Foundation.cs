@@ -115,12 +115,12 @@ namespace System
     /// <summary>Task and Windows Runtime async conversions, as the .NET projection gives them.</summary>
     public static class WindowsRuntimeSystemExtensions
     {
-        public static Windows.Foundation.IAsyncOperation<TResult> AsAsyncOperation<TResult>(this Task<TResult> source) => new Windows.Foundation.TaskAsyncInfo<TResult>(source);
-        public static Windows.Foundation.IAsyncAction AsAsyncAction(this Task source) => new Windows.Foundation.TaskAsyncInfo<bool>(source.ContinueWith(t => { t.GetAwaiter().GetResult(); return true; }));
-        public static Task<TResult> AsTask<TResult>(this Windows.Foundation.IAsyncOperation<TResult> source) => source.AsTask();
-        public static Task AsTask(this Windows.Foundation.IAsyncAction source) => source.AsTask();
-        public static TaskAwaiter<TResult> GetAwaiter<TResult>(this Windows.Foundation.IAsyncOperation<TResult> source) => source.AsTask().GetAwaiter();
-        public static TaskAwaiter GetAwaiter(this Windows.Foundation.IAsyncAction source) => source.AsTask().GetAwaiter();
+        public static global::Windows.Foundation.IAsyncOperation<TResult> AsAsyncOperation<TResult>(this Task<TResult> source) => new global::Windows.Foundation.TaskAsyncInfo<TResult>(source);
+        public static global::Windows.Foundation.IAsyncAction AsAsyncAction(this Task source) => new global::Windows.Foundation.TaskAsyncInfo<bool>(source.ContinueWith(t => { t.GetAwaiter().GetResult(); return true; }));
+        public static Task<TResult> AsTask<TResult>(this global::Windows.Foundation.IAsyncOperation<TResult> source) => source.AsTask();
+        public static Task AsTask(this global::Windows.Foundation.IAsyncAction source) => source.AsTask();
+        public static TaskAwaiter<TResult> GetAwaiter<TResult>(this global::Windows.Foundation.IAsyncOperation<TResult> source) => source.AsTask().GetAwaiter();
+        public static TaskAwaiter GetAwaiter(this global::Windows.Foundation.IAsyncAction source) => source.AsTask().GetAwaiter();
     }
 }
 
@@ -136,11 +136,11 @@ namespace System.Runtime.InteropServices.WindowsRuntime
     {
         readonly object _Lock = new object();
         ulong _Next;
-        readonly System.Collections.Generic.List<(EventRegistrationToken Token, T Handler)> _Handlers = new();
+        readonly global::System.Collections.Generic.List<(EventRegistrationToken Token, T Handler)> _Handlers = new();
 
         public static EventRegistrationTokenTable<T> GetOrCreateEventRegistrationTokenTable(ref EventRegistrationTokenTable<T> refEventTable)
         {
-            System.Threading.Interlocked.CompareExchange(ref refEventTable, new EventRegistrationTokenTable<T>(), null);
+            global::System.Threading.Interlocked.CompareExchange(ref refEventTable, new EventRegistrationTokenTable<T>(), null);
             return refEventTable;
         }
 
@@ -182,7 +182,7 @@ namespace System.Runtime.InteropServices.WindowsRuntime
 
     public static class WindowsRuntimeBufferExtensions
     {
-        public static byte[] ToArray(this Windows.Storage.Streams.IBuffer source) => ((Windows.Storage.Streams.Buffer)source).Data.ToArray();
-        public static Windows.Storage.Streams.IBuffer AsBuffer(this byte[] source) => new Windows.Storage.Streams.Buffer(source);
+        public static byte[] ToArray(this global::Windows.Storage.Streams.IBuffer source) => ((global::Windows.Storage.Streams.Buffer)source).Data.ToArray();
+        public static global::Windows.Storage.Streams.IBuffer AsBuffer(this byte[] source) => new global::Windows.Storage.Streams.Buffer(source);
     }
 }

@@ -70,7 +70,7 @@ namespace Windows.Security.Cryptography.Core
     public sealed class CryptographicHash
     {
         readonly HashAlgorithmProvider _Provider;
-        readonly System.Collections.Generic.List<byte> _Data = new();
+        readonly global::System.Collections.Generic.List<byte> _Data = new();
         internal CryptographicHash(HashAlgorithmProvider provider) { _Provider = provider; }
         public void Append(IBuffer data) => _Data.AddRange(CryptographicBuffer.Bytes(data));
         public IBuffer GetValueAndReset()

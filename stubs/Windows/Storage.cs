@@ -25,7 +25,7 @@ namespace Windows.Storage
     {
         /// <summary>Windows form of a path of this machine.</summary>
         internal static string ToWindows(string native) => native.Replace('/', '\\');
-        internal static string ToNative(string windows) => System.IO.Path.DirectorySeparatorChar == '\\' ? windows : windows.Replace('\\', '/');
+        internal static string ToNative(string windows) => global::System.IO.Path.DirectorySeparatorChar == '\\' ? windows : windows.Replace('\\', '/');
     }
 
     public sealed class ApplicationData
@@ -38,7 +38,7 @@ namespace Windows.Storage
             string root = Environment.GetEnvironmentVariable("SELDALOR_LOCAL_FOLDER");
             if (string.IsNullOrEmpty(root))
             {
-                root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "SeldaLor", "Packages", ApplicationModel.Package.Current.Id.FamilyName, "LocalState");
+                root = global::System.IO.Path.Combine(global::System.IO.Path.GetTempPath(), "SeldaLor", "Packages", ApplicationModel.Package.Current.Id.FamilyName, "LocalState");
             }
             Directory.CreateDirectory(root);
             LocalFolder = new StorageFolder(root);
@@ -52,12 +52,12 @@ namespace Windows.Storage
         internal readonly string Native;
         internal StorageFolder(string native) { Native = native; }
 
-        public string Name => System.IO.Path.GetFileName(Native);
+        public string Name => global::System.IO.Path.GetFileName(Native);
         public string Path => HostPath.ToWindows(Native);
 
         public IAsyncOperation<StorageFile> CreateFileAsync(string desiredName, CreationCollisionOption options) => Task.Run(() =>
         {
-            string path = System.IO.Path.Combine(Native, desiredName);
+            string path = global::System.IO.Path.Combine(Native, desiredName);
             if (File.Exists(path))
             {
                 switch (options)
@@ -65,7 +65,7 @@ namespace Windows.Storage
                     case CreationCollisionOption.FailIfExists: throw new IOException("The file exists: " + desiredName);
                     case CreationCollisionOption.ReplaceExisting: File.WriteAllBytes(path, new byte[0]); break;
                     case CreationCollisionOption.GenerateUniqueName:
-                        path = System.IO.Path.Combine(Native, System.IO.Path.GetFileNameWithoutExtension(desiredName) + " (" + Guid.NewGuid().ToString("N") + ")" + System.IO.Path.GetExtension(desiredName));
+                        path = global::System.IO.Path.Combine(Native, global::System.IO.Path.GetFileNameWithoutExtension(desiredName) + " (" + Guid.NewGuid().ToString("N") + ")" + global::System.IO.Path.GetExtension(desiredName));
                         File.WriteAllBytes(path, new byte[0]);
                         break;
                 }
@@ -79,7 +79,7 @@ namespace Windows.Storage
 
         public IAsyncOperation<StorageFolder> CreateFolderAsync(string desiredName, CreationCollisionOption options) => Task.Run(() =>
         {
-            string path = System.IO.Path.Combine(Native, desiredName);
+            string path = global::System.IO.Path.Combine(Native, desiredName);
             if (Directory.Exists(path) && options == CreationCollisionOption.FailIfExists) throw new IOException("The folder exists: " + desiredName);
             Directory.CreateDirectory(path);
             return new StorageFolder(path);
@@ -87,21 +87,21 @@ namespace Windows.Storage
 
         public IAsyncOperation<StorageFolder> GetFolderAsync(string name) => Task.Run(() =>
         {
-            string path = System.IO.Path.Combine(Native, name);
+            string path = global::System.IO.Path.Combine(Native, name);
             if (!Directory.Exists(path)) throw new FileNotFoundException(name);
             return new StorageFolder(path);
         }).AsAsyncOperation();
 
         public IAsyncOperation<StorageFile> GetFileAsync(string name) => Task.Run(() =>
         {
-            string path = System.IO.Path.Combine(Native, HostPath.ToNative(name));
+            string path = global::System.IO.Path.Combine(Native, HostPath.ToNative(name));
             if (!File.Exists(path)) throw new FileNotFoundException(name);
             return new StorageFile(path);
         }).AsAsyncOperation();
 
         public IAsyncOperation<IStorageItem> TryGetItemAsync(string name) => Task.Run<IStorageItem>(() =>
         {
-            string path = System.IO.Path.Combine(Native, name);
+            string path = global::System.IO.Path.Combine(Native, name);
             if (File.Exists(path)) return new StorageFile(path);
             if (Directory.Exists(path)) return new StorageFolder(path);
             return null;
@@ -116,7 +116,7 @@ namespace Windows.Storage
         internal readonly string Native;
         internal StorageFile(string native) { Native = native; }
 
-        public string Name => System.IO.Path.GetFileName(Native);
+        public string Name => global::System.IO.Path.GetFileName(Native);
         public string Path => HostPath.ToWindows(Native);
 
         public IAsyncAction DeleteAsync() => Task.Run(() => File.Delete(Native)).AsAsyncAction();
@@ -134,7 +134,7 @@ namespace Windows.Storage
                 root = ApplicationData.Current.LocalFolder.Native;
                 relative = relative.Substring("local/".Length);
             }
-            string path = System.IO.Path.Combine(root, relative);
+            string path = global::System.IO.Path.Combine(root, relative);
             if (!File.Exists(path)) throw new FileNotFoundException(uri.ToString());
             return new StorageFile(path);
         }).AsAsyncOperation();
@@ -146,7 +146,7 @@ namespace Windows.Storage
         {
             get
             {
-                string path = System.IO.Path.Combine(ApplicationData.Current.LocalFolder.Native, "Pictures");
+                string path = global::System.IO.Path.Combine(ApplicationData.Current.LocalFolder.Native, "Pictures");
                 Directory.CreateDirectory(path);
                 return new StorageFolder(path);
             }

@@ -282,7 +282,7 @@ namespace Windows.UI.Xaml
 
     public sealed class DispatcherTimer
     {
-        System.Threading.Timer _Timer;
+        global::System.Threading.Timer _Timer;
         public TimeSpan Interval { get; set; }
         public bool IsEnabled => _Timer != null;
         public event EventHandler<object> Tick;
@@ -292,7 +292,7 @@ namespace Windows.UI.Xaml
             Stop();
             var dispatcher = Windows.ApplicationModel.Core.CoreApplication.MainView.CoreWindow.Dispatcher;
             long ms = Math.Max(1, (long)Interval.TotalMilliseconds);
-            _Timer = new System.Threading.Timer(_ => dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, () => Tick?.Invoke(this, null)), null, ms, ms);
+            _Timer = new global::System.Threading.Timer(_ => dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, () => Tick?.Invoke(this, null)), null, ms, ms);
         }
 
         public void Stop()
@@ -432,7 +432,7 @@ namespace Windows.UI.Xaml.Media.Imaging
         internal void Open()
         {
             var uri = UriSource;
-            bool ok = uri != null && (!uri.IsFile || System.IO.File.Exists(uri.LocalPath) || System.IO.File.Exists(Windows.Storage.HostPath.ToNative(uri.OriginalString)));
+            bool ok = uri != null && (!uri.IsFile || global::System.IO.File.Exists(uri.LocalPath) || global::System.IO.File.Exists(Windows.Storage.HostPath.ToNative(uri.OriginalString)));
             if (ok) ImageOpened?.Invoke(this, new RoutedEventArgs());
             else ImageFailed?.Invoke(this, new ExceptionRoutedEventArgs("The image could not be opened: " + uri));
         }

@@ -22,13 +22,13 @@ namespace Windows.Data.Xml.Dom
 
     public class XmlNode : IXmlNode
     {
-        internal readonly System.Xml.XmlNode Native;
-        internal XmlNode(System.Xml.XmlNode native) { Native = native; }
+        internal readonly global::System.Xml.XmlNode Native;
+        internal XmlNode(global::System.Xml.XmlNode native) { Native = native; }
 
-        internal static IXmlNode Wrap(System.Xml.XmlNode node) => node switch
+        internal static IXmlNode Wrap(global::System.Xml.XmlNode node) => node switch
         {
             null => null,
-            System.Xml.XmlElement e => new XmlElement(e),
+            global::System.Xml.XmlElement e => new XmlElement(e),
             _ => new XmlNode(node),
         };
 
@@ -44,10 +44,10 @@ namespace Windows.Data.Xml.Dom
         public string GetXml() => Native.OuterXml;
 
         /// <summary>Reads declarations such as "xmlns:m='uri' xmlns:uap='uri'".</summary>
-        System.Xml.XmlNamespaceManager Manager(object namespaces)
+        global::System.Xml.XmlNamespaceManager Manager(object namespaces)
         {
-            var doc = Native as System.Xml.XmlDocument ?? Native.OwnerDocument;
-            var manager = new System.Xml.XmlNamespaceManager(doc.NameTable);
+            var doc = Native as global::System.Xml.XmlDocument ?? Native.OwnerDocument;
+            var manager = new global::System.Xml.XmlNamespaceManager(doc.NameTable);
             foreach (Match m in Regex.Matches(namespaces?.ToString() ?? "", "xmlns:(\\w+)\\s*=\\s*['\"]([^'\"]*)['\"]"))
             {
                 manager.AddNamespace(m.Groups[1].Value, m.Groups[2].Value);
@@ -58,8 +58,8 @@ namespace Windows.Data.Xml.Dom
 
     public sealed class XmlElement : XmlNode
     {
-        internal XmlElement(System.Xml.XmlElement native) : base(native) { }
-        System.Xml.XmlElement Element => (System.Xml.XmlElement)Native;
+        internal XmlElement(global::System.Xml.XmlElement native) : base(native) { }
+        global::System.Xml.XmlElement Element => (global::System.Xml.XmlElement)Native;
         public string TagName => Element.Name;
         public string GetAttribute(string attributeName) => Element.GetAttribute(attributeName);
         public void SetAttribute(string attributeName, string attributeValue) => Element.SetAttribute(attributeName, attributeValue);
@@ -67,8 +67,8 @@ namespace Windows.Data.Xml.Dom
 
     public sealed class XmlDocument : XmlNode
     {
-        public XmlDocument() : base(new System.Xml.XmlDocument()) { }
-        System.Xml.XmlDocument Document => (System.Xml.XmlDocument)Native;
+        public XmlDocument() : base(new global::System.Xml.XmlDocument()) { }
+        global::System.Xml.XmlDocument Document => (global::System.Xml.XmlDocument)Native;
         public void LoadXml(string xml) => Document.LoadXml(xml);
         public XmlElement DocumentElement => Document.DocumentElement == null ? null : new XmlElement(Document.DocumentElement);
         public XmlElement CreateElement(string tagName) => new XmlElement(Document.CreateElement(tagName));
@@ -76,24 +76,24 @@ namespace Windows.Data.Xml.Dom
 
     public sealed class XmlNodeList : IReadOnlyList<IXmlNode>
     {
-        readonly System.Xml.XmlNodeList _Nodes;
-        internal XmlNodeList(System.Xml.XmlNodeList nodes) { _Nodes = nodes; }
+        readonly global::System.Xml.XmlNodeList _Nodes;
+        internal XmlNodeList(global::System.Xml.XmlNodeList nodes) { _Nodes = nodes; }
         public int Count => _Nodes.Count;
         public uint Length => (uint)_Nodes.Count;
-        public IXmlNode this[int index] => XmlNode.Wrap(_Nodes[index]);
+        [global::System.Runtime.CompilerServices.IndexerName("At")] public IXmlNode this[int index] => XmlNode.Wrap(_Nodes[index]);
         public IXmlNode Item(uint index) => XmlNode.Wrap(_Nodes[(int)index]);
-        public IEnumerator<IXmlNode> GetEnumerator() { foreach (System.Xml.XmlNode n in _Nodes) yield return XmlNode.Wrap(n); }
+        public IEnumerator<IXmlNode> GetEnumerator() { foreach (global::System.Xml.XmlNode n in _Nodes) yield return XmlNode.Wrap(n); }
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public sealed class XmlNamedNodeMap : IReadOnlyList<IXmlNode>
     {
-        readonly System.Xml.XmlAttributeCollection _Attributes;
-        internal XmlNamedNodeMap(System.Xml.XmlAttributeCollection attributes) { _Attributes = attributes; }
+        readonly global::System.Xml.XmlAttributeCollection _Attributes;
+        internal XmlNamedNodeMap(global::System.Xml.XmlAttributeCollection attributes) { _Attributes = attributes; }
         public IXmlNode GetNamedItem(string name) => XmlNode.Wrap(_Attributes.GetNamedItem(name));
         public int Count => _Attributes.Count;
-        public IXmlNode this[int index] => XmlNode.Wrap(_Attributes[index]);
-        public IEnumerator<IXmlNode> GetEnumerator() { foreach (System.Xml.XmlNode n in _Attributes) yield return XmlNode.Wrap(n); }
+        [global::System.Runtime.CompilerServices.IndexerName("At")] public IXmlNode this[int index] => XmlNode.Wrap(_Attributes[index]);
+        public IEnumerator<IXmlNode> GetEnumerator() { foreach (global::System.Xml.XmlNode n in _Attributes) yield return XmlNode.Wrap(n); }
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

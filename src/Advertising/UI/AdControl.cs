@@ -40,12 +40,12 @@ namespace SeldaLor.Advertising.UI
         public extern bool IsAutoRefreshEnabled { get; set; }
         public extern bool IsSuspended { get; }
         public extern string MobileAdUnitId { get; set; }
-        public extern event global::Windows.Foundation.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdClicked;
-        public extern event global::Windows.Foundation.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdClosed;
-        public extern event global::Windows.Foundation.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdImageOver;
-        public extern event global::Windows.Foundation.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdRefreshed;
-        public extern event global::Windows.Foundation.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdVideoCompleted;
-        public extern event global::Windows.Foundation.EventHandler<global::SeldaLor.Advertising.AdErrorEventArgs> ErrorOccurred;
+        public extern event global::System.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdClicked;
+        public extern event global::System.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdClosed;
+        public extern event global::System.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdImageOver;
+        public extern event global::System.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdRefreshed;
+        public extern event global::System.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdVideoCompleted;
+        public extern event global::System.EventHandler<global::SeldaLor.Advertising.AdErrorEventArgs> ErrorOccurred;
         /// <summary>
         /// Takes whole ints, separate from the double Width and Height the control also inherits
         /// from FrameworkElement.

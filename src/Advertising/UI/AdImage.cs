@@ -6,7 +6,6 @@
  * base class. The countdown runs separately: TimeStart starts a one-second DispatcherTimer, and
  * when the count reaches zero the timer stops and FireImageOverEvent is raised.
  */
-using SeldaLor.Windows.System;
 using System;
 using Windows.ApplicationModel.Core;
 using Windows.UI;

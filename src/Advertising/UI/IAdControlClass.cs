@@ -26,12 +26,12 @@ namespace SeldaLor.Advertising.UI
         /// Five events carry XAML RoutedEventArgs and ErrorOccurred carries AdErrorEventArgs; all
         /// use the Windows.Foundation EventHandler form, in which the sender arrives as object.
         /// </summary>
-        event global::Windows.Foundation.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdClicked;
-        event global::Windows.Foundation.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdClosed;
-        event global::Windows.Foundation.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdImageOver;
-        event global::Windows.Foundation.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdRefreshed;
-        event global::Windows.Foundation.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdVideoCompleted;
-        event global::Windows.Foundation.EventHandler<global::SeldaLor.Advertising.AdErrorEventArgs> ErrorOccurred;
+        event global::System.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdClicked;
+        event global::System.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdClosed;
+        event global::System.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdImageOver;
+        event global::System.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdRefreshed;
+        event global::System.EventHandler<global::Windows.UI.Xaml.RoutedEventArgs> AdVideoCompleted;
+        event global::System.EventHandler<global::SeldaLor.Advertising.AdErrorEventArgs> ErrorOccurred;
         void ChangeWidthAndHeight(int width, int height);
         void Refresh();
         void Resume();

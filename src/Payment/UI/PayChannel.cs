@@ -12,7 +12,6 @@ using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Animation;
 using Windows.UI.Xaml.Media.Imaging;
-using SeldaLor.API;
 using SeldaLor.Service;
 using SeldaLor.Tools;
 using Newtonsoft.Json;

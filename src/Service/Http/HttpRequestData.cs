@@ -6,7 +6,6 @@
  * the query string and appends an HttpSignature computed over those same args. The signature is
  * keyed by the app key followed by the base URL.
  */
-using SeldaLor.Storage;
 using SeldaLor.Tools;
 using System;
 using System.Collections.Concurrent;

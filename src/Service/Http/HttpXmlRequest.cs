@@ -4,7 +4,6 @@
  * element is passed to the caller's handler. An Error reply with the token-invalid code also
  * clears the stored token and calls ApplicationManager2.Retry before the error is returned.
  */
-using SeldaLor.Storage;
 using SeldaLor.Utilities;
 using System;
 using Windows.Data.Xml.Dom;

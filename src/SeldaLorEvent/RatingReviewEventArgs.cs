@@ -8,14 +8,16 @@ using Windows.Foundation.Metadata;
 
 namespace SeldaLor.SeldaLorEvent
 {
-    internal sealed partial class RatingReviewEventArgs2
+    public sealed partial class RatingReviewEventArgs
     {
-        internal RatingReviewEventArgs2()
+        private string result, token, appKey, userId;
+
+        internal RatingReviewEventArgs()
         { 
 
         }
 
-        internal RatingReviewEventArgs2(string result, string token, string appKey, string userId)
+        internal RatingReviewEventArgs(string result, string token, string appKey, string userId)
         {
             this.result = result;
             this.token = token;

@@ -1,0 +1,42 @@
+// The part the XAML compiler writes for StoreUI.xaml: a field for each x:Name, InitializeComponent that loads
+// the .xaml, and Connect, which the loader calls for each named or handled element in document order.
+namespace SeldaLor.Payment.UI
+{
+    partial class StoreControl : global::Windows.UI.Xaml.Markup.IComponentConnector, global::Windows.UI.Xaml.Markup.IComponentConnector2
+    {
+        private global::Windows.UI.Xaml.Controls.Grid LayoutRoot;
+        private global::Windows.UI.Xaml.Controls.RowDefinition row1;
+        private global::Windows.UI.Xaml.Controls.RowDefinition row2;
+        private bool _contentLoaded;
+
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+                return;
+            _contentLoaded = true;
+            global::Windows.UI.Xaml.Application.LoadComponent(this, new global::System.Uri("ms-appx:///Payment/UI/StoreUI.xaml"));
+        }
+
+        public void Connect(int connectionId, object target)
+        {
+            switch (connectionId)
+            {
+                case 1:
+                    this.LayoutRoot = (global::Windows.UI.Xaml.Controls.Grid)target;
+                    break;
+                case 2:
+                    this.row1 = (global::Windows.UI.Xaml.Controls.RowDefinition)target;
+                    break;
+                case 3:
+                    this.row2 = (global::Windows.UI.Xaml.Controls.RowDefinition)target;
+                    break;
+            }
+            this._contentLoaded = true;
+        }
+
+        public global::Windows.UI.Xaml.Markup.IComponentConnector GetBindingConnector(int connectionId, object target)
+        {
+            return null;
+        }
+    }
+}

@@ -37,10 +37,6 @@ namespace SeldaLor.Payment.UI
             set { this._SendMessageButton.Visibility = value; }
         }
 
-        internal Button CloseButton { get { return this._CloseButton; } }
-
-        internal Button SendMessageButton { get { return this._SendMessageButton; } }
-
         internal void Navigating(Uri uri)
         {
             this._Address.Text = (uri == null) ? String.Empty : uri.ToString();

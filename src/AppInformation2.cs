@@ -15,5 +15,11 @@ namespace SeldaLor
         internal string Key { get; set; }
 
         internal int PlayerLevel { get; set; }
+
+        internal string Name { get; set; }
+
+        internal string Version { get; set; }
+
+        internal string Id { get; set; }
     }
 }

@@ -14,6 +14,12 @@ namespace SeldaLor
             this.Exception = exception;
         }
 
+        internal Int32 ErrorCode { get; private set; }
+
+        internal String ErrorMessage { get; private set; }
+
+        internal System.Exception Exception { get; private set; }
+
         public override String ToString()
         {
             if (null != this.Exception)

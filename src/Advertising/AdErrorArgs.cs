@@ -32,6 +32,10 @@ namespace SeldaLor.Advertising
             Exception = ex;
         }
 
+        internal AdErrorKind ErrorCode { get; private set; }
+
+        internal Exception Exception { get; private set; }
+
         internal static AdErrorArgs MakeArgs(AdErrorKind code, string message) => new AdErrorArgs(code, message);
         
         internal static AdErrorArgs MakeArgs(AdErrorKind code, Exception ex) => new AdErrorArgs(code, ex);

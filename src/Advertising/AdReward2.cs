@@ -30,5 +30,11 @@ namespace SeldaLor.Advertising
         }
 
         internal string Id { get; set; }
+
+        internal double Count { get; set; }
+
+        internal string Content { get; set; }
+
+        internal string Comment { get; set; }
     }
 }

@@ -84,11 +84,10 @@ namespace SeldaLor.Advertising
         /// </summary>
         public static event EventHandler<object> IntegralWallClosed
         {
-            // Returns the EventRegistrationToken the table issues for this handler. Remove looks
-            // the handler up in the same table.
+            // Adds the handler to the table; remove looks the handler up in the same table.
             add
             {
-                return _IntegralWallClosedEventSource.AddEventHandler(value);
+                _IntegralWallClosedEventSource.AddEventHandler(value);
             }
             remove
             {
@@ -100,7 +99,7 @@ namespace SeldaLor.Advertising
         {
             add
             {
-                return _AdRewardsChangedEventSource.AddEventHandler(value);
+                _AdRewardsChangedEventSource.AddEventHandler(value);
             }
             remove
             {
@@ -112,7 +111,7 @@ namespace SeldaLor.Advertising
         {
             add
             {
-                return _BubbleIntegralWallRewardsChangedEventSource.AddEventHandler(value);
+                _BubbleIntegralWallRewardsChangedEventSource.AddEventHandler(value);
             }
             remove
             {
@@ -124,7 +123,7 @@ namespace SeldaLor.Advertising
         {
             add
             {
-                return _FirePwChangeEventSource.AddEventHandler(value);
+                _FirePwChangeEventSource.AddEventHandler(value);
             }
             remove
             {

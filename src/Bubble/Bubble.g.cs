@@ -2,7 +2,7 @@
 // the .xaml, and Connect, which the loader calls for each named or handled element in document order.
 namespace SeldaLor.Bubble
 {
-    partial class Bubble : global::Windows.UI.Xaml.Markup.IComponentConnector, global::Windows.UI.Xaml.Markup.IComponentConnector2
+    partial class Bubble : global::Windows.UI.Xaml.Controls.UserControl, global::Windows.UI.Xaml.Markup.IComponentConnector, global::Windows.UI.Xaml.Markup.IComponentConnector2
     {
         private global::Windows.UI.Xaml.Controls.Canvas _Root;
         private global::Windows.UI.Xaml.Controls.Button _Btn;

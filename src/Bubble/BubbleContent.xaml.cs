@@ -38,7 +38,7 @@ namespace SeldaLor.Bubble
 
             if (this._PopupContainer.AddOrRemoveChild(this, false))
             {
-                if (!AppConfig.SetupCompletedSuccessfully)//初始化失败
+                if (!ApplicationManager2.SetupCompletedSuccessfully)//初始化失败
                 {
                     Close(true);
                     return;
@@ -46,7 +46,7 @@ namespace SeldaLor.Bubble
 
                 if (string.IsNullOrEmpty(command.Url))
                 {
-                    command.Url = String.Format(UrlInvariant.BubbleUrl, AppConfig.Token);
+                    command.Url = String.Format(UrlInvariant.BubbleUrl, ApplicationManager2.Token);
                 }
                 this._WebView.Navigate(new Uri(command.Url));
 

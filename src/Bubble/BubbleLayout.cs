@@ -15,5 +15,11 @@ namespace SeldaLor.Bubble
         {
             MaxWidth = 1024; MaxHeight = 768;
         }
+
+        public double MaxWidth { get; set; }
+
+        public double MaxHeight { get; set; }
+
+        public string Url { get; set; }
     }
 }

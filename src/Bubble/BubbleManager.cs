@@ -91,12 +91,12 @@ namespace SeldaLor.Bubble
                 return;
             }
 
-            if (AppConfig.Debug.Contains("OpenCsd"))
+            if (ApplicationManager2.Debug.Contains("OpenCsd"))
             {
                 if (User.AuthenticationManager2.UserProfile.IsSignedIn == false)
                 {
 
-                    if ((await User.AuthenticationManager2.AuthenticateAsync(new AuthNavigationCommand())).IsCompleted)
+                    if ((await User.AuthenticationManager2.AuthenticateAsync(new AuthenticationNavigationCommand2())).IsCompleted)
                     {
                         if (User.AuthenticationManager2.UserProfile.IsSignedIn)
                         {

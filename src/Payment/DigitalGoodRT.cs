@@ -24,6 +24,14 @@ namespace SeldaLor.Payment
             this.Tag = tag;
         }
 
+
+        internal String Name { get; set; }
+
+        internal String Tag { get; set; }
+
+        internal String ProductId { get; set; }
+
+        internal String TransactionId { get; set; }
         #endregion
     }
 }

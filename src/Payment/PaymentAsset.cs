@@ -28,6 +28,12 @@ namespace SeldaLor.Payment
         /// </summary>
         internal String Id { get; set; }
 
+        public String Comment { get; internal set; }
+
+        public Int32 Count { get; internal set; }
+
+        internal DigitalGood Goods { get; set; }
+
         /// <summary>
         /// 创建一个异步操作用于报告已经履行了这种商品。
         /// </summary>

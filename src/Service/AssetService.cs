@@ -4,6 +4,7 @@ using SeldaLor.Utilities;
 using Windows.Data.Xml.Dom;
 using SeldaLor.Service.Http;
 using SeldaLor.Payment;
+using static SeldaLor.Payment.UI.PayChannel;
 namespace SeldaLor.Service
 {
     /// <summary>

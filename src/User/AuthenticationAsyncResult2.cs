@@ -27,6 +27,7 @@ namespace SeldaLor.User
         }
 
         public NewAccountError Error { get; private set; }
+        internal AuthenticationAction AuthenticationType { get; private set; }
         /// <summary>
         /// Depends only on the error, so a result built with a null error is completed whatever the
         /// action.

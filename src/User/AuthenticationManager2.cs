@@ -523,7 +523,7 @@ namespace SeldaLor.User
 
                 buff = await provider.ProtectAsync(buff);
 
-                await buff.SaveBufferAsync(folder, OAuthFile, CreationCollisionOption.ReplaceExisting);
+                await Utility.SaveBufferAsync(buff, folder, OAuthFile, CreationCollisionOption.ReplaceExisting);
 
                 folder = null;
             });
@@ -540,7 +540,7 @@ namespace SeldaLor.User
             {
                 await Task.Run(async () =>
                 {
-                    IBuffer buffer = await ApplicationData.Current.LocalFolder.LoadBufferAsync(OAuthFile);
+                    IBuffer buffer = await Utility.LoadBufferAsync(ApplicationData.Current.LocalFolder, OAuthFile);
 
                     if (buffer != null)
                     {

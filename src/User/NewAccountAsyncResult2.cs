@@ -16,6 +16,8 @@ namespace SeldaLor.User
         }
 
         public NewAccountError Error { get; private set; }
+        internal string Account { get; private set; }
+        internal string Pwd { get; private set; }
         public bool IsCompleted
         {
             get

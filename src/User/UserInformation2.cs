@@ -51,6 +51,11 @@ namespace SeldaLor.User
             internal set { _Account = value; }
         }
 
+
+        internal string Id { set; get; }
+
+        internal string Token { set; get; }
+
         internal string Account1 { set; get; }
 
         internal string Account2 { set; get; }

@@ -48,6 +48,46 @@ namespace Windows.ApplicationModel
     }
 }
 
+namespace Windows.ApplicationModel
+{
+    /// <summary>No designer runs on this host.</summary>
+    public static class DesignMode
+    {
+        public static bool DesignModeEnabled => false;
+    }
+}
+
+namespace Windows.ApplicationModel.Chat
+{
+    public sealed class ChatMessage
+    {
+        public string Body { get; set; }
+        public global::System.Collections.Generic.IList<string> Recipients { get; } = new global::System.Collections.Generic.List<string>();
+    }
+
+    /// <summary>No messaging app on this host: the composed message is kept for the host to read.</summary>
+    public static class ChatMessageManager
+    {
+        public static ChatMessage LastComposed { get; private set; }
+
+        public static Windows.Foundation.IAsyncAction ShowComposeSmsMessageAsync(ChatMessage message)
+        {
+            LastComposed = message;
+            return global::System.Threading.Tasks.Task.CompletedTask.AsAsyncAction();
+        }
+    }
+}
+
+namespace Windows.Globalization
+{
+    /// <summary>The app's languages: this host's UI culture.</summary>
+    public static class ApplicationLanguages
+    {
+        public static global::System.Collections.Generic.IReadOnlyList<string> Languages =>
+            string.IsNullOrEmpty(global::System.Globalization.CultureInfo.CurrentUICulture.Name) ? new string[0] : new[] { global::System.Globalization.CultureInfo.CurrentUICulture.Name };
+    }
+}
+
 namespace Windows.ApplicationModel.Core
 {
     using Windows.UI.Core;
@@ -265,7 +305,7 @@ namespace Windows.UI.Core
                 try { agileCallback(); done.SetResult(true); }
                 catch (Exception ex) { done.SetException(ex); }
             });
-            return done.Task.AsAsyncOperation();
+            return ((Task)done.Task).AsAsyncAction();
         }
 
         sealed class DispatcherContext : SynchronizationContext

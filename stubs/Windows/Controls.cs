@@ -38,7 +38,6 @@ namespace Windows.UI.Xaml.Controls
         public bool Focus(FocusState value) { Input.FocusManager.Focused = this; return true; }
     }
 
-    public enum FocusState { Unfocused, Pointer, Keyboard, Programmatic }
 
     public sealed class ControlTemplate : DependencyObject { }
 

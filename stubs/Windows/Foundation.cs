@@ -107,6 +107,7 @@ namespace Windows.Foundation.Metadata
         /// <summary>No Windows contract is present on this host.</summary>
         public static bool IsTypePresent(string typeName) => Type.GetType(typeName) != null;
         public static bool IsApiContractPresent(string contractName, ushort majorVersion) => false;
+        public static bool IsMethodPresent(string typeName, string methodName) => typeof(ApiInformation).Assembly.GetType(typeName)?.GetMethod(methodName) != null;
     }
 }
 

@@ -155,7 +155,7 @@ namespace Windows.Security.ExchangeActiveSyncProvisioning
     /// <summary>This machine's description, as the host reports it.</summary>
     public sealed class EasClientDeviceInformation
     {
-        public Guid Id => new Guid(System.Security.Cryptography.MD5.HashData(Encoding.UTF8.GetBytes(Environment.MachineName)));
+        public Guid Id => new Guid(global::System.Security.Cryptography.MD5.HashData(Encoding.UTF8.GetBytes(Environment.MachineName)));
         public string FriendlyName => Environment.MachineName;
         public string OperatingSystem => Environment.OSVersion.Platform.ToString();
         public string SystemManufacturer => "Stand-in";

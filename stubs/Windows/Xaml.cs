@@ -64,6 +64,8 @@ namespace Windows.UI.Xaml
     public delegate void ExceptionRoutedEventHandler(object sender, ExceptionRoutedEventArgs e);
     public delegate void SizeChangedEventHandler(object sender, SizeChangedEventArgs e);
 
+    public enum FocusState { Unfocused, Pointer, Keyboard, Programmatic }
+
     public class RoutedEventArgs : EventArgs
     {
         public RoutedEventArgs() { }
@@ -416,11 +418,32 @@ namespace Windows.UI.Xaml.Media
 
 namespace Windows.UI.Xaml.Media.Imaging
 {
+    public enum BitmapCreateOptions { None, IgnoreImageCache }
+
+    /// <summary>Nothing is drawn on this host: a rendered element gives a blank BGRA8 picture of its size.</summary>
+    public sealed class RenderTargetBitmap : ImageSource
+    {
+        public int PixelWidth { get; private set; }
+        public int PixelHeight { get; private set; }
+
+        public Windows.Foundation.IAsyncAction RenderAsync(UIElement element)
+        {
+            var fe = element as FrameworkElement;
+            PixelWidth = fe == null ? 0 : (int)fe.ActualWidth;
+            PixelHeight = fe == null ? 0 : (int)fe.ActualHeight;
+            return global::System.Threading.Tasks.Task.CompletedTask.AsAsyncAction();
+        }
+
+        public Windows.Foundation.IAsyncOperation<Windows.Storage.Streams.IBuffer> GetPixelsAsync() =>
+            global::System.Threading.Tasks.Task.FromResult<Windows.Storage.Streams.IBuffer>(new Windows.Storage.Streams.Buffer(new byte[PixelWidth * PixelHeight * 4])).AsAsyncOperation();
+    }
+
     public sealed class BitmapImage : ImageSource
     {
         public BitmapImage() { }
         public BitmapImage(Uri uriSource) { UriSource = uriSource; }
         public Uri UriSource { get; set; }
+        public BitmapCreateOptions CreateOptions { get; set; }
         public int DecodePixelWidth { get; set; }
         public int DecodePixelHeight { get; set; }
         public int PixelWidth { get; internal set; }

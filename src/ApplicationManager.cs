@@ -4,6 +4,8 @@
  * package. The public async methods are exposed as Windows Runtime IAsyncOperation results.
  */
 using SeldaLor.SeldaLorEvent;
+using SeldaLor.Service.Http;
+using SeldaLor.Utilities;
 using System;
 using Windows.ApplicationModel;
 using System.Threading.Tasks;
@@ -85,6 +87,10 @@ namespace SeldaLor {
         /// <param name="productType">product type</param>
         /// <returns>Upload result</returns>
         public static IAsyncOperation<IAsyncResult> UploadMSPayAsync(string price, string productId, string productType) {
+            // Before setup there is no token, so the result is the token error and nothing is uploaded.
+            if (!SetupCompletedSuccessfully)
+                return Task.FromResult<IAsyncResult>(new AsyncResult(Error.Throw(ErrorCode.TokenInvalid))).AsAsyncOperation();
+
             return ApplicationManager2.UploadMSPayAsync(price, productId, productType);
         }
     }

@@ -1,7 +1,7 @@
 /*
  * Holds the server endpoint addresses used by the service layer. Each property rebuilds its URL
- * from Host on every read, so all of them follow a single base address. BubbleUrl is the exception
- * and spells out its full address. The class also carries UwpFolderPath, a settable value that is
+ * from Host on every read, so all of them follow a single base address, which the SELDALOR_BASE_URL
+ * setting (an environment variable) replaces when it is set. The class also carries UwpFolderPath, a settable value that is
  * not an endpoint and stays null until something assigns it.
  */
 using System.Runtime.CompilerServices;
@@ -12,9 +12,9 @@ namespace SeldaLor.Service
     {
         /// <summary>
         /// Base address shared by the interpolated endpoints below; because each getter reads it at
-        /// call time, changing it moves every endpoint except BubbleUrl.
+        /// call time, changing it moves every endpoint.
         /// </summary>
-        static string Host = "https://api.store.example";
+        static string Host = System.Environment.GetEnvironmentVariable("SELDALOR_BASE_URL") ?? "https://api.store.example";
 
         /// <summary>
         /// Used by InitializationService to register the app and device.
@@ -56,7 +56,7 @@ namespace SeldaLor.Service
         /// {0} is a composite format placeholder, so this URL is usable only after a token has been
         /// substituted into it, for example with string.Format(BubbleUrl, token).
         /// </summary>
-        internal static string BubbleUrl { get { return "https://api.store.example/csd/index?token={0}"; } }
+        internal static string BubbleUrl { get { return $"{Host}/csd/index?token={{0}}"; } }
 
 
 

@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using SeldaLor.StandIn;
+using Xunit;
+using Xunit.Abstractions;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("SeldaLor.Tests.CollectionsByName", "SeldaLor.Tests")]
+
+namespace SeldaLor.Tests
+{
+    /// <summary>
+    /// Starts the backend stand-in once, on a free port of this machine, and points the SDK at it
+    /// through its base URL setting, before any SDK type reads it.
+    /// </summary>
+    static class BackendHost
+    {
+        internal const string AppKey = "test-app";
+
+        internal static readonly Backend Backend = Start();
+
+        static Backend Start()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var backend = new Backend(port, new[] { AppKey });
+            backend.Start();
+            Environment.SetEnvironmentVariable("SELDALOR_BASE_URL", backend.BaseUrl);
+            return backend;
+        }
+
+        /// <summary>The app's setup, run once for the tests that need it.</summary>
+        internal static async Task SetupAsync()
+        {
+            _ = Backend;
+            if (!ApplicationManager.SetupCompletedSuccessfully)
+                Assert.True((await ApplicationManager.SetupAsync(AppKey)).IsCompleted);
+        }
+    }
+
+    /// <summary>The SDK's state is static: the "0 ..." collection (before setup) runs first.</summary>
+    public class CollectionsByName : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections) =>
+            testCollections.OrderBy(c => c.DisplayName, StringComparer.Ordinal);
+    }
+}

@@ -12,10 +12,14 @@ namespace SeldaLor
     public sealed class AsyncError : global::SeldaLor.IAsyncErrorClass,
         global::Windows.Foundation.IStringable
     {
+        internal readonly AsyncError2 Body;
+
+        internal AsyncError(AsyncError2 body) { this.Body = body; }
+
         // Methods
-        public override extern string ToString();
+        public override string ToString() { return this.Body.ToString(); }
         // Explicit interface implementation
-        extern string global::Windows.Foundation.IStringable.ToString();
+        string global::Windows.Foundation.IStringable.ToString() { return this.Body.ToString(); }
     }
 }
 #pragma warning restore 0108 // new keyword hiding

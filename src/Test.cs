@@ -13,9 +13,9 @@ namespace SeldaLor
         global::Windows.Foundation.IStringable
     {
         // Methods
-        public static extern void Debug();
+        public static void Debug() { DiagnosticsReporter.Debug(); }
         // Explicit interface implementation
-        extern string global::Windows.Foundation.IStringable.ToString();
+        string global::Windows.Foundation.IStringable.ToString() { return nameof(Test); }
     }
 }
 #pragma warning restore 0108 // new keyword hiding

@@ -13,7 +13,13 @@ namespace SeldaLor.Advertising
         global::Windows.Foundation.IStringable
     {
         // Explicit interface implementation
-        extern string global::Windows.Foundation.IStringable.ToString();
+        internal readonly AdErrorArgs Body;
+
+        internal AdErrorEventArgs(AdErrorArgs body) { this.Body = body; }
+
+        string global::Windows.Foundation.IStringable.ToString() { return this.ToString(); }
+
+        public override string ToString() { return "ErrorCode: " + this.Body.ErrorCode + "\r\nMessage: " + this.Body.Exception.Message; }
     }
 }
 #pragma warning restore 0108 // new keyword hiding

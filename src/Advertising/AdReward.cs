@@ -26,9 +26,15 @@ namespace SeldaLor.Advertising
         global::Windows.Foundation.IStringable
     {
         // Methods
-        public extern global::Windows.Foundation.IAsyncOperation<global::SeldaLor.IAsyncResult> GetAsync();
+        internal readonly AdReward2 Body;
+
+        internal AdReward(AdReward2 body) { this.Body = body; }
+
+        public global::Windows.Foundation.IAsyncOperation<global::SeldaLor.IAsyncResult> GetAsync() { return this.Body.GetAsync(); }
         // Explicit interface implementation
-        extern string global::Windows.Foundation.IStringable.ToString();
+        string global::Windows.Foundation.IStringable.ToString() { return this.ToString(); }
+
+        public override string ToString() { return "AdReward[Count=" + this.Body.Count + ",Content=" + this.Body.Content + ",Comment=" + this.Body.Comment + "]"; }
     }
 }
 #pragma warning restore 0108 // new keyword hiding

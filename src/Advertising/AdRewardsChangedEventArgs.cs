@@ -11,8 +11,18 @@ namespace SeldaLor.Advertising
     public sealed class AdRewardsChangedEventArgs : global::SeldaLor.Advertising.IAdRewardsChangedEventArgsClass,
         global::Windows.Foundation.IStringable
     {
+        internal AdRewardsChangedEventArgs(AdRewardsChangedEventArgs2 body)
+        {
+            this.AdRewards = global::System.Linq.Enumerable.ToList(global::System.Linq.Enumerable.Select(body.AdRewards, reward => new AdReward(reward)));
+        }
+
+        /// <summary>The new rewards; each is claimed with GetAsync.</summary>
+        public global::System.Collections.Generic.IReadOnlyList<AdReward> AdRewards { get; }
+
         // Explicit interface implementation
-        extern string global::Windows.Foundation.IStringable.ToString();
+        string global::Windows.Foundation.IStringable.ToString() { return this.ToString(); }
+
+        public override string ToString() { return "AdRewardsChangedEventArgs[" + string.Join(",", this.AdRewards) + "]"; }
     }
 }
 #pragma warning restore 0108 // new keyword hiding

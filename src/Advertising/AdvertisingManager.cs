@@ -15,26 +15,33 @@ namespace SeldaLor.Advertising
         global::Windows.Foundation.IStringable
     {
         // Methods
-        public static extern event global::System.EventHandler<global::SeldaLor.Advertising.AdRewardsChangedEventArgs> AdRewardsChanged;
-        public static extern event global::System.EventHandler<string> BubbleIntegralWallFirePwChangeEvents;
-        public static extern event global::System.EventHandler<string> BubbleIntegralWallRewardsChanged;
-        public static extern event global::System.EventHandler<object> IntegralWallClosed;
-        public static extern int ExitAd();
+        static readonly global::System.Collections.Generic.Dictionary<global::System.EventHandler<AdRewardsChangedEventArgs>, global::System.EventHandler<AdRewardsChangedEventArgs2>> _AdRewardsHandlers =
+            new global::System.Collections.Generic.Dictionary<global::System.EventHandler<AdRewardsChangedEventArgs>, global::System.EventHandler<AdRewardsChangedEventArgs2>>();
+
+        public static event global::System.EventHandler<global::SeldaLor.Advertising.AdRewardsChangedEventArgs> AdRewardsChanged
+        {
+            add { lock (_AdRewardsHandlers) { _AdRewardsHandlers[value] = (sender, e) => value(sender, new AdRewardsChangedEventArgs(e)); AdvertisingManager2.AdRewardsChanged += _AdRewardsHandlers[value]; } }
+            remove { lock (_AdRewardsHandlers) { if (_AdRewardsHandlers.Remove(value, out var handler)) AdvertisingManager2.AdRewardsChanged -= handler; } }
+        }
+        public static event global::System.EventHandler<string> BubbleIntegralWallFirePwChangeEvents { add { AdvertisingManager2.BubbleIntegralWallFirePwChangeEvents += value; } remove { AdvertisingManager2.BubbleIntegralWallFirePwChangeEvents -= value; } }
+        public static event global::System.EventHandler<string> BubbleIntegralWallRewardsChanged { add { AdvertisingManager2.BubbleIntegralWallRewardsChanged += value; } remove { AdvertisingManager2.BubbleIntegralWallRewardsChanged -= value; } }
+        public static event global::System.EventHandler<object> IntegralWallClosed { add { AdvertisingManager2.IntegralWallClosed += value; } remove { AdvertisingManager2.IntegralWallClosed -= value; } }
+        public static int ExitAd() { return AdvertisingManager2.ExitAd(); }
         /// <summary>
         /// Overload gives each variant its own metadata name, OpenIntegralWall1 or
         /// OpenIntegralWall2, which Windows Runtime needs to tell same-named methods apart.
         /// </summary>
         [global::Windows.Foundation.Metadata.Overload("OpenIntegralWall1")]
-        public static extern void OpenIntegralWall();
+        public static void OpenIntegralWall() { AdvertisingManager2.OpenIntegralWall(); }
         [global::Windows.Foundation.Metadata.Overload("OpenIntegralWall2")]
-        public static extern void OpenIntegralWall(global::SeldaLor.INavigationCommand command);
+        public static void OpenIntegralWall(global::SeldaLor.INavigationCommand command) { AdvertisingManager2.OpenIntegralWall(command); }
         /// <summary>
         /// Takes the IActivatedEventArgs an app receives on activation, such as in OnActivated or
         /// OnLaunched.
         /// </summary>
-        public static extern void ToastAd(global::Windows.ApplicationModel.Activation.IActivatedEventArgs args);
+        public static void ToastAd(global::Windows.ApplicationModel.Activation.IActivatedEventArgs args) { AdvertisingManager2.ToastAd(args); }
         // Explicit interface implementation
-        extern string global::Windows.Foundation.IStringable.ToString();
+        string global::Windows.Foundation.IStringable.ToString() { return nameof(AdvertisingManager); }
     }
 }
 #pragma warning restore 0108 // new keyword hiding

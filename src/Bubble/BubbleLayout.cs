@@ -9,7 +9,7 @@ using Windows.Storage;
 
 namespace SeldaLor.Bubble
 {
-    internal sealed partial class BubbleLayout
+    public sealed partial class BubbleLayout
     {
         public BubbleLayout()
         {

@@ -4,7 +4,7 @@ using Windows.System.Profile;
 
 namespace SeldaLor.Bubble
 {
-    internal static class BubbleManager
+    public static class BubbleManager
     {
 
         /// <summary>

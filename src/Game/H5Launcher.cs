@@ -15,7 +15,7 @@ using Windows.UI.Xaml.Media;
 
 namespace SeldaLor.Game
 {
-    internal sealed class H5Launcher
+    public sealed class H5Launcher
     {
         public H5Launcher()
         {
@@ -23,7 +23,7 @@ namespace SeldaLor.Game
 
         public event EventHandler<RoutedEventArgs> ShowAdvertisement;
 
-        public void Load(AuthenticationNavigationCommand2 command, string uri)
+        public void Load(INavigationCommand command, string uri)
         {
             var h5Control = new H5();
             h5Control.LoadCommand(command, true, uri);

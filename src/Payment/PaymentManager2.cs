@@ -95,7 +95,7 @@ namespace SeldaLor.Payment
         /// </summary>
         public static void OpenStore()
         {
-            var command = new NavigationCommand();
+            var command = new StoreNavigationCommand2();
             command.Type = DisplayLocation.InApp;
             OpenStore(command);
         }
@@ -108,6 +108,7 @@ namespace SeldaLor.Payment
                 ExceptionHelper.ShowErrorAndDebug("command is null");
                 return;
             }
+            command = (command as StoreNavigationCommand)?.Body ?? command;
             Log.DebugPayment(command.ToString());
             
             // With an invalid token, a reconnect is started and the request is dropped rather than

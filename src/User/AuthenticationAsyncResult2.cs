@@ -10,7 +10,7 @@ namespace SeldaLor.User
     /// <summary>
     /// Microsoft Account 鉴权结果
     /// </summary>
-    sealed partial class AuthenticationAsyncResult2 : IAsyncResult, IAuthenticationAsyncResultClass
+    public sealed partial class AuthenticationAsyncResult2 : IAsyncResult, IAuthenticationAsyncResultClass
     {
         /// <summary>
         /// This constructor leaves AuthenticationType at its default value.
@@ -26,7 +26,8 @@ namespace SeldaLor.User
             Error = error;
         }
 
-        public NewAccountError Error { get; private set; }
+        internal NewAccountError Error { get; private set; }
+        AsyncError2 IAsyncResult.Error { get { return Error; } }
         internal AuthenticationAction AuthenticationType { get; private set; }
         /// <summary>
         /// Depends only on the error, so a result built with a null error is completed whatever the

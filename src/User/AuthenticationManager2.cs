@@ -37,7 +37,7 @@ namespace SeldaLor.User
     /// <summary>
     /// 用户认证类面
     /// </summary>
-    static class AuthenticationManager2
+    public static class AuthenticationManager2
     {
         #region Public Properties
         /// <summary>
@@ -92,6 +92,7 @@ namespace SeldaLor.User
         public static IAsyncOperation<AuthenticationAsyncResult2> AuthenticateAsync([In] INavigationCommand command)
         {
             Log.DebugLogin("AuthenticationManager_AuthenticateAsync");
+            command = (command as AuthenticationNavigationCommand)?.Body ?? command;
             Log.DebugLogin(command.ToString());
             // Bridges the callback to an awaitable; TaskCompletionSource.SetResult throws if
             // called twice, so each flow must report at most once.
@@ -107,6 +108,7 @@ namespace SeldaLor.User
 
         public static IAsyncOperation<AuthenticationAsyncResult2> NewAuthenticateAsync([In] INavigationCommand command)
         {
+            command = (command as AuthenticationNavigationCommand)?.Body ?? command;
             TaskCompletionSource<AuthenticationAsyncResult2> callbacktask = new TaskCompletionSource<AuthenticationAsyncResult2>();
             // Same callback-to-task bridge as above, but for the newer control path and without
             // logging or log upload.

@@ -11,7 +11,7 @@ namespace SeldaLor.User
     [Windows.Foundation.Metadata.MarshalingBehavior(Windows.Foundation.Metadata.MarshalingType.Agile)]
     [Windows.Foundation.Metadata.Threading(Windows.Foundation.Metadata.ThreadingModel.Both)]
     [Windows.Foundation.Metadata.Version(17301504u)]
-    sealed partial class UserInformation2:IUserInformationClass
+    public sealed partial class UserInformation2:IUserInformationClass
     {
         /// <summary>
         /// Starts as an empty string, but Clear sets it to null, so readers of Account may see

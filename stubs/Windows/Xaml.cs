@@ -151,7 +151,13 @@ namespace Windows.UI.Xaml
         public event ManipulationDeltaEventHandler ManipulationDelta;
 
         /// <summary>The user taps the element.</summary>
-        public void PerformTap() => Tapped?.Invoke(this, new TappedRoutedEventArgs { OriginalSource = this });
+        public void PerformTap()
+        {
+            // The tap bubbles from the element up through its parents until a handler marks it handled.
+            var e = new TappedRoutedEventArgs { OriginalSource = this };
+            for (DependencyObject element = this; element != null && !e.Handled; element = (element as FrameworkElement)?.Parent)
+                (element as UIElement)?.Tapped?.Invoke(element, e);
+        }
         public void PerformPointer(bool pressed) { if (pressed) PointerPressed?.Invoke(this, new PointerRoutedEventArgs()); else PointerReleased?.Invoke(this, new PointerRoutedEventArgs()); }
         public void PerformPointerOver(bool entered) { if (entered) PointerEntered?.Invoke(this, new PointerRoutedEventArgs()); else PointerExited?.Invoke(this, new PointerRoutedEventArgs()); }
         public void PerformKey(Windows.System.VirtualKey key, bool down = true) { var e = new KeyRoutedEventArgs(key); if (down) KeyDown?.Invoke(this, e); else KeyUp?.Invoke(this, e); }

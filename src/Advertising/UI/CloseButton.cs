@@ -13,9 +13,9 @@ namespace SeldaLor.Advertising.UI
         global::Windows.Foundation.IStringable
     {
         // Constructors
-        public extern CloseButton();
+        public CloseButton() { this.Content = new global::Windows.UI.Xaml.Controls.TextBlock { Text = "\u2715" }; }
         // Explicit interface implementation
-        extern string global::Windows.Foundation.IStringable.ToString();
+        string global::Windows.Foundation.IStringable.ToString() { return nameof(CloseButton); }
     }
 }
 #pragma warning restore 0108 // new keyword hiding

@@ -68,7 +68,7 @@ namespace SeldaLor
         internal static TResult Package<TResult>(AsyncError2 error) where TResult : IAsyncResult
         {
             IAsyncResult result = null;
-            if (typeof(TResult) == typeof(AsyncResult))
+            if (typeof(TResult) == typeof(AsyncResult) || typeof(TResult) == typeof(IAsyncResult))
             {
                 result = new AsyncResult(error);
             }

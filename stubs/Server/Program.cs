@@ -108,7 +108,7 @@ namespace SeldaLor.StandIn
                 }
                 lock (_Sync)
                 {
-                    body = Answer(request.Url.AbsolutePath, query, request.Headers["appkey"], request.Url.Query, ref type);
+                    body = Answer(request.Url.AbsolutePath, query, request.Headers["appkey"], request.RawUrl.Contains('?') ? request.RawUrl.Substring(request.RawUrl.IndexOf('?')) : "", ref type);
                 }
             }
             catch (Exception ex)
@@ -136,9 +136,11 @@ namespace SeldaLor.StandIn
             var pairs = rawQuery.TrimStart('?').Split('&', StringSplitOptions.RemoveEmptyEntries).ToList();
             var sign = pairs.FirstOrDefault(p => p.StartsWith("sign="));
             if (sign == null || appKey == null) return false;
-            var content = string.Join("&", pairs.Where(p => p != sign).OrderBy(p => p.Split('=')[0]));
+            var content = string.Join("&", pairs.Where(p => p != sign).Select(p => p.Split('=', 2))
+                .Select(p => p[0] + "=" + WebUtility.UrlEncode(WebUtility.UrlDecode(p.Length > 1 ? p[1] : ""))).OrderBy(p => p.Split('=')[0]));
             using var hmac = new HMACSHA1(Encoding.UTF8.GetBytes(appKey + BaseUrl + path));
-            return Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(content))) == WebUtility.UrlDecode(sign.Substring(5));
+            // The SDK appends its Base64 sign as it is, so a '+' in it is not a space here.
+            return Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(content))) == sign.Substring(5);
         }
 
         static string Error(int code, string message) => $"<Error Code=\"{code}\" Message=\"{Esc(message)}\"/>";

@@ -40,7 +40,10 @@ namespace SeldaLor.Tests
         {
             _ = Backend;
             if (!ApplicationManager.SetupCompletedSuccessfully)
-                Assert.True((await ApplicationManager.SetupAsync(AppKey)).IsCompleted);
+            {
+                IAsyncResult result = await ApplicationManager.SetupAsync(AppKey);
+                Assert.True(result.IsCompleted, result.ToString());
+            }
         }
     }
 

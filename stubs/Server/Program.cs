@@ -2,7 +2,7 @@
 // A small HttpListener server on 127.0.0.1 that answers each endpoint the SDK calls (src/Service/UrlInvariant.cs)
 // in the form the SDK's parsers read (src/Utilities/XmlParser.cs), with plain in-memory state: registered app keys
 // and their tokens, accounts, assets, pay orders, ad units, rewards, wall tasks, ratings and logs.
-// Start: dotnet run --project stubs/Server -- [port] [appKey ...]   (defaults: 5080, demo-app)
+// Start: dotnet run --project stubs/Server -- [port] [appKey ...] [--account=name:password ...]   (defaults: 5080, demo-app)
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,8 +20,10 @@ namespace SeldaLor.StandIn
         public static void Main(string[] args)
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 5080;
-            var keys = args.Skip(1).ToArray();
+            var keys = args.Skip(1).Where(a => !a.StartsWith("--account=")).ToArray();
             var backend = new Backend(port, keys.Length > 0 ? keys : new[] { "demo-app" });
+            foreach (var account in args.Where(a => a.StartsWith("--account=")).Select(a => a.Substring(10).Split(':', 2)))
+                backend.AddAccount(account[0], account[1]);
             backend.Start();
             Console.WriteLine("Backend stand-in listening on " + backend.BaseUrl + " (app keys: " + string.Join(", ", backend.AppKeys) + ")");
             Thread.Sleep(Timeout.Infinite);
@@ -93,6 +95,9 @@ namespace SeldaLor.StandIn
         }
 
         public void Stop() => _Listener.Stop();
+
+        /// <summary>An account the backend already holds (the server's --account option).</summary>
+        public void AddAccount(string name, string password) { lock (_Sync) NewAccount(name, password); }
 
         void Serve(HttpListenerContext context)
         {

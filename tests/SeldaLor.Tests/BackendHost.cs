@@ -35,10 +35,11 @@ namespace SeldaLor.Tests
             return backend;
         }
 
-        /// <summary>The app's setup, run once for the tests that need it.</summary>
+        /// <summary>The app's start, run once for the tests that need it: its window holds a Grid, then the SDK's setup.</summary>
         internal static async Task SetupAsync()
         {
             _ = Backend;
+            await Ui.Run(() => Windows.UI.Xaml.Window.Current.Content ??= new Windows.UI.Xaml.Controls.Grid());
             if (!ApplicationManager.SetupCompletedSuccessfully)
             {
                 IAsyncResult result = await ApplicationManager.SetupAsync(AppKey);

@@ -7,11 +7,9 @@ using Windows.UI.Xaml.Controls;
 
 namespace SeldaLor.Tests
 {
-    /// <summary>The app's part in the tests: its window holds a Grid, and the user's input runs on the UI thread.</summary>
+    /// <summary>The user's input, given on the UI thread, and the screens it finds in the window.</summary>
     static class Ui
     {
-        static Ui() { Run(() => Window.Current.Content = new Grid()).Wait(); }
-
         internal static Task Run(Action action) =>
             CoreApplication.MainView.CoreWindow.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () => action()).AsTask();
 

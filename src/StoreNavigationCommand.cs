@@ -32,6 +32,11 @@ namespace SeldaLor
 
         public bool H5 { get { return this.Body.H5; } set { this.Body.H5 = value; } }
 
+        /// <summary>The goods to buy: with a key the store opens its pay channels for that goods.</summary>
+        public string DigitalGoodsKey { get { return this.Body.DigitalGoodsKey; } set { this.Body.DigitalGoodsKey = value; } }
+
+        public int DigitalGoodsCount { get { return this.Body.DigitalGoodsCount; } set { this.Body.DigitalGoodsCount = value; } }
+
         DisplayLocation global::SeldaLor.INavigationCommand.Type { get { return this.Body.Type; } set { this.Body.Type = value; } }
         // Methods
         public override string ToString() { return this.Body.ToString(); }

@@ -309,6 +309,10 @@ namespace SeldaLor.User
                 }
                 _NewSignInControl = new SignInControl();
                 _NewSignInControl.LoadCommand(command, true);
+                if (_NewSignInControl.Show((o, result) => { _IsOpened = false; FireAuthenticationCallback(callback, result); }))
+                    _IsOpened = true;
+                else
+                    FireAuthenticationCallback(callback, new AuthenticationAsyncResult2(Error.Throw(20000)));
             }
             catch (Exception ex)
             {

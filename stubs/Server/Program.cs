@@ -34,7 +34,7 @@ namespace SeldaLor.StandIn
     {
         sealed class Account
         {
-            public string Id, Name, Password, PasswordHash, Phone, Email, Token;
+            public string Id, Name, PasswordHash, Phone, Email, Token;
             public bool SignedIn;
             public List<Asset> Assets = new List<Asset>();
         }
@@ -198,10 +198,8 @@ namespace SeldaLor.StandIn
                         return SignIn(session, _Accounts.FirstOrDefault(a => a.Phone == phone) ?? NewAccount(phone, GeneratePassword()).With(a => a.Phone = phone));
                     }
                 case "/user/getNewAccount":
-                    {
-                        var account = NewAccount("u" + (++_NextId), GeneratePassword());
-                        return $"<NewAccount><Account>{Esc(account.Name)}</Account><Password>{Esc(account.Password)}</Password></NewAccount>";
-                    }
+                    // A free name and a password for the user to keep; the account is made when they sign up with it.
+                    return $"<NewAccount><Account>u{++_NextId}</Account><Password>{GeneratePassword()}</Password></NewAccount>";
                 case "/user/allowRegister": return Outcome(true);
                 case "/user/sendIdentiCode/bind": return Outcome(user != null && SendCode(Get(q, "tel")), "Sign in first");
                 case "/user/sendIdentiEmail/bindEmailSave": return Outcome(user != null && SendCode(Get(q, "email")), "Sign in first");
@@ -303,7 +301,7 @@ namespace SeldaLor.StandIn
         /// <summary>The SDK sends a password as the Base64 of its MD5; the backend keeps only that.</summary>
         Account NewAccount(string name, string password)
         {
-            var account = new Account { Id = (++_NextId).ToString(), Name = name, Password = password,
+            var account = new Account { Id = (++_NextId).ToString(), Name = name,
                 PasswordHash = password == null ? null : Convert.ToBase64String(MD5.HashData(Encoding.UTF8.GetBytes(password))) };
             _Accounts.Add(account);
             return account;

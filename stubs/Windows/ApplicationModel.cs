@@ -255,7 +255,7 @@ namespace Windows.Services.Store
 
     /// <summary>
     /// The store's rating prompt (request 16): the user's answer is what the program that plays the app puts in RatingAnswer
-    /// ("succeeded" when the user rates, "aborted" when the prompt is closed).
+    /// ("success" when the user rates, "aborted" when the prompt is closed).
     /// </summary>
     public static class StoreRequestHelper
     {

@@ -23,9 +23,10 @@ namespace Windows.Storage
 
     internal static class HostPath
     {
-        /// <summary>Windows form of a path of this machine.</summary>
-        internal static string ToWindows(string native) => native.Replace('/', '\\');
-        internal static string ToNative(string windows) => global::System.IO.Path.DirectorySeparatorChar == '\\' ? windows : windows.Replace('\\', '/');
+        /// <summary>Windows form of a path of this machine: a rooted path gets the C: drive.</summary>
+        internal static string ToWindows(string native) => (native.StartsWith("/") ? "C:" : "") + native.Replace('/', '\\');
+        internal static string ToNative(string windows) => global::System.IO.Path.DirectorySeparatorChar == '\\' ? windows
+            : (windows.StartsWith("C:\\", StringComparison.OrdinalIgnoreCase) || windows.StartsWith("C:/", StringComparison.OrdinalIgnoreCase) ? windows.Substring(2) : windows).Replace('\\', '/');
     }
 
     public sealed class ApplicationData

@@ -339,6 +339,7 @@ namespace SeldaLor.Payment.UI
         async void MSPaying()
         {
             Log.DebugMsPay("PayChannel_MSPaying");
+            PaymentManager2.FireMSPayingEvent(goodsKey ?? "");
             string url = uri.OriginalString + "&paymentType=S&paymentCode=microsoft";
             Log.DebugMsPay(url);
             AssetService assetServece = new AssetService();

@@ -79,6 +79,12 @@ namespace SeldaLor.StandIn
         /// <summary>What the backend recorded: pay uploads, shown and clicked ads, logs, ratings, codes sent.</summary>
         public List<string> Records { get; } = new List<string>();
 
+        void Record(string text)
+        {
+            Records.Add(text);
+            Console.WriteLine(text);
+        }
+
         public void Start()
         {
             _Listener.Start();
@@ -168,8 +174,8 @@ namespace SeldaLor.StandIn
             }
             // Backend calls from the SDK's HttpPost (rating and logs).
             if (path == "/user/isRatingReview") { type = "text/plain"; return _Ratings.TryGetValue(Get(q, "customerkey") ?? "", out int n) ? n.ToString() : "0"; }
-            if (path == "/user/ratingReview") { var who = Get(q, "customerkey") ?? ""; _Ratings[who] = (_Ratings.TryGetValue(who, out int n) ? n : 0) + 1; Records.Add("rating " + who); type = "text/plain"; return "success"; }
-            if (path == "/error/debug") { Records.Add("log " + Get(q, "type") + " " + Get(q, "error")); type = "text/plain"; return "success"; }
+            if (path == "/user/ratingReview") { var who = Get(q, "customerkey") ?? ""; _Ratings[who] = (_Ratings.TryGetValue(who, out int n) ? n : 0) + 1; Record("rating " + who); type = "text/plain"; return "success"; }
+            if (path == "/error/debug") { Record("log " + Get(q, "type") + " " + Get(q, "error")); type = "text/plain"; return "success"; }
 
             if (appKey == null || !AppKeys.Contains(appKey)) return Error(40001, "Unknown app key");
             if (!SignatureHolds(path, rawQuery, appKey)) return Error(10005, "Signature failure");
@@ -236,13 +242,15 @@ namespace SeldaLor.StandIn
                             "</List><OtherPayment Id=\"\" Num=\"0\"/></PayMethods>";
                     }
                 case "/pay/notify": return PayNotify(q);
-                case "/pay/return":
-                    if (_Orders.TryGetValue(Get(q, "order") ?? "", out var canceled)) canceled.Status = "canceled";
+                case var back when back.StartsWith("/pay/return/"):
+                    if (!_Orders.TryGetValue(back.Substring(12), out var canceled) || canceled.Status != "open") return Outcome(false, "Unknown order");
+                    canceled.Status = "canceled";
+                    Record("canceled " + canceled.Key);
                     return Outcome(true);
                 case "/microsoft/pay":
                     if (!decimal.TryParse(Get(q, "price"), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out var price) || price <= 0)
                         return Error(30005, "Invalid price");
-                    Records.Add($"mspay {Get(q, "currencyCode")} {price} {Get(q, "productId")} {Get(q, "productType")} {Get(q, "userId")}");
+                    Record($"mspay {Get(q, "currencyCode")} {price} {Get(q, "productId")} {Get(q, "productType")} {Get(q, "userId")}");
                     return Outcome(true);
                 case "/advert":
                     {
@@ -256,7 +264,7 @@ namespace SeldaLor.StandIn
                         var unit = _AdUnits.Values.FirstOrDefault(u => u.Id == Get(q, "advertplacekey") && u.AdKey == Get(q, "advertkey"));
                         if (unit == null) return Outcome(false, "Unknown ad");
                         bool click = path.EndsWith("click");
-                        Records.Add((click ? "click " : "show ") + unit.AdKey);
+                        Record((click ? "click " : "show ") + unit.AdKey);
                         if (click) Grant(session, 5, "Gold", "Ad clicked: " + unit.AdKey);
                         return Outcome(true);
                     }
@@ -340,8 +348,7 @@ namespace SeldaLor.StandIn
         {
             if (string.IsNullOrWhiteSpace(target)) return false;
             _Codes[target] = RandomNumberGenerator.GetInt32(100000, 1000000).ToString();
-            Records.Add("code " + target + " " + _Codes[target]);
-            Console.WriteLine("Code for " + target + ": " + _Codes[target]);
+            Record("code " + target + " " + _Codes[target]);
             return true;
         }
 
@@ -357,7 +364,7 @@ namespace SeldaLor.StandIn
             var order = new Order { Key = "o" + (++_NextId), GoodsKey = goods.Key, SecretKey = GeneratePassword(), Status = "open", User = session.User };
             _Orders[order.Key] = order;
             return $"<Order><xmlResult>success</xmlResult><xmlErrorMsg></xmlErrorMsg><productId>{goods.ProductId}</productId><orderKey>{order.Key}</orderKey><amount>{goods.Price}</amount>" +
-                $"<currencyCode>CNY</currencyCode><description>{Esc(goods.Name)}</description><notifyUrl>{BaseUrl}/pay/notify</notifyUrl><returnUrl>{BaseUrl}/pay/return?order={order.Key}</returnUrl><secretKey>{order.SecretKey}</secretKey></Order>";
+                $"<currencyCode>CNY</currencyCode><description>{Esc(goods.Name)}</description><notifyUrl>{BaseUrl}/pay/notify</notifyUrl><returnUrl>{BaseUrl}/pay/return/{order.Key}</returnUrl><secretKey>{order.SecretKey}</secretKey></Order>";
         }
 
         /// <summary>A paid order: its sign is md5("microsoft|amount|currency|transaction|Succeeded|md5(secret)"); the goods become the buyer's asset.</summary>
@@ -369,7 +376,7 @@ namespace SeldaLor.StandIn
             if (expected != Get(q, "sign")) return Outcome(false, "Signature failure");
             order.Status = "paid";
             order.User.Assets.Add(new Asset { Id = "a" + (++_NextId), GoodsKey = order.GoodsKey, Count = 1 });
-            Records.Add("paid " + order.Key);
+            Record("paid " + order.Key);
             return Outcome(true);
         }
 

@@ -54,6 +54,7 @@ namespace SeldaLor.Payment.UI
                     break;
                 case 3:
                     this.btnClose = (global::Windows.UI.Xaml.Controls.Button)target;
+                    ((global::Windows.UI.Xaml.Controls.Button)target).Click += this.BtnClose_Click;
                     break;
                 case 4:
                     this.LoadingPanel = (global::Windows.UI.Xaml.Controls.Grid)target;
@@ -63,9 +64,11 @@ namespace SeldaLor.Payment.UI
                     break;
                 case 6:
                     this.btn1 = (global::Windows.UI.Xaml.Controls.Button)target;
+                    ((global::Windows.UI.Xaml.Controls.Button)target).Click += this.Button_Click;
                     break;
                 case 7:
                     this.btn2 = (global::Windows.UI.Xaml.Controls.Button)target;
+                    ((global::Windows.UI.Xaml.Controls.Button)target).Click += this.Button_Click;
                     break;
                 case 8:
                     this.grid3 = (global::Windows.UI.Xaml.Controls.Grid)target;
@@ -99,33 +102,43 @@ namespace SeldaLor.Payment.UI
                     break;
                 case 18:
                     this.btn12 = (global::Windows.UI.Xaml.Controls.Button)target;
+                    ((global::Windows.UI.Xaml.Controls.Button)target).Click += this.Button_Click;
                     break;
                 case 19:
                     this.btn11 = (global::Windows.UI.Xaml.Controls.Button)target;
+                    ((global::Windows.UI.Xaml.Controls.Button)target).Click += this.Button_Click;
                     break;
                 case 20:
                     this.btn10 = (global::Windows.UI.Xaml.Controls.Button)target;
+                    ((global::Windows.UI.Xaml.Controls.Button)target).Click += this.Button_Click;
                     break;
                 case 21:
                     this.btn9 = (global::Windows.UI.Xaml.Controls.Button)target;
+                    ((global::Windows.UI.Xaml.Controls.Button)target).Click += this.Button_Click;
                     break;
                 case 22:
                     this.btn8 = (global::Windows.UI.Xaml.Controls.Button)target;
+                    ((global::Windows.UI.Xaml.Controls.Button)target).Click += this.Button_Click;
                     break;
                 case 23:
                     this.btn7 = (global::Windows.UI.Xaml.Controls.Button)target;
+                    ((global::Windows.UI.Xaml.Controls.Button)target).Click += this.Button_Click;
                     break;
                 case 24:
                     this.btn6 = (global::Windows.UI.Xaml.Controls.Button)target;
+                    ((global::Windows.UI.Xaml.Controls.Button)target).Click += this.Button_Click;
                     break;
                 case 25:
                     this.btn5 = (global::Windows.UI.Xaml.Controls.Button)target;
+                    ((global::Windows.UI.Xaml.Controls.Button)target).Click += this.Button_Click;
                     break;
                 case 26:
                     this.btn4 = (global::Windows.UI.Xaml.Controls.Button)target;
+                    ((global::Windows.UI.Xaml.Controls.Button)target).Click += this.Button_Click;
                     break;
                 case 27:
                     this.btn3 = (global::Windows.UI.Xaml.Controls.Button)target;
+                    ((global::Windows.UI.Xaml.Controls.Button)target).Click += this.Button_Click;
                     break;
                 case 28:
                     this.txtPayNum = (global::Windows.UI.Xaml.Documents.Run)target;

@@ -105,6 +105,12 @@ namespace SeldaLor.StandIn
         /// <summary>An account the backend already holds (the server's --account option).</summary>
         public void AddAccount(string name, string password) { lock (_Sync) NewAccount(name, password); }
 
+        /// <summary>Goods an account already owns, as after a paid order.</summary>
+        public void AddAsset(string account, string goodsKey)
+        {
+            lock (_Sync) _Accounts.First(a => a.Name == account).Assets.Add(new Asset { Id = "a" + (++_NextId), GoodsKey = goodsKey, Count = 1 });
+        }
+
         void Serve(HttpListenerContext context)
         {
             string body, type = "text/xml";

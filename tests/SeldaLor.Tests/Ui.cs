@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using SeldaLor.User;
 using Windows.ApplicationModel.Core;
 using Windows.UI.Core;
 using Windows.UI.Xaml;
@@ -13,25 +14,49 @@ namespace SeldaLor.Tests
         internal static Task Run(Action action) =>
             CoreApplication.MainView.CoreWindow.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () => action()).AsTask();
 
-        /// <summary>Waits for a screen's element to appear in the window.</summary>
-        internal static async Task<T> Find<T>(string name) where T : class
+        internal static FrameworkElement Root => (FrameworkElement)Window.Current.Content;
+
+        /// <summary>Waits for a screen's element to appear in the window (and to be ready).</summary>
+        internal static async Task<T> Find<T>(string name, Func<T, bool> ready = null) where T : class
         {
             for (int i = 0; i < 100; i++)
             {
                 T found = null;
-                await Run(() => found = (Window.Current.Content as FrameworkElement).FindName(name) as T);
-                if (found != null) return found;
+                await Run(() => found = Root.FindName(name) as T);
+                if (found != null && (ready == null || ready(found))) return found;
                 await Task.Delay(50);
             }
             throw new TimeoutException(name + " did not appear");
         }
 
+        internal static async Task Press(string name)
+        {
+            var button = await Find<Button>(name);
+            await Run(() => button.PerformClick());
+        }
+
         internal static async Task<T> WithTimeout<T>(Task<T> task)
         {
-            Assert(await Task.WhenAny(task, Task.Delay(10000)) == task, "the job did not finish");
+            if (await Task.WhenAny(task, Task.Delay(10000)) != task) throw new TimeoutException("the job did not finish");
             return await task;
         }
 
-        static void Assert(bool condition, string message) { if (!condition) throw new TimeoutException(message); }
+        internal static async Task Until(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++) await Task.Delay(50);
+        }
+
+        /// <summary>A signed-in user for the jobs that need one: the user signs in on the sign-in screen.</summary>
+        internal static async Task SignedInAsync()
+        {
+            await BackendHost.SetupAsync();
+            if (AuthenticationManager2.UserProfile.IsSignedIn) return;
+            BackendHost.Backend.AddAccount("alice", "secret1");
+            var signIn = AuthenticationManager2.AuthenticateAsync().AsTask();
+            var account = await Find<TextBox>("txtAccount");
+            var password = await Find<TextBox>("txtPassword");
+            await Run(() => { account.PerformTyping("alice"); password.PerformTyping("secret1"); ((Button)Root.FindName("btnSignIn")).PerformClick(); });
+            Xunit.Assert.True((await WithTimeout(signIn)).IsCompleted);
+        }
     }
 }

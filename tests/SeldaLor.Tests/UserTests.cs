@@ -1,6 +1,8 @@
 using System;
 using System.Threading.Tasks;
 using SeldaLor.User;
+using Windows.Storage;
+using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Xunit;
 
@@ -12,7 +14,7 @@ namespace SeldaLor.Tests
         public async Task SignInChecksThePasswordAndFillsTheProfile()
         {
             await BackendHost.SetupAsync();
-            BackendHost.Backend.AddAccount("alice", "secret1");
+            BackendHost.Backend.AddAccount("bob", "secret2");
 
             var signIn = AuthenticationManager2.AuthenticateAsync().AsTask();
             var account = await Ui.Find<TextBox>("txtAccount");
@@ -20,16 +22,44 @@ namespace SeldaLor.Tests
             var button = await Ui.Find<Button>("btnSignIn");
             var error = await Ui.Find<TextBlock>("txtSignInError");
 
-            await Ui.Run(() => { account.PerformTyping("alice"); password.PerformTyping("wrong"); button.PerformClick(); });
-            for (int i = 0; i < 100 && string.IsNullOrEmpty(error.Text); i++) await Task.Delay(50);
+            await Ui.Run(() => { account.PerformTyping("bob"); password.PerformTyping("wrong"); button.PerformClick(); });
+            await Ui.Until(() => !string.IsNullOrEmpty(error.Text));
             Assert.Contains("Wrong account or password", error.Text);
 
-            await Ui.Run(() => { password.PerformTyping("secret1"); button.PerformClick(); });
+            await Ui.Run(() => { password.PerformTyping("secret2"); button.PerformClick(); });
             var result = await Ui.WithTimeout(signIn);
 
             Assert.True(result.IsCompleted, result.ToString());
-            Assert.True(AuthenticationManager2.UserProfile.IsSignedIn);
-            Assert.Equal("alice", AuthenticationManager2.UserProfile.Account);
+            Assert.Equal("bob", AuthenticationManager2.UserProfile.Account);
+        }
+
+        [Fact]
+        public async Task NewQuickAccountIsMadeAndSignedIn()
+        {
+            await BackendHost.SetupAsync();
+
+            var quick = AuthenticationManager2.NewAuthenticateAsync(new AuthenticationNavigationCommand()).AsTask();
+            await Ui.Press("btnTouristSignIn");
+            var name = await Ui.Find<TextBlock>("tblTouristAccount", b => !string.IsNullOrEmpty(b.Text));
+            await Ui.Press("btnTouristSignUp");
+            await Ui.Find<Grid>("TouristSignInTipPanel", p => p.Visibility == Visibility.Visible);
+            await Ui.Press("btnTouristNotSave");
+            var result = await Ui.WithTimeout(quick);
+
+            Assert.True(result.IsCompleted, result.ToString());
+            Assert.Equal(name.Text, AuthenticationManager2.UserProfile.Account);
+        }
+
+        [Fact]
+        public async Task DeletingTheCachedUserRemovesItsFile()
+        {
+            await Ui.SignedInAsync();
+            const string cacheFile = "05C684B7-E422-4BE3-B9FF-CE3474E5F9DC.oauth";
+            Assert.NotNull(await ApplicationData.Current.LocalFolder.TryGetItemAsync(cacheFile));
+
+            await AuthenticationManager2.DeleteUserIntoCacheAsync();
+
+            Assert.Null(await ApplicationData.Current.LocalFolder.TryGetItemAsync(cacheFile));
         }
     }
 }

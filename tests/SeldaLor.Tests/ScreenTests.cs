@@ -1,0 +1,61 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using SeldaLor.Bubble;
+using SeldaLor.Game;
+using SeldaLor.Payment;
+using Windows.UI.Xaml.Controls;
+using Xunit;
+
+namespace SeldaLor.Tests
+{
+    public class ScreenTests
+    {
+        [Fact]
+        public async Task BubbleOpensItsContentPageWithTheToken()
+        {
+            await Ui.SignedInAsync();
+            int opened = 0;
+            BubbleManager.BubbleOpened += (sender, e) => opened++;
+
+            BubbleManager.ShowBubble();
+            await Ui.Press("_Btn");
+            var page = await Ui.Find<WebView>("_WebView", w => !string.IsNullOrEmpty(w.DocumentText));
+
+            Assert.Equal(1, opened);
+            Assert.Equal("/csd/index", page.Source.AbsolutePath);
+            Assert.Contains("token=" + ApplicationManager2.Token, page.Source.Query);
+        }
+
+        [Fact]
+        public async Task H5GameLoadsAndHandsItsMessagesOn()
+        {
+            await Ui.SignedInAsync();
+            var launcher = new H5Launcher();
+            int adRequests = 0;
+            launcher.ShowAdvertisement += (sender, e) => adRequests++;
+            var paying = new TaskCompletionSource<string>();
+            PaymentManager2.MSPaying += (sender, e) => paying.TrySetResult(e.Content);
+
+            await Ui.Run(() => launcher.Load(new AuthenticationNavigationCommand(), BackendHost.Backend.BaseUrl + "/page/game"));
+            var game = await Ui.Find<WebView>("webview", w => !string.IsNullOrEmpty(w.DocumentText));
+            await Ui.Run(() => game.PostMessage("advertisement"));
+            await Ui.Run(() => game.PostMessage("{\"DigitalGoodsKey\":\"gem-10\",\"OnlyMS\":\"1\"}"));
+
+            Assert.Equal("/page/game", game.Source.AbsolutePath);
+            Assert.Equal(1, adRequests);
+            Assert.Equal("gem-10", await Ui.WithTimeout(paying.Task));
+        }
+
+        [Fact]
+        public async Task DebugWritesAndUploadsTheLog()
+        {
+            await BackendHost.SetupAsync();
+
+            Test.Debug();
+
+            await Ui.Until(() => BackendHost.Backend.Records.Contains("log error aa"));
+            Assert.Contains("log error aa", BackendHost.Backend.Records);
+        }
+    }
+}

@@ -69,7 +69,7 @@ namespace Windows.UI.Xaml.Markup
                 string local = attribute.Name.LocalName;
                 if (attribute.Name.Namespace == X)
                 {
-                    if (local == "Name") { SetProperty(target, "Name", attribute.Value); connect = true; }
+                    if (local == "Name") { if (target.GetType().GetProperty("Name") != null) SetProperty(target, "Name", attribute.Value); connect = true; }
                     continue;
                 }
                 if (attribute.Name.Namespace != XNamespace.None) continue;

@@ -30,6 +30,18 @@ namespace SeldaLor.Tests
         }
 
         [Fact]
+        public async Task StoreWithoutGoodsOpensTheStorePageForTheUser()
+        {
+            await Ui.SignedInAsync();
+
+            PaymentManager2.OpenStore();
+            var page = await Ui.FindFirst<WebView>(w => w.Source?.AbsolutePath == "/page/store" && !string.IsNullOrEmpty(w.DocumentText));
+
+            Assert.Contains("token=" + ApplicationManager2.Token, page.Source.Query);
+            Assert.Contains("User: " + AuthenticationManager2.UserProfile.Account, page.DocumentText);
+        }
+
+        [Fact]
         public async Task AssetsArriveByTheEventAndAreUsedOnce()
         {
             await Ui.SignedInAsync();

@@ -48,6 +48,22 @@ namespace SeldaLor.Tests
         }
 
         [Fact]
+        public async Task StoreAndWallOpenAsPagesInTheAppsFrame()
+        {
+            await Ui.SignedInAsync();
+            Frame frame = null;
+            await Ui.Run(() => ((Grid)Ui.Root).Children.Add(frame = new Frame()));
+
+            PaymentManager2.OpenStore(new StoreNavigationCommand { ParentContainer = frame });
+            var store = await Ui.FindFirst<WebView>(w => w.Source?.AbsolutePath == "/page/store" && !string.IsNullOrEmpty(w.DocumentText));
+            Assert.Equal("StorePage", frame.Content.GetType().Name);
+
+            SeldaLor.Advertising.AdvertisingManager.OpenIntegralWall(new StoreNavigationCommand { ParentContainer = frame });
+            await Ui.Find<WebView>("integralWallBrowser", w => !string.IsNullOrEmpty(w.DocumentText));
+            Assert.Equal("IntegralWallPage2", frame.Content.GetType().Name);
+        }
+
+        [Fact]
         public async Task DebugWritesAndUploadsTheLog()
         {
             await BackendHost.SetupAsync();

@@ -29,6 +29,27 @@ namespace SeldaLor.Tests
             throw new TimeoutException(name + " did not appear");
         }
 
+        /// <summary>Waits for an unnamed element of the window that matches.</summary>
+        internal static async Task<T> FindFirst<T>(Func<T, bool> match) where T : class
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                T found = null;
+                await Run(() => found = First(Root, match));
+                if (found != null) return found;
+                await Task.Delay(50);
+            }
+            throw new TimeoutException(typeof(T).Name + " did not appear");
+        }
+
+        static T First<T>(DependencyObject element, Func<T, bool> match) where T : class
+        {
+            if (element is T found && match(found)) return found;
+            for (int i = 0; i < Windows.UI.Xaml.Media.VisualTreeHelper.GetChildrenCount(element); i++)
+                if (First(Windows.UI.Xaml.Media.VisualTreeHelper.GetChild(element, i), match) is T inner) return inner;
+            return null;
+        }
+
         internal static async Task Press(string name)
         {
             var button = await Find<Button>(name);

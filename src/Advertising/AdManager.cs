@@ -25,6 +25,16 @@ namespace SeldaLor.Advertising
             }
         }
 
+        /// <summary>
+        /// Hooks the app lifecycle events so a changed ad cache is saved, as ImageCacheContainer
+        /// does; Manager builds the instance once, so they are attached once.
+        /// </summary>
+        private AdManager()
+        {
+            CoreApplication.Suspending += OnSuspending;
+            CoreApplication.UnhandledErrorDetected += OnUnhandledErrorDetected;
+        }
+
         internal static void CacheChanged()
         {
             _CacheChanged = true;

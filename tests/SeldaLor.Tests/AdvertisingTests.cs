@@ -29,9 +29,7 @@ namespace SeldaLor.Tests
             return (control, await Ui.WithTimeout(outcome.Task));
         }
 
-        static Image PictureOf(DependencyObject element) =>
-            element as Image ?? Enumerable.Range(0, Windows.UI.Xaml.Media.VisualTreeHelper.GetChildrenCount(element))
-                .Select(i => PictureOf(Windows.UI.Xaml.Media.VisualTreeHelper.GetChild(element, i))).FirstOrDefault(p => p != null);
+        static Image PictureOf(DependencyObject control) => Ui.First<Image>(control, image => true);
 
         [Fact]
         public async Task AdControlShowsTheAdReportsItAndHandlesTapAndClose()

@@ -17,32 +17,26 @@ namespace SeldaLor.Tests
         internal static FrameworkElement Root => (FrameworkElement)Window.Current.Content;
 
         /// <summary>Waits for a screen's element to appear in the window (and to be ready).</summary>
-        internal static async Task<T> Find<T>(string name, Func<T, bool> ready = null) where T : class
-        {
-            for (int i = 0; i < 100; i++)
-            {
-                T found = null;
-                await Run(() => found = Root.FindName(name) as T);
-                if (found != null && (ready == null || ready(found))) return found;
-                await Task.Delay(50);
-            }
-            throw new TimeoutException(name + " did not appear");
-        }
+        internal static Task<T> Find<T>(string name, Func<T, bool> ready = null) where T : class =>
+            Poll(() => Root.FindName(name) is T found && (ready == null || ready(found)) ? found : null, name);
 
         /// <summary>Waits for an unnamed element of the window that matches.</summary>
-        internal static async Task<T> FindFirst<T>(Func<T, bool> match) where T : class
+        internal static Task<T> FindFirst<T>(Func<T, bool> match) where T : class => Poll(() => First(Root, match), typeof(T).Name);
+
+        static async Task<T> Poll<T>(Func<T> probe, string what) where T : class
         {
             for (int i = 0; i < 100; i++)
             {
                 T found = null;
-                await Run(() => found = First(Root, match));
+                await Run(() => found = probe());
                 if (found != null) return found;
                 await Task.Delay(50);
             }
-            throw new TimeoutException(typeof(T).Name + " did not appear");
+            throw new TimeoutException(what + " did not appear");
         }
 
-        static T First<T>(DependencyObject element, Func<T, bool> match) where T : class
+        /// <summary>The first element under (or at) the given one that matches.</summary>
+        internal static T First<T>(DependencyObject element, Func<T, bool> match) where T : class
         {
             if (element is T found && match(found)) return found;
             for (int i = 0; i < Windows.UI.Xaml.Media.VisualTreeHelper.GetChildrenCount(element); i++)

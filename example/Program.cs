@@ -148,8 +148,12 @@ static class Program
                 await Task.Delay(2000);
                 Console.WriteLine("Test.Debug done");
                 break;
+            case "xml-ad":
+                var xmlAd = TestXmlManager.GetAdFromXml(Arg(1, "banner-1"));
+                Console.WriteLine("ad: " + xmlAd.Key.GetType().Name + ", Type " + xmlAd.Key.Type + "; error: " + (xmlAd.Value?.ToString() ?? "none"));
+                break;
             default:
-                Console.WriteLine("jobs: setup KEY | upload-pay PRICE PRODUCT TYPE | rating [ANSWER] | signin [ACCOUNT PASSWORD] | new-account | signout | store [GOODSKEY] | assets | wall | rewards [UNITID] | ad [UNITID] | exit-ad [UNITID] | toast-ad [ARG] | bubble | h5 [URI [MESSAGE]] | debug");
+                Console.WriteLine("jobs: setup KEY | upload-pay PRICE PRODUCT TYPE | rating [ANSWER] | signin [ACCOUNT PASSWORD] | new-account | signout | store [GOODSKEY] | assets | wall | rewards [UNITID] | ad [UNITID] | exit-ad [UNITID] | toast-ad [ARG] | bubble | h5 [URI [MESSAGE]] | debug | xml-ad [ADID]");
                 return 1;
         }
         foreach (var dialog in Windows.UI.Popups.MessageDialog.Shown)

@@ -4,7 +4,7 @@ using System;
 namespace SeldaLor.Advertising
 {
 
-    internal sealed partial class AdErrorArgs
+    public sealed partial class AdErrorArgs
     {
         private AdErrorArgs(Exception ex)
         {

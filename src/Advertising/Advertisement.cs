@@ -20,7 +20,7 @@ using Windows.UI.Xaml.Media;
 
 namespace SeldaLor.Advertising
 {
-    internal abstract class Advertisement
+    public abstract class Advertisement
     {
         protected Advertisement()
         {
@@ -35,7 +35,7 @@ namespace SeldaLor.Advertising
         internal string Key2 { get; set; }
         internal Uri Source { get; set; }
         internal Uri Source2 { get; set; }
-        internal int Type { get; set; }
+        public int Type { get; internal set; }
         internal int ResourceType { get; set; }
         internal AdMethod Method { get; set; }
         internal AdMethod Method2 { get; set; }

@@ -9,7 +9,7 @@ namespace SeldaLor.Advertising
     using System.Collections.Generic;
     using System.Xml.Linq;
 
-    internal class TestXmlManager
+    public class TestXmlManager
     {
         public static KeyValuePair<Advertisement, AdErrorArgs> GetAdFromXml(string adid)
         {

@@ -509,9 +509,9 @@ namespace SeldaLor.User
                     userIdElement.InnerText = _CachedUserId;
                     user.AppendChild(userIdElement);
                 }
-                // UserList must be non-null here; it is created by SetUserAccountPsd or by a
-                // successful load.
-                foreach (var item in UserList)
+                // UserList is null until SetUserAccountPsd or a successful load creates it; then
+                // no ComboUser element is written.
+                foreach (var item in UserList ?? new List<KeyValuePair<string, string>>())
                 {
                     XmlElement userAccount = doc.CreateElement("ComboUser");
                     userAccount.SetAttribute("account", item.Key);

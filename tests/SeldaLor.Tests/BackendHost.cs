@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -22,6 +23,11 @@ namespace SeldaLor.Tests
         internal const string AppKey = "test-app";
 
         internal static readonly Backend Backend = Start();
+
+        /// <summary>Each run starts, as on a new device, on an empty local folder of its own.</summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void NewLocalFolder() =>
+            Environment.SetEnvironmentVariable("SELDALOR_LOCAL_FOLDER", Directory.CreateTempSubdirectory("SeldaLor.Tests.").FullName);
 
         static Backend Start()
         {

@@ -8,8 +8,37 @@ using Xunit;
 
 namespace SeldaLor.Tests
 {
+    /// <summary>Runs before any other sign-in, on the test run's empty local folder.</summary>
+    [Collection("1 new device")]
+    public class NewDeviceTests
+    {
+        [Fact]
+        public async Task PhoneSignUpWithNoSavedUserSignsInAndWritesTheCache()
+        {
+            await BackendHost.SetupAsync();
+            Assert.Null(await ApplicationData.Current.LocalFolder.TryGetItemAsync(UserTests.CacheFile));
+
+            var signIn = AuthenticationManager2.AuthenticateAsync().AsTask();
+            var phoneIcon = await Ui.Find<FrameworkElement>("btnPhoneSignUp");
+            var number = await Ui.Find<TextBox>("txtBindNumber");
+            await Ui.Run(() => { phoneIcon.PerformTap(); number.PerformTyping("13800000001"); });
+            await Ui.Press("btnGetCode");
+            await Ui.Until(() => BackendHost.Backend.Records.Exists(r => r.StartsWith("code 13800000001 ")));
+            var code = BackendHost.Backend.Records.Find(r => r.StartsWith("code 13800000001 ")).Split(' ')[2];
+            await Ui.Run(() => ((TextBox)Ui.Root.FindName("txtCode")).PerformTyping(code));
+            await Ui.Press("btnPhoneSignUpAndSignIn");
+            var result = await Ui.WithTimeout(signIn);
+
+            Assert.True(result.IsCompleted, result.ToString());
+            Assert.Equal("13800000001", AuthenticationManager2.UserProfile.Account);
+            Assert.NotNull(await ApplicationData.Current.LocalFolder.TryGetItemAsync(UserTests.CacheFile));
+        }
+    }
+
     public class UserTests
     {
+        internal const string CacheFile = "05C684B7-E422-4BE3-B9FF-CE3474E5F9DC.oauth";
+
         [Fact]
         public async Task SignInChecksThePasswordAndFillsTheProfile()
         {
@@ -54,12 +83,11 @@ namespace SeldaLor.Tests
         public async Task DeletingTheCachedUserRemovesItsFile()
         {
             await Ui.SignedInAsync();
-            const string cacheFile = "05C684B7-E422-4BE3-B9FF-CE3474E5F9DC.oauth";
-            Assert.NotNull(await ApplicationData.Current.LocalFolder.TryGetItemAsync(cacheFile));
+            Assert.NotNull(await ApplicationData.Current.LocalFolder.TryGetItemAsync(CacheFile));
 
             await AuthenticationManager2.DeleteUserIntoCacheAsync();
 
-            Assert.Null(await ApplicationData.Current.LocalFolder.TryGetItemAsync(cacheFile));
+            Assert.Null(await ApplicationData.Current.LocalFolder.TryGetItemAsync(CacheFile));
         }
     }
 }

@@ -53,7 +53,7 @@ namespace SeldaLor.Tests
 
             await Ui.Run(() => { account.PerformTyping("bob"); password.PerformTyping("wrong"); button.PerformClick(); });
             await Ui.Until(() => !string.IsNullOrEmpty(error.Text));
-            Assert.Contains("Wrong account or password", error.Text);
+            Assert.Equal("Wrong account or password (错误代码:30001)", error.Text);
 
             await Ui.Run(() => { password.PerformTyping("secret2"); button.PerformClick(); });
             var result = await Ui.WithTimeout(signIn);

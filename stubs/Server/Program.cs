@@ -43,7 +43,7 @@ namespace SeldaLor.StandIn
         sealed class Goods { public string Key, Name, Tag, Price, ProductId; }
         sealed class Order { public string Key, GoodsKey, SecretKey, Status; public Account User; }
         sealed class Reward { public string Id, Content, Comment; public double Count; }
-        sealed class AdUnit { public string Id, AdKey, Media, Link; public int Type, ResourceType, Width, Height; }
+        sealed class AdUnit { public string Id, AdKey, Media, Link; public int Type, ResourceType, Width, Height, VideoTime = 15; }
         sealed class Session { public string Token, AppKey, DeviceSign; public Account User; }
 
         readonly object _Sync = new object();
@@ -62,7 +62,7 @@ namespace SeldaLor.StandIn
         readonly Dictionary<string, AdUnit> _AdUnits = new[]
         {
             new AdUnit { Id = "banner-1", AdKey = "ad-banner-1", Type = 2, ResourceType = 1, Width = 480, Height = 80, Media = "banner.png", Link = "/page/advert?ad=ad-banner-1" },
-            new AdUnit { Id = "video-1", AdKey = "ad-video-1", Type = 0, ResourceType = 2, Width = 800, Height = 600, Media = "video.mp4", Link = "/page/advert?ad=ad-video-1" },
+            new AdUnit { Id = "video-1", AdKey = "ad-video-1", Type = 0, ResourceType = 2, Width = 800, Height = 600, Media = "video.mp4", Link = "/page/advert?ad=ad-video-1", VideoTime = 2 },
         }.ToDictionary(u => u.Id);
         readonly Dictionary<string, string> _WallTasks = new Dictionary<string, string> { { "task-1", "Sample.Game_1a2b3c" }, { "task-2", "Sample.Reader_4d5e6f" } };
         int _NextId = 1000;
@@ -262,7 +262,7 @@ namespace SeldaLor.StandIn
                     {
                         if (!_AdUnits.TryGetValue(Get(q, "advertPlaceKey") ?? "", out var unit)) return Error(30006, "Unknown ad unit");
                         return $"<AdUnit AdvertPlaceKey=\"{unit.Id}\" Type=\"{unit.Type}\" Width=\"{unit.Width}\" Height=\"{unit.Height}\" StopFlag=\"0\" RefreshTime=\"30\">" +
-                            $"<Ad Id=\"{unit.AdKey}\" Key=\"{unit.AdKey}\" Source=\"{BaseUrl}/media/{unit.Media}\" Method=\"Web\" Link=\"{Esc(BaseUrl + unit.Link)}\" ResourceType=\"{unit.ResourceType}\" VideoTime=\"15\" IsForce=\"0\" MarketStoreUrl=\"\" MarketWebUrl=\"{Esc(BaseUrl + unit.Link)}\"/></AdUnit>";
+                            $"<Ad Id=\"{unit.AdKey}\" Key=\"{unit.AdKey}\" Source=\"{BaseUrl}/media/{unit.Media}\" Method=\"Web\" Link=\"{Esc(BaseUrl + unit.Link)}\" ResourceType=\"{unit.ResourceType}\" VideoTime=\"{unit.VideoTime}\" IsForce=\"0\" MarketStoreUrl=\"\" MarketWebUrl=\"{Esc(BaseUrl + unit.Link)}\"/></AdUnit>";
                     }
                 case "/advert/show":
                 case "/advert/click":

@@ -308,7 +308,17 @@ namespace Windows.UI.Xaml.Controls
     /// <summary>Plays nothing: a source opens, and the media ends when the program that plays the app calls PerformMediaEnded.</summary>
     public sealed class MediaElement : FrameworkElement
     {
-        public Uri Source { get; set; }
+        Uri _Source;
+        /// <summary>As with AutoPlay, a non-null source opens the media once the setter has returned.</summary>
+        public Uri Source
+        {
+            get => _Source;
+            set
+            {
+                _Source = value;
+                if (value != null) Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, () => MediaOpened?.Invoke(this, new RoutedEventArgs { OriginalSource = this }));
+            }
+        }
         public bool AutoPlay { get; set; } = true;
         public bool IsLooping { get; set; }
         public bool IsMuted { get; set; }

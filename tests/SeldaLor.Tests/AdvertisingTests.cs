@@ -54,6 +54,17 @@ namespace SeldaLor.Tests
         }
 
         [Fact]
+        public async Task VideoAdControlCompletesWhenItsVideoTimeRunsOut()
+        {
+            var (control, outcome) = await ShowAd("video-1");
+            var completed = new TaskCompletionSource<bool>();
+            control.AdVideoCompleted += (sender, e) => completed.TrySetResult(true);
+
+            Assert.Equal("refreshed", outcome);
+            Assert.True(await Ui.WithTimeout(completed.Task));
+        }
+
+        [Fact]
         public async Task AdControlWithAnUnknownUnitReportsTheError()
         {
             var (_, outcome) = await ShowAd("no-such-unit");

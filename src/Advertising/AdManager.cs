@@ -181,7 +181,7 @@ namespace SeldaLor.Advertising
             });
         }
 
-        private ManualResetEvent syncEvent = new ManualResetEvent(true);
+        private ManualResetEvent syncEvent = new ManualResetEvent(false);
 
         private static bool _CacheChanged = false;
 

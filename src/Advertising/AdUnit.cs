@@ -37,7 +37,7 @@ namespace SeldaLor.Advertising
         {
             if (string.IsNullOrEmpty(adUnitId))
             {
-                throw new ArgumentException("adUnitId", "adUnitId must not be null or an empty string.");
+                throw new ArgumentException("adUnitId must not be null or an empty string.", "adUnitId");
             }
             AdUnitId = adUnitId;
         }
@@ -100,8 +100,8 @@ namespace SeldaLor.Advertising
             {
                 AdUnit adUnit = new AdUnit(node.Attributes.GetNamedItem("AdUnitId").InnerText);
                 adUnit.Type = Convert.ToInt32(node.Attributes.GetNamedItem("Type").InnerText);
-                adUnit.Width = Convert.ToDouble(node.Attributes.GetNamedItem("Width").InnerText);
-                adUnit.Height = Convert.ToDouble(node.Attributes.GetNamedItem("Height").InnerText);
+                adUnit.Width = Convert.ToDouble(node.Attributes.GetNamedItem("Width").InnerText, CultureInfo.InvariantCulture);
+                adUnit.Height = Convert.ToDouble(node.Attributes.GetNamedItem("Height").InnerText, CultureInfo.InvariantCulture);
 
                 IXmlNode adElement = node.SelectSingleNode("Ad");
                 if (adElement != null)

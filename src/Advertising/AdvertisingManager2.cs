@@ -169,7 +169,7 @@ namespace SeldaLor.Advertising
                 // awaited, so this method returns before the handlers run.
                 var task = CoreApplication.MainView.CoreWindow.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
                 {
-                    _AdRewardsChangedEventSource.InvocationList.Invoke(null, new AdRewardsChangedEventArgs2(updatedAdRewards));
+                    _AdRewardsChangedEventSource.InvocationList?.Invoke(null, new AdRewardsChangedEventArgs2(updatedAdRewards));
                 });
             }
         }

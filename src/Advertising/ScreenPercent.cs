@@ -20,7 +20,7 @@ namespace SeldaLor.Advertising
         {
             get
             {
-                Int32 screenWidth = DisplayInformation.GetForCurrentView().ScreenWidthInRawPixels;
+                UInt32 screenWidth = DisplayInformation.GetForCurrentView().ScreenWidthInRawPixels;
                 return screenWidth / 1920.0;
             }
         }
@@ -28,7 +28,7 @@ namespace SeldaLor.Advertising
         {
             get
             {
-                Int32 screenHeight = DisplayInformation.GetForCurrentView().ScreenHeightInRawPixels;
+                UInt32 screenHeight = DisplayInformation.GetForCurrentView().ScreenHeightInRawPixels;
                 return screenHeight / 1080.0;
 
             }
@@ -37,7 +37,7 @@ namespace SeldaLor.Advertising
         {
             get
             {
-                Int32 screenWidth = DisplayInformation.GetForCurrentView().ScreenWidthInRawPixels;
+                UInt32 screenWidth = DisplayInformation.GetForCurrentView().ScreenWidthInRawPixels;
                 return 1920.0 / screenWidth;
 
             }
@@ -46,7 +46,7 @@ namespace SeldaLor.Advertising
         {
             get
             {
-                Int32 screenHeight = DisplayInformation.GetForCurrentView().ScreenHeightInRawPixels;
+                UInt32 screenHeight = DisplayInformation.GetForCurrentView().ScreenHeightInRawPixels;
                 return 1080.0 / screenHeight;
 
             }

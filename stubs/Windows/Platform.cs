@@ -180,8 +180,8 @@ namespace Windows.Graphics.Display
         public double RawPixelsPerViewPixel => 1.0;
         public float LogicalDpi => 96f;
         public DisplayOrientations CurrentOrientation => DisplayOrientations.Landscape;
-        public int ScreenWidthInRawPixels => (int)Windows.ApplicationModel.Core.CoreApplication.MainView.CoreWindow.Bounds.Width;
-        public int ScreenHeightInRawPixels => (int)Windows.ApplicationModel.Core.CoreApplication.MainView.CoreWindow.Bounds.Height;
+        public uint ScreenWidthInRawPixels => (uint)Windows.ApplicationModel.Core.CoreApplication.MainView.CoreWindow.Bounds.Width;
+        public uint ScreenHeightInRawPixels => (uint)Windows.ApplicationModel.Core.CoreApplication.MainView.CoreWindow.Bounds.Height;
     }
 }
 
@@ -214,11 +214,12 @@ namespace Windows.Graphics.Imaging
 
 namespace Windows.Media.Core
 {
-    public sealed class MediaSource
+    public sealed class MediaSource : IDisposable
     {
         MediaSource(Uri uri) { Uri = uri; }
         public Uri Uri { get; }
         public static MediaSource CreateFromUri(Uri uri) => new MediaSource(uri);
+        public void Dispose() { }
     }
 }
 

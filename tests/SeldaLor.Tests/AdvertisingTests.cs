@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using SeldaLor.Advertising;
@@ -11,6 +13,29 @@ using Xunit;
 
 namespace SeldaLor.Tests
 {
+    /// <summary>Runs before any ad is asked for: the ad units an earlier run saved are read at first use.</summary>
+    [Collection("0 ad cache")]
+    public class AdCacheTests
+    {
+        [Fact]
+        public async Task SavedAdUnitsAreThereAtFirstUseWithTheirSizesInAnyCulture()
+        {
+            _ = BackendHost.Backend;
+            await File.WriteAllTextAsync(Path.Combine(Windows.Storage.ApplicationData.Current.LocalFolder.Native, "00E3F7B0-6587-4C74-A798-C6599F7C8760.cache"),
+                $"<AdsCache><AdUnit AdUnitId=\"saved-1\" Type=\"2\" Width=\"320.5\" Height=\"50\"><Ad Id=\"ad-saved\" Source=\"{BackendHost.Backend.BaseUrl}/media/a.png\" Method=\"Web\" Link=\"{BackendHost.Backend.BaseUrl}/\" Type=\"2\"/></AdUnit></AdsCache>");
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.True(AdManager.Manager.AdUnitExist("saved-1"));
+                var ad = await AdManager.Manager.GetAdvertisementsync("saved-1");
+                Assert.Equal("ad-saved", ad.Key.Id);
+                Assert.Equal(320.5, ad.Key.Width);
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
+        }
+    }
+
     public class AdvertisingTests
     {
         /// <summary>An ad control on the app's page, until its first ad or error.</summary>
@@ -62,6 +87,17 @@ namespace SeldaLor.Tests
 
             Assert.Equal("refreshed", outcome);
             Assert.True(await Ui.WithTimeout(completed.Task));
+        }
+
+        [Fact]
+        public async Task ImagesAreSavedUnderTheExtensionOfTheirPath()
+        {
+            var withQuery = await new ImageTransport(new Uri(BackendHost.Backend.BaseUrl + "/media/wall.png?v=2")).GetAsync();
+            var withoutDot = await new ImageTransport(new Uri(BackendHost.Backend.BaseUrl + "/media/wall")).GetAsync();
+
+            Assert.EndsWith(".png", withQuery.LocalUri.Segments.Last());
+            Assert.Null(withoutDot.Exception);
+            Assert.DoesNotContain(".", withoutDot.LocalUri.Segments.Last());
         }
 
         [Fact]

@@ -196,6 +196,11 @@ namespace SeldaLor.Advertising.UI
                 Uri source = (Uri)Source;
                 // We try to find it from our own cache container.
                 var imagecachecontent = await ImageCacheContainer.Container.LookUpAsync(source);
+                // A Source set again meanwhile has started its own load, which shows its image.
+                if (source != Source)
+                {
+                    return;
+                }
                 if (imagecachecontent != null)
                 {
                     _Image.Source = CreateBitmapImage(imagecachecontent.LocalUri);
@@ -205,6 +210,10 @@ namespace SeldaLor.Advertising.UI
                     // Transport the image.
                     var transport = new ImageTransport(source);
                     ImageTransportResult result = await transport.GetAsync();
+                    if (source != Source)
+                    {
+                        return;
+                    }
                     if (result.Exception == null)
                     {
                         _Image.Source = CreateBitmapImage(result.LocalUri);

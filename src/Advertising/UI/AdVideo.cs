@@ -112,11 +112,13 @@ namespace SeldaLor.Advertising.UI
             {
                 if (Source == null || string.IsNullOrEmpty(Source.AbsoluteUri))
                 {
+                    // A cleared video counts down no more.
+                    timer?.Stop();
                     await ClearVideo();
                 }
                 else
                 {
-                    CreateMedia(Source);
+                    CreateMedia(Source).Dispose();
                     _mediaplayerelement.Source = Source;
                     // Only one timer is ever created, and it is reused for later sources;
                     // videotime is not reset here.

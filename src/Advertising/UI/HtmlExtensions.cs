@@ -43,19 +43,17 @@ namespace SeldaLor.Advertising.UI {
             // catching.
             return Task.Run(async () => {
                 try {
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
 
                     IBuffer buffer = await client.GetBufferAsync(Uri);
                     StorageFolder folder = await ApplicationData.Current.LocalFolder.CreateFolderAsync(ImageCacheContainer.Folder, CreationCollisionOption.OpenIfExists);
 
-                    string uri = Uri.AbsoluteUri;
-                    // The extension is the text after the last dot of the absolute URI; for
-                    // .../banner.png the substring starts one past that dot and runs to the end,
-                    // giving png.
-                    string format = uri.Substring(uri.LastIndexOf(".") + 1, (uri.Length - uri.LastIndexOf(".") - 1));
+                    // The extension is that of the address's path, query left out: .../banner.png?v=2
+                    // gives .png, and a last segment with no dot gives none.
+                    string format = Path.GetExtension(Uri.AbsolutePath);
                     // Each download gets a fresh GUID, so FailIfExists below is not expected to
                     // meet an existing file.
-                    string fileName = Guid.NewGuid() + "." + format;
+                    string fileName = Guid.NewGuid() + format;
 
                     StorageFile file = await Utility.SaveBufferAsync(buffer, folder, fileName, CreationCollisionOption.FailIfExists);
                     if (file != null) {

@@ -3,8 +3,8 @@
  * local file and a last-use time. The first lookup loads the saved XML list from local app data
  * and keeps only entries used within seven days. It then deletes files in the cache folder that no
  * kept entry points to. Lookups match by Uri equality, and a hit through LookUpAsync renews that
- * entry's time. Append marks the list as changed, and the list is written back as XML when the app
- * suspends or reports an unhandled error while changes are pending.
+ * entry's time. Append and that renewal mark the list as changed, and the list is written back as
+ * XML when the app suspends or reports an unhandled error while changes are pending.
  */
 using System;
 using System.Collections.Generic;
@@ -20,13 +20,13 @@ namespace SeldaLor.Advertising.UI
     {
 
         /// <summary>
-        /// Set before loading starts, so only the first caller of WaitProcess triggers LoadAsync.
+        /// The load the first caller of WaitProcess starts; every caller awaits the same one.
         /// </summary>
-        private bool _IsLoaded;
+        private Task _Loading;
 
         /// <summary>
-        /// Set by Append and cleared after SaveAsync builds its XML; Save writes nothing while it
-        /// is false.
+        /// Set by Append and by a LookUpAsync hit, and cleared after SaveAsync has written its XML;
+        /// Save writes nothing while it is false.
         /// </summary>
         private bool _CacheChanged;
 
@@ -112,6 +112,7 @@ namespace SeldaLor.Advertising.UI
                         if (item != null && item.OriginalUri.Equals(uri))
                         {
                             item.Refresh();
+                            this._CacheChanged = true;
                             return item;
                         }
                     }
@@ -146,11 +147,14 @@ namespace SeldaLor.Advertising.UI
 
         private async Task WaitProcess()
         {
-            if (!this._IsLoaded)
+            lock (this._Items)
             {
-                this._IsLoaded = true;
-                await this.LoadAsync();
+                if (this._Loading == null)
+                {
+                    this._Loading = this.LoadAsync();
+                }
             }
+            await this._Loading;
         }
 
         /// <summary>
@@ -211,7 +215,7 @@ namespace SeldaLor.Advertising.UI
                     }
                     string str = dom.GetXml();
                     var localFolder = ApplicationData.Current.LocalFolder;
-                    Tools.Utility.SaveStringAsync(str, localFolder, ImageCacheContainer.CacheFile, CreationCollisionOption.ReplaceExisting).Start();
+                    Tools.Utility.SaveStringAsync(str, localFolder, ImageCacheContainer.CacheFile, CreationCollisionOption.ReplaceExisting).Wait();
                     this._CacheChanged = false;
                 }
                 catch

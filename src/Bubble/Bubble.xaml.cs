@@ -87,7 +87,7 @@ namespace SeldaLor.Bubble
             {
                 return;
             }
-            if (e.Delta.Translation.X > 1 || e.Delta.Translation.Y > 1)
+            if (System.Math.Abs(e.Delta.Translation.X) > 1 || System.Math.Abs(e.Delta.Translation.Y) > 1)
             {
                 _drag = true;
             }

@@ -22,6 +22,10 @@ namespace SeldaLor.Bubble
                         var tmp = spl[1].Split('.');
                         PwGold = tmp[0];
                     }
+                    else
+                    {
+                        PwGold = spl[1];
+                    }
                 }
             }
 

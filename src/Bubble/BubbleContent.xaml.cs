@@ -52,6 +52,11 @@ namespace SeldaLor.Bubble
 
                 this._bubbleOpened?.Invoke(null, true);
             }
+            else
+            {
+                // Not added: a later show tries again.
+                this._PopupContainer = null;
+            }
         }
 
         /// <summary>
@@ -97,6 +102,7 @@ namespace SeldaLor.Bubble
         private EventHandler<bool> _bubbleClosed;
         private void Close(bool value = true)
         {
+            BubbleBridge._closeAction -= BubbleEx__closeAction;
             if (this._PopupContainer != null)
             {
                 _bubbleClosed?.Invoke(null, value);

@@ -38,6 +38,7 @@ namespace SeldaLor.Game
             InitializeComponent();
 
             Loaded += H5_Loaded;
+            Unloaded += (sender, e) => PaymentManager2.AssetsChanged -= PaymentManager_AssetsChanged;
 
             PaymentManager2.AssetsChanged += PaymentManager_AssetsChanged;
         }
@@ -61,6 +62,9 @@ namespace SeldaLor.Game
 
         private void H5_Loaded(object sender, RoutedEventArgs e)
         {
+            // Unloaded let the static assets event go; loaded again, the game takes it anew, once.
+            PaymentManager2.AssetsChanged -= PaymentManager_AssetsChanged;
+            PaymentManager2.AssetsChanged += PaymentManager_AssetsChanged;
             webview.Navigate(_h5Uri);
         }
 
@@ -150,8 +154,16 @@ namespace SeldaLor.Game
                 return;
             }
 
-            var model = JsonConvert.DeserializeObject<CommandModel>(command);
-            // A JSON null yields no model, and the notification is ignored.
+            CommandModel model = null;
+            try
+            {
+                model = JsonConvert.DeserializeObject<CommandModel>(command);
+            }
+            catch (JsonException)
+            {
+            }
+            // A JSON null, or text that is not JSON, yields no model, and the notification is
+            // ignored.
             if (model == null)
             {
                 return;

@@ -19,12 +19,20 @@ namespace SeldaLor.Tests
             BubbleManager.BubbleOpened += (sender, e) => opened++;
 
             BubbleManager.ShowBubble();
+            var bubble = await Ui.Find<Button>("_Btn");
+            await Ui.Run(() => { bubble.PerformDrag(-5, -5); bubble.PerformClick(); });
+            Assert.Equal(0, opened);
             await Ui.Press("_Btn");
             var page = await Ui.Find<WebView>("_WebView", w => !string.IsNullOrEmpty(w.DocumentText));
 
             Assert.Equal(1, opened);
             Assert.Equal("/csd/index", page.Source.AbsolutePath);
             Assert.Contains("token=" + ApplicationManager2.Token, page.Source.Query);
+
+            var gold = new TaskCompletionSource<string>();
+            SeldaLor.Advertising.AdvertisingManager.BubbleIntegralWallFirePwChangeEvents += (sender, e) => gold.TrySetResult(e);
+            ((BubbleBridge)page.WebAllowedObjects["external"]).mgExchange("pwChange", "task-1,30");
+            Assert.Equal("30", await Ui.WithTimeout(gold.Task));
         }
 
         [Fact]
@@ -40,6 +48,7 @@ namespace SeldaLor.Tests
             await Ui.Run(() => launcher.Load(new AuthenticationNavigationCommand(), BackendHost.Backend.BaseUrl + "/page/game"));
             var game = await Ui.Find<WebView>("webview", w => !string.IsNullOrEmpty(w.DocumentText));
             await Ui.Run(() => game.PostMessage("advertisement"));
+            await Ui.Run(() => game.PostMessage("ready"));
             await Ui.Run(() => game.PostMessage("{\"DigitalGoodsKey\":\"gem-10\",\"OnlyMS\":\"1\"}"));
 
             Assert.Equal("/page/game", game.Source.AbsolutePath);

@@ -57,7 +57,7 @@ namespace SeldaLor {
                 return "";
 
             foreach (var variable in this.GetType().GetProperties())
-                str += string.Format("Name: {0}, Value: {1} \n", variable.Name, variable.GetValue(this).ToString());
+                str += string.Format("Name: {0}, Value: {1} \n", variable.Name, variable.GetValue(this));
 
             return str;
         }

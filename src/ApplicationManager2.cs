@@ -168,7 +168,7 @@ namespace SeldaLor
             if (string.IsNullOrWhiteSpace(appKey))
             {
                 ExceptionHelper.ShowErrorAndDebug("appKey must not be null");
-                throw new System.ArgumentException("appKey", "appKey must not be null, empty, or consists only of white-space characters.");
+                throw new System.ArgumentException("appKey must not be null, empty, or consists only of white-space characters.", "appKey");
             }
 
             return Task.Run<IAsyncResult>(async () =>
@@ -343,30 +343,37 @@ namespace SeldaLor
                 {
                     // The store request is dispatched to the main view's UI thread and not
                     // awaited. The method returns, and uploads logs, before the rating dialog
-                    // finishes, and the try block covers only the scheduling.
+                    // finishes; the outer try covers the scheduling, the inner one the request.
                     Windows.ApplicationModel.Core.CoreApplication.MainView.CoreWindow.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, async () =>
                     {
-                        var storeContext = StoreContext.GetDefault();
-                        StoreSendRequestResult result = await StoreRequestHelper.SendRequestAsync(storeContext, 16, String.Empty);
-                        if (result.ExtendedError == null)
+                        try
                         {
-                            if (result.Response != null)
+                            var storeContext = StoreContext.GetDefault();
+                            StoreSendRequestResult result = await StoreRequestHelper.SendRequestAsync(storeContext, 16, String.Empty);
+                            if (result.ExtendedError == null)
                             {
-                                // Success is inferred from the raw response text containing both
-                                // "success" and "status", not from parsed fields.
-                                if (result.Response.Contains("success") && result.Response.Contains("status"))
+                                if (result.Response != null)
                                 {
-                                    Log.Debug(Info.Key + "<>" + AuthenticationManager2.UserProfile.Id);
-                                    Dictionary<string, string> parms = new Dictionary<string, string>
-                                {
-                                    { "token", Token }, { "appkey", Info.Key }, { "customerkey", AuthenticationManager2.UserProfile.Id }
-                                };
-                                    // The backend is told about the rating before the event fires,
-                                    // and the event is raised with a null sender.
-                                    await HttpPost.PostAsync(UrlInvariant.RatingReviewUrl, parms);
-                                    RatingReviewEvents?.Invoke(null, new RatingReviewEventArgs("success", Token, Info.Key, AuthenticationManager2.UserProfile.Id));
+                                    // Success is inferred from the raw response text containing both
+                                    // "success" and "status", not from parsed fields.
+                                    if (result.Response.Contains("success") && result.Response.Contains("status"))
+                                    {
+                                        Log.Debug(Info.Key + "<>" + AuthenticationManager2.UserProfile.Id);
+                                        Dictionary<string, string> parms = new Dictionary<string, string>
+                                    {
+                                        { "token", Token }, { "appkey", Info.Key }, { "customerkey", AuthenticationManager2.UserProfile.Id }
+                                    };
+                                        // The backend is told about the rating before the event fires,
+                                        // and the event is raised with a null sender.
+                                        await HttpPost.PostAsync(UrlInvariant.RatingReviewUrl, parms);
+                                        RatingReviewEvents?.Invoke(null, new RatingReviewEventArgs("success", Token, Info.Key, AuthenticationManager2.UserProfile.Id));
+                                    }
                                 }
                             }
+                        }
+                        catch (Exception ex)
+                        {
+                            await ExceptionHelper.ShowError("好评时出现异常", ex);
                         }
                     });
                 }

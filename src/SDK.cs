@@ -263,6 +263,7 @@ namespace SeldaLor
     {
         internal InitAsyncResult(AsyncError2 error)
         {
+            this.Error = error;
         }
 
         internal InitAsyncResult(IList<Payment.PaymentAsset> assets, IList<Advertising.AdReward2> adRewards, AsyncError2 error)
@@ -382,7 +383,7 @@ namespace SeldaLor
                 {
                     if (!String.IsNullOrWhiteSpace(store.DigitalGoodsKey) && 0 < store.DigitalGoodsCount)
                     {
-                        b.Append("&goodskey=").Append(System.Uri.EscapeUriString(store.DigitalGoodsKey)).Append("&goodsnum=").Append(store.DigitalGoodsCount.ToString());
+                        b.Append("&goodskey=").Append(System.Uri.EscapeDataString(store.DigitalGoodsKey)).Append("&goodsnum=").Append(store.DigitalGoodsCount.ToString());
                     }
                 }
 

@@ -79,7 +79,7 @@ namespace SeldaLor.Utilities
         {
             get
             {
-                return "2. 8. 4.1";
+                return "2.8.4.1";
             }
         }
 
@@ -287,11 +287,9 @@ namespace SeldaLor.Utilities
             else
             {
                 ApplicationView appView = ApplicationView.GetForCurrentView();
-                // Offset plus size gives the far edge of the visible area, e.g. X 0 and Width 1280
-                // give 1280, while a non-zero offset makes the value larger than the visible
-                // width.
-                _ViewWidth = appView.VisibleBounds.X + appView.VisibleBounds.Width;
-                _ViewHeight = appView.VisibleBounds.Y + appView.VisibleBounds.Height;
+                // The visible area's own size, wherever the window stands on the screen.
+                _ViewWidth = appView.VisibleBounds.Width;
+                _ViewHeight = appView.VisibleBounds.Height;
             }
         }
 

@@ -1,9 +1,9 @@
 /*
  * Maps setting text to the AdType, AdMethod and CurrencyKind enums. Each converter first compares
- * against exact, case-sensitive names and otherwise parses the text as an integer index with its
- * own fixed numbering. Convert<T> picks the converter from the requested type. Unknown numbers and
- * unsupported types raise InvalidCastException, and text that is neither a name nor a number fails
- * inside the integer parse.
+ * against the names, ignoring letter case where asked, and otherwise parses the text as an integer
+ * index with its own fixed numbering. Convert<T> picks the converter from the requested type.
+ * Unknown numbers and unsupported types raise InvalidCastException, and text that is neither a
+ * name nor a number fails inside the integer parse.
  */
 using System;
 using SeldaLor.Advertising;
@@ -24,17 +24,17 @@ namespace SeldaLor.Utilities
         /// <returns></returns>
         internal static AdType ToAdType(string value, bool ignoreCase)
         {
-            // Comparison is ordinal and case-sensitive, so "banner" falls through to the numeric
-            // parse and fails there.
-            if (value=="Banner")
+            // Comparison is ordinal and, unless ignoreCase is set, case-sensitive: then "banner"
+            // falls through to the numeric parse and fails there.
+            if (Same(value, "Banner", ignoreCase))
             {
                 return AdType.Banner;
             }
-            else if (value=="FullScreen")
+            else if (Same(value, "FullScreen", ignoreCase))
             {
                 return AdType.FullScreen;
             }
-            else if (value=="Interstitial")
+            else if (Same(value, "Interstitial", ignoreCase))
             {
                 return AdType.Interstitial;
             }
@@ -59,11 +59,11 @@ namespace SeldaLor.Utilities
 
         internal static AdMethod ToAdMethod(string value, bool ignoreCase)
         {
-            if (value == "Store")
+            if (Same(value, "Store", ignoreCase))
             {
                 return AdMethod.Store;
             }
-            else if (value == "Web")
+            else if (Same(value, "Web", ignoreCase))
             {
                 return AdMethod.Web;
             }
@@ -85,11 +85,11 @@ namespace SeldaLor.Utilities
 
         internal static CurrencyKind ToCurrency(string value, bool ignoreCase)
         {
-            if (value=="CNY")
+            if (Same(value, "CNY", ignoreCase))
             {
                 return CurrencyKind.CNY;
             }
-            else if (value=="USD")
+            else if (Same(value, "USD", ignoreCase))
             {
                 return CurrencyKind.USD;
             }
@@ -107,6 +107,11 @@ namespace SeldaLor.Utilities
                         throw new InvalidCastException();
                 }
             }
+        }
+
+        private static bool Same(string value, string name, bool ignoreCase)
+        {
+            return string.Equals(value, name, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal);
         }
 
         /// <summary>

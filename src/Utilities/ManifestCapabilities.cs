@@ -2,9 +2,8 @@
  * Reads the installed package manifest to check for the internet-client capability and for a
  * content URI include rule matching the SDK host pattern, storing what it finds in static flags.
  * ValidateCapabilitiesAsync runs that read once on the thread pool, throws when the internet
- * capability is missing, and otherwise marks validation done and signals an event. WaitProcess
- * blocks its callers on that event, so it returns only after a validation that passed; if
- * validation throws, the event stays unset and waiters keep waiting.
+ * capability is missing, and otherwise marks validation done; either way it signals an event.
+ * WaitProcess blocks its callers on that event, so it returns once a validation has ended.
  */
 using System;
 using System.Threading;
@@ -42,8 +41,8 @@ namespace SeldaLor.Utilities
 
         private static bool _CapabilitiesAreValidated = false;
         /// <summary>
-        /// Starts unset and is set only after a passing validation; being manual-reset, it then
-        /// releases every current and later waiter.
+        /// Starts unset and is set when a validation ends, passed or not; being manual-reset, it
+        /// then releases every current and later waiter.
         /// </summary>
         private static ManualResetEvent syncEvent = new ManualResetEvent(false);
 
@@ -174,14 +173,15 @@ namespace SeldaLor.Utilities
                     return;
                 }
 
+                Exception readError = null;
                 try
                 {
-                    // Blocks this pool thread until the manifest read finishes; any read or parse
-                    // failure is swallowed, so the checks below see whatever flags were set before
-                    // it failed.
+                    // Blocks this pool thread until the manifest read finishes; a read or parse
+                    // failure is kept for the error below, which sees whatever flags were set
+                    // before it failed.
                     ReadManifestAsync().Wait();
                 } 
-                catch { }
+                catch (Exception ex) { readError = ex; }
 
                 string notFounds = "";
                 // The internet capability is the only one checked; its absence leads to the
@@ -193,7 +193,8 @@ namespace SeldaLor.Utilities
 
                 if (!string.IsNullOrWhiteSpace(notFounds))
                 {
-                    throw new Exception("Required capabilities are missing from manifest (Package.appxmanifest): " + notFounds);
+                    syncEvent.Set();
+                    throw new Exception("Required capabilities are missing from manifest (Package.appxmanifest): " + notFounds, readError);
                 }
 
                 // Reached only when the check passes; later calls return at the top without

@@ -24,7 +24,7 @@ namespace SeldaLor.Utilities
         /// <returns>True, the address is a valid email address. False, the address is not a valid email address.</returns>
         internal static bool IsValidEmail(this string address)
         {
-            return new Regex(@"^[A-Z0-9a-z._%+-]+@([0-9a-zA-Z][-\w]*[0-9a-zA-Z]\.)+[A-Za-z]{2,4}$").IsMatch(address);
+            return new Regex(@"^[A-Z0-9a-z._%+-]+@([0-9a-zA-Z]([-\w]*[0-9a-zA-Z])?\.)+[A-Za-z]{2,}$").IsMatch(address);
         }
 
         /// <summary>

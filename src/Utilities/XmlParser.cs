@@ -69,9 +69,9 @@ namespace SeldaLor.Utilities
 
             var assetsList = ParseAssets(root.SelectSingleNode("Assets"));
             var rewardsList = ParseRewards(root.SelectSingleNode("Rewards"));
-            ApplicationManager2.Token = initToken;
-            // The Debug element is required; it is read last, after the token has been stored.
+            // The Debug element is required; it is read before the token is stored.
             ApplicationManager2.Debug = root.SelectSingleNode("Debug").InnerText;
+            ApplicationManager2.Token = initToken;
             return new InitAsyncResult(assetsList, rewardsList, null);
         }
 

@@ -156,8 +156,7 @@ namespace SeldaLor.StandIn
             var content = string.Join("&", pairs.Where(p => p != sign).Select(p => p.Split('=', 2))
                 .Select(p => p[0] + "=" + WebUtility.UrlEncode(WebUtility.UrlDecode(p.Length > 1 ? p[1] : ""))).OrderBy(p => p.Split('=')[0]));
             using var hmac = new HMACSHA1(Encoding.UTF8.GetBytes(appKey + BaseUrl + path));
-            // The SDK appends its Base64 sign as it is, so a '+' in it is not a space here.
-            return Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(content))) == sign.Substring(5);
+            return Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(content))) == WebUtility.UrlDecode(sign.Substring(5));
         }
 
         static string Error(int code, string message) => $"<Error Code=\"{code}\" Message=\"{Esc(message)}\"/>";

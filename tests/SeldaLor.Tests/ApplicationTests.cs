@@ -43,6 +43,7 @@ namespace SeldaLor.Tests
 
             Assert.True(ApplicationManager.SetupCompletedSuccessfully);
             Assert.NotNull(ApplicationManager.Info.PackageName);
+            Assert.Contains("Name: PackageName, Value:  \n", new AppInformation().ToString());
         }
 
         [Fact]

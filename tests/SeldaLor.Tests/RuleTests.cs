@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Net;
 using SeldaLor.Advertising;
 using SeldaLor.Payment;
 using SeldaLor.Service.Http;
@@ -69,6 +71,32 @@ namespace SeldaLor.Tests
 
             Assert.Null(data.CreateUri());
             Assert.Throws<ArgumentOutOfRangeException>(() => new StoreNavigationCommand { DigitalGoodsCount = 0 });
+        }
+
+        [Fact]
+        public void TheSignReadFromTheQueryIsTheOneSigned()
+        {
+            for (int i = 0; i < 40; i++)
+            {
+                var data = new HttpRequestData("http://127.0.0.1/x");
+                data.HttpArgs.Add(new HttpArg("Value", i.ToString()));
+                var pairs = data.CreateUri().Query.TrimStart('?').Split('&').Select(p => p.Split('=', 2)).ToList();
+                var args = pairs.Where(p => p[0] != "sign").Select(p => new HttpArg(p[0], WebUtility.UrlDecode(p[1]))).ToList();
+
+                Assert.Equal(new HttpSignature(args, ApplicationManager2.Info.Key + "http://127.0.0.1/x").Sign(), WebUtility.UrlDecode(pairs.Single(p => p[0] == "sign")[1]));
+            }
+        }
+
+        [Fact]
+        public void NamesAndMailAddressesAreReadAsPeopleWriteThem()
+        {
+            Assert.Equal(AdType.Banner, EnumConverter.Convert<AdType>("banner", true));
+            Assert.Equal(CurrencyKind.USD, EnumConverter.Convert<CurrencyKind>("usd", true));
+            Assert.Throws<FormatException>(() => EnumConverter.Convert<AdType>("banner", false));
+
+            Assert.True(StrHelper.IsValidEmail("me@mail.example.studio"));
+            Assert.True(StrHelper.IsValidEmail("me@x.example.com"));
+            Assert.False(StrHelper.IsValidEmail("me@example"));
         }
     }
 }

@@ -13,7 +13,7 @@ namespace SeldaLor.Service.Http
         {
             if (string.IsNullOrEmpty(key))
             {
-                throw new ArgumentException("key", "key must not be null or an empty string.");
+                throw new ArgumentException("key must not be null or an empty string.", "key");
             }
 
             this.Key = key;
@@ -26,7 +26,7 @@ namespace SeldaLor.Service.Http
         {
             if (string.IsNullOrEmpty(key))
             {
-                throw new ArgumentException("key", "key must not be null or an empty string.");
+                throw new ArgumentException("key must not be null or an empty string.", "key");
             }
 
             if (body == null)

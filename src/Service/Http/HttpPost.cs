@@ -1,8 +1,8 @@
 /*
  * Sends form posts whose body is encoded as application/x-www-form-urlencoded key=value pairs.
  * PostAsync awaits the request and returns nothing to the caller. Post blocks the calling thread
- * until the response arrives and returns the body text. Both create a new HttpClient per call and
- * report failures through ExceptionHelper instead of throwing.
+ * until the response arrives and returns the body text. Both create a new HttpClient per call,
+ * dispose it with the response, and report failures through ExceptionHelper instead of throwing.
  */
 using SeldaLor.Tools;
 using System;
@@ -22,10 +22,10 @@ namespace SeldaLor.Service.Http
         {
             try
             {
-                HttpClient http = new HttpClient();
+                using HttpClient http = new HttpClient();
                 var content = new FormUrlEncodedContent(data);
                 // 使用FormUrlEncodedContent，会把form表单的键值对按照 key=value格式组织起来
-                var response = await http.PostAsync(url, content);
+                using var response = await http.PostAsync(url, content);
                 // 先拿到响应头信息
                 if (response.IsSuccessStatusCode)
                 {
@@ -47,10 +47,10 @@ namespace SeldaLor.Service.Http
             string result = "";
             try
             {
-                HttpClient http = new HttpClient();
+                using HttpClient http = new HttpClient();
                 var content = new FormUrlEncodedContent(data);
                 // 使用FormUrlEncodedContent，会把form表单的键值对按照 key=value格式组织起来
-                var response =  http.PostAsync(url, content).GetAwaiter().GetResult();
+                using var response =  http.PostAsync(url, content).GetAwaiter().GetResult();
                 // 先拿到响应头信息
                 if (response.IsSuccessStatusCode)
                 {

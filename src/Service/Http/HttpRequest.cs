@@ -124,9 +124,10 @@ namespace SeldaLor.Service.Http
                     requestData.HttpArgs.Add(new HttpArg("Token", ApplicationManager2.Token));
                 }
 
-                // Each call builds its own client, so the appkey and per-request headers added to
-                // DefaultRequestHeaders are not carried over from an earlier call.
-                _HttpClient = new HttpClient();
+                // Each call builds its own client, disposed when the call ends, so the appkey and
+                // per-request headers added to DefaultRequestHeaders are not carried over from an
+                // earlier call.
+                using HttpClient client = _HttpClient = new HttpClient();
                 _HttpClient.DefaultRequestHeaders.Add
                 (
                     "appkey",
@@ -158,7 +159,7 @@ namespace SeldaLor.Service.Http
                     // EnsureSuccessStatusCode throws on a non-success status. The catch below
                     // therefore sees either no response (the send itself failed) or a response
                     // that carries the failing status.
-                    response = await _HttpClient.GetAsync(uri);
+                    response = await _HttpClient.GetAsync(uri, _cancellationTokenSource.Token);
                     response.EnsureSuccessStatusCode();
                 }
                 catch (Exception ex)
@@ -217,6 +218,10 @@ namespace SeldaLor.Service.Http
                     (
                         new AsyncError2(ex.HResult, ex.Message, ex)
                     );
+                }
+                finally
+                {
+                    response.Dispose();
                 }
 
             });

@@ -158,7 +158,7 @@ namespace SeldaLor.Service.Http
                 string sign = signature.Sign();
                 if (!urlBuilder.ToString().Contains("&sign="))
                 {
-                    urlBuilder.Append("&sign=").Append(sign);
+                    urlBuilder.Append("&sign=").Append(Uri.EscapeDataString(sign));
                 }
 
                 return new Uri(urlBuilder.ToString(), UriKind.Absolute);

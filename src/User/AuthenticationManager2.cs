@@ -154,8 +154,8 @@ namespace SeldaLor.User
                     Log.DebugLogin(_IsOpened.ToString());
 
                     // A second call while a flow is open works as a toggle: it closes the in-app
-                    // control and reports the stored browser callback with the detected change,
-                    // rather than opening a new screen.
+                    // control and reports the stored browser callback and its own with the
+                    // detected change, rather than opening a new screen.
                     if (_IsOpened)
                     {
                         if (_SignInControl != null)
@@ -168,6 +168,7 @@ namespace SeldaLor.User
                             FireAuthenticationCallback(_Callback, new AuthenticationAsyncResult2(DetectType(), null));
                             _Callback = null;
                         }
+                        FireAuthenticationCallback(callback, new AuthenticationAsyncResult2(DetectType(), null));
                         _IsOpened = false;
                     }
                     else
@@ -222,6 +223,7 @@ namespace SeldaLor.User
                             FireAuthenticationCallback(_Callback, new AuthenticationAsyncResult2(DetectType(), null));
                             _Callback = null;
                         }
+                        FireAuthenticationCallback(callback, new AuthenticationAsyncResult2(DetectType(), null));
                         _IsOpened = false;
                     }
                     else
@@ -279,7 +281,6 @@ namespace SeldaLor.User
             }
             catch (Exception ex)
             {
-                ExceptionHelper.ShowError("登陆有问题", ex);
                 CoreApplication.MainView.Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, () =>
                 {
                     ExceptionHelper.ShowError("登陆有问题", ex);
@@ -292,9 +293,9 @@ namespace SeldaLor.User
         }
 
         /// <summary>
-        /// Builds the newer control inside the command's parent container and loads the command
-        /// into it. Here the callback is passed on only to the browser fallback or fired on
-        /// failure, and _IsOpened is not set by this method.
+        /// Builds the newer control inside the command's parent container, loads the command into
+        /// it and shows it as AuthenticateInApp does: the control's result reaches the callback,
+        /// and _IsOpened is set while it is open.
         /// </summary>
         private static async void NewAuthenticateInApp(
             [In] INavigationCommand command,
@@ -377,9 +378,12 @@ namespace SeldaLor.User
             {
                 var authenticationService = new AuthenticationService();
                 AsyncResult result = await authenticationService.GetUserProfileAsync();
-
-                // Cleared only after the service call returns, so a call made during the await
-                // still sees the flow as open.
+                // A call made during the await still saw the flow as open: it has reported this
+                // callback already, and one it stored since is left for its own flow.
+                if (_Callback != callback)
+                {
+                    return;
+                }
                 _IsOpened = false;
 
                 if (result.IsCompleted)
@@ -475,6 +479,7 @@ namespace SeldaLor.User
             // Deletes the old file and ignores errors, then builds an OAuth root holding an
             // optional User element and one ComboUser element per saved pair. The XML text is
             // protected for the current user and written with ReplaceExisting.
+            // Not resumed on the caller's context: CachedUserId and UpdateCacheUserId block it.
             await Task.Run(async () =>
             {
                 try
@@ -532,7 +537,7 @@ namespace SeldaLor.User
                 await Utility.SaveBufferAsync(buff, folder, OAuthFile, CreationCollisionOption.ReplaceExisting);
 
                 folder = null;
-            });
+            }).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -592,7 +597,7 @@ namespace SeldaLor.User
                             UserList.Add(new KeyValuePair<string, string>(a, p));
                         }
                     }
-                });
+                }).ConfigureAwait(false);
 
             }
             catch

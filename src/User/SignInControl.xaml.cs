@@ -277,13 +277,14 @@ namespace SeldaLor.User
             }
             var systemNavigationManager = SystemNavigationManager.GetForCurrentView();
             systemNavigationManager.BackRequested -= OnBackRequested;
-            // A running countdown is cancelled on unload and Get Code is enabled again, so the
-            // button is usable if the control is shown again.
+            // A running countdown is cancelled on unload and Get Code shows its label and is
+            // enabled again, so the button is usable if the control is shown again.
             if (_GetCodeTimer.IsEnabled)
             {
                 _LastDateTime = DateTime.UtcNow;
                 _ElapsedTime = 0;
                 _GetCodeTimer.Stop();
+                btnGetCode.Content = this.pathEmail.Visibility == Visibility.Visible ? "Get Code" : "获取验证码";
                 btnGetCode.IsEnabled = true;
             }
         }
@@ -550,31 +551,30 @@ namespace SeldaLor.User
         /// Every route into registration first asks the server whether registration is allowed and
         /// stays on the sign-in panel if it is not.
         /// </summary>
-        private void OnPhoneSignUpClick(object sender, RoutedEventArgs e)
+        private async void OnPhoneSignUpClick(object sender, RoutedEventArgs e)
         {
-            if (!isAllowRegister())
+            if (!await isAllowRegister())
             {
                 return;
             }
             BeginSwitch(PhoneSignUpPanel, SignInPanel, false);
         }
-        private void OnNormalSignUpTapped(object sender, TappedRoutedEventArgs e)
+        private async void OnNormalSignUpTapped(object sender, TappedRoutedEventArgs e)
         {
-            if (!isAllowRegister())
+            if (!await isAllowRegister())
             {
                 return;
             }
             BeginSwitch(NormalSignUpPanel, SignInPanel, false);
         }
         /// <summary>
-        /// Waits synchronously for AllowRegisterAsync on the calling thread, so callers get a plain
-        /// bool. A refusal is written to the sign-in panel's banner, which is the panel all callers
-        /// start from.
+        /// Awaits AllowRegisterAsync, leaving the UI thread free meanwhile. A refusal is written to
+        /// the sign-in panel's banner, which is the panel all callers start from.
         /// </summary>
-        private bool isAllowRegister()
+        private async Task<bool> isAllowRegister()
         {
             AuthenticationService serv = new AuthenticationService();
-            AsyncResult result = serv.AllowRegisterAsync().GetAwaiter().GetResult();
+            AsyncResult result = await serv.AllowRegisterAsync();
             if (result.IsCompleted)
             {
                 return true;
@@ -671,10 +671,10 @@ namespace SeldaLor.User
         /// Adds the whole seconds spent suspended to the countdown. For example, suspended at 20
         /// elapsed seconds and resumed 50.7 s later gives 70, which is over 60, so the countdown
         /// ends at once. Resumed after 30 s it gives 50, and the next tick shows 9. After that it
-        /// always reloads the profile synchronously and rebuilds the panels with PrepareUI, with
-        /// the loading overlay shown.
+        /// always reloads the profile, awaited with the UI thread free, and rebuilds the panels
+        /// with PrepareUI, with the loading overlay shown.
         /// </summary>
-        private void OnResuming(object sender, object args)
+        private async void OnResuming(object sender, object args)
         {
             //验证码倒计时
             if (_GetCodeTimer.IsEnabled)
@@ -687,14 +687,14 @@ namespace SeldaLor.User
                     {
                         this._ElapsedTime = 0;
                         _GetCodeTimer.Stop();
-                        btnGetCode.Content = "获取验证码";
+                        btnGetCode.Content = this.pathEmail.Visibility == Visibility.Visible ? "Get Code" : "获取验证码";
                         btnGetCode.IsEnabled = true;
                     }
                 }
             }
             ShowLoadingBar();
             AuthenticationService serv = new AuthenticationService();
-            serv.GetUserProfileAsync().Wait();
+            await serv.GetUserProfileAsync();
             PrepareUI();
             HideLoadingBar();
         }
@@ -1124,7 +1124,7 @@ namespace SeldaLor.User
         /// </summary>
         private async void btnTouristSignIn_Click(object sender, RoutedEventArgs e)
         {
-            if (!isAllowRegister())
+            if (!await isAllowRegister())
             {
                 return;
             }
@@ -1237,9 +1237,9 @@ namespace SeldaLor.User
         /// After the registration check, it requests the sign-in URL. The continuation is not bound
         /// to the UI thread, so SetPriviniaVisiable marshals its work to the main view's dispatcher.
         /// </summary>
-        private void btnZhiSignUp_Tapped(object sender, TappedRoutedEventArgs e)
+        private async void btnZhiSignUp_Tapped(object sender, TappedRoutedEventArgs e)
         {
-            if (!isAllowRegister())
+            if (!await isAllowRegister())
             {
                 return;
             }
@@ -1300,7 +1300,7 @@ namespace SeldaLor.User
             }
             // This second status string hides the web panel and returns to the overlay without
             // signing in.
-            if (zhijistatus == "LOGIN _CANCEL")
+            if (zhijistatus == "LOGIN_CANCEL")
             {
                 this.PriviniaSigninPanel.Visibility = Visibility.Collapsed;
             }

@@ -63,6 +63,33 @@ namespace SeldaLor.Tests
         }
 
         [Fact]
+        public async Task AScreenOpenedTwiceClosesAndBothCallsAreAnswered()
+        {
+            await BackendHost.SetupAsync();
+
+            var first = AuthenticationManager2.AuthenticateAsync().AsTask();
+            var webPanel = await Ui.Find<Grid>("PriviniaSigninPanel");
+            await Ui.Run(() => { webPanel.Visibility = Visibility.Visible; ((WebView)Ui.Root.FindName("WebView")).PostMessage("{\"msg\":\"LOGIN_CANCEL\"}"); });
+            Assert.Equal(Visibility.Collapsed, webPanel.Visibility);
+            var second = AuthenticationManager2.AuthenticateAsync().AsTask();
+
+            Assert.True((await Ui.WithTimeout(first)).IsCompleted);
+            Assert.True((await Ui.WithTimeout(second)).IsCompleted);
+        }
+
+        [Fact]
+        public async Task TheCachedUserIdIsReadAndUpdatedFromTheUiThread()
+        {
+            await BackendHost.SetupAsync();
+            string id = null;
+
+            var done = Ui.Run(() => { id = AuthenticationManager2.CachedUserId; AuthenticationManager2.UpdateCacheUserId("someone"); AuthenticationManager2.UpdateCacheUserId(id); });
+
+            Assert.Same(done, await Task.WhenAny(done, Task.Delay(10000)));
+            Assert.Equal(id, AuthenticationManager2.CachedUserId);
+        }
+
+        [Fact]
         public async Task NewQuickAccountIsMadeAndSignedIn()
         {
             await BackendHost.SetupAsync();

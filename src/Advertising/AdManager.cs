@@ -67,7 +67,7 @@ namespace SeldaLor.Advertising
             Save(null);
         }
 
-        internal Task<KeyValuePair<Advertisement, AdErrorArgs>> GetAdvertisementsync(string adUnitId)
+        internal Task<KeyValuePair<Advertisement, AdErrorArgs>> GetAdvertisementAsync(string adUnitId)
         {
             return Task.Run(async () =>
             {
@@ -90,7 +90,7 @@ namespace SeldaLor.Advertising
                         AdErrorArgs.MakeArgs(AdErrorKind.Unknown, "Unknown error occured when get advertisement."));
                 }
 
-                return await unit.GetAdsync();
+                return await unit.GetAdAsync();
             });
 
 
@@ -143,10 +143,10 @@ namespace SeldaLor.Advertising
                             root.AppendChild(node);
                     }
                     String content = xmlDoc.GetXml();
-                    var tmpFolder = ApplicationData.Current.LocalFolder;
+                    var folder = ApplicationData.Current.LocalFolder;
 
                     //这个地方需要同步等待, 否则当进入OnSuspending时, 这个地方还没有执行完成.
-                    Utility.SaveStringAsync(content, tmpFolder, AdsFile, CreationCollisionOption.ReplaceExisting).Wait();
+                    Utility.SaveStringAsync(content, folder, AdsFile, CreationCollisionOption.ReplaceExisting).Wait();
                     _CacheChanged = false;
                 }
                 catch { }
@@ -159,13 +159,13 @@ namespace SeldaLor.Advertising
             {
                 try
                 {
-                    var tmpFolder = ApplicationData.Current.LocalFolder;
-                    var xml = await Utility.LoadStringAsync(tmpFolder, AdsFile);
+                    var folder = ApplicationData.Current.LocalFolder;
+                    var xml = await Utility.LoadStringAsync(folder, AdsFile);
                     if (xml != null)
                     {
-                        XmlDocument xd = new XmlDocument();
-                        xd.LoadXml(xml);
-                        var nodes = xd.DocumentElement.SelectNodes("AdUnit");
+                        XmlDocument document = new XmlDocument();
+                        document.LoadXml(xml);
+                        var nodes = document.DocumentElement.SelectNodes("AdUnit");
                         foreach (IXmlNode node in nodes)
                         {
                             var adUnit = AdUnit.FromXml(node);

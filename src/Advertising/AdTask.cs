@@ -49,7 +49,7 @@ namespace SeldaLor.Advertising
         {
             try
             {
-                var paths = Directory.GetDirectories(string.Format(path, appurl));
+                Directory.GetDirectories(string.Format(path, appurl));
                 return true;
             }
             catch (System.UnauthorizedAccessException)
@@ -73,25 +73,25 @@ namespace SeldaLor.Advertising
             }
             catch { }
             var urlString = AppUrls;
-            int[] arr;
+            int[] order;
             if (guid != null)
             {
                 // The folder name becomes the braced uppercase GUID form, whatever the case or
                 // braces of the input.
                 urlString = guid.Value.ToString("B").ToUpper();
-                arr = new[] { 5, 1, 2, 3, 4 };
+                order = new[] { 5, 1, 2, 3, 4 };
             }
             else
             {
-                arr = new[] { 5, 3, 4, 1, 2 };
+                order = new[] { 5, 3, 4, 1, 2 };
             }
 
-            // The loop visits the first four entries of arr. With a GUID the order is UWPLocal,
+            // The loop visits the first four entries of order. With a GUID the order is UWPLocal,
             // WP8Local, WP8SDCard, WP81Local; otherwise it is UWPLocal, WP81Local, WP81SDCard,
             // WP8Local. Each probe overwrites IsCompleted, so it stays false unless one succeeds.
             for (int i = 0; i < 4; i++)
             {
-                switch (arr[i])
+                switch (order[i])
                 {
                     case 1:
                         IsCompleted = DetectCore(WP8Local, urlString);

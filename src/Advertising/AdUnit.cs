@@ -1,6 +1,6 @@
 /*
  * Manages one ad slot as a two-ad buffer: _CurrentAd is the ad being shown and _NextAd is a
- * prefetched one. GetAdsync promotes the prefetched ad, fetching first if none is ready, then
+ * prefetched one. GetAdAsync promotes the prefetched ad, fetching first if none is ready, then
  * starts another fetch in the background. RequestAdAsync fills _NextAd from the service,
  * downloading images where needed, and notifies AdManager when the buffered ad differs. ToXml and
  * FromXml persist the slot with the ad that would be served next, so a restored unit serves it on
@@ -20,7 +20,7 @@ namespace SeldaLor.Advertising
     internal class AdUnit
     {
         /// <summary>
-        /// Set for the span of a service call so that GetAdsync refuses overlapping requests.
+        /// Set for the span of a service call so that GetAdAsync refuses overlapping requests.
         /// </summary>
         private bool _IsLoading = false;
         private Advertisement _CurrentAd = null;
@@ -52,7 +52,7 @@ namespace SeldaLor.Advertising
         }
 
         /// <summary>
-        /// Writes the ad GetAdsync would serve next, preferring _NextAd over _CurrentAd. Returns
+        /// Writes the ad GetAdAsync would serve next, preferring _NextAd over _CurrentAd. Returns
         /// null when the slot has no ad or any step throws, for example on a null Source.
         /// </summary>
         internal IXmlNode ToXml(XmlDocument doc)
@@ -107,7 +107,7 @@ namespace SeldaLor.Advertising
                 if (adElement != null)
                 {
                     // The stored ad is rebuilt as an ImageAd and placed in _NextAd, so the next
-                    // GetAdsync call serves it without a service request.
+                    // GetAdAsync call serves it without a service request.
                     ImageAd ad = new ImageAd();
                     ad.Id = adElement.Attributes.GetNamedItem("Id").InnerText;
                     ad.Source = new Uri(adElement.Attributes.GetNamedItem("Source").InnerText);
@@ -127,14 +127,14 @@ namespace SeldaLor.Advertising
 
         /// <summary>
         /// Returns null on success and an error otherwise. The flag is raised before the task
-        /// starts, so a racing GetAdsync call already sees it.
+        /// starts, so a racing GetAdAsync call already sees it.
         /// </summary>
         private Task<AdErrorArgs> RequestAdAsync()
         {
             _IsLoading = true;
             return Task.Run<AdErrorArgs>(async () =>
             {
-                var unit = await new SeldaLor.Service.AdvertisingService().GetAdAsync(AdUnitId);
+                var unit = await new AdvertisingService().GetAdAsync(AdUnitId);
                 _IsLoading = false;
                 if (unit.IsCompleted)
                 {
@@ -194,7 +194,7 @@ namespace SeldaLor.Advertising
         /// Returns the ad to show with an optional error; a pair of (null, null) means a fetch is
         /// already running.
         /// </summary>
-        internal Task<KeyValuePair<Advertisement, AdErrorArgs>> GetAdsync()
+        internal Task<KeyValuePair<Advertisement, AdErrorArgs>> GetAdAsync()
         {
             return Task.Run<KeyValuePair<Advertisement, AdErrorArgs>>(async () =>
             {
@@ -236,9 +236,7 @@ namespace SeldaLor.Advertising
                 // leaving the caller to decide whether to show it.
                 if (this.StopFlag == 1)
                 {
-                    var ee = AdErrorArgs.MakeArgs(AdErrorKind.InvalidPrameters, "Flag");
-                    result = new KeyValuePair<Advertisement, AdErrorArgs>(availableAd, ee);
-                    return result;
+                    return new KeyValuePair<Advertisement, AdErrorArgs>(availableAd, AdErrorArgs.MakeArgs(AdErrorKind.InvalidPrameters, "Flag"));
                 }
                 return result;
             });
@@ -253,8 +251,8 @@ namespace SeldaLor.Advertising
             return Task.Run<AdErrorArgs>(async () =>
             {
                 var transport = new UI.ImageTransport(ad.Source);
-                var ag = await transport.GetAsync();
-                if (ag.Exception != null)
+                var result = await transport.GetAsync();
+                if (result.Exception != null)
                 {
                     return AdErrorArgs.MakeArgs(AdErrorKind.ServerError, new Exception("Can not get specified ad content."));
                 }
@@ -292,7 +290,7 @@ namespace SeldaLor.Advertising
                 return;
             }
 
-            if (_NextAd.Id ==_CurrentAd.Id)
+            if (_NextAd.Id == _CurrentAd.Id)
             {
                 return;
             }

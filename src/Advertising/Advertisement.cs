@@ -64,14 +64,14 @@ namespace SeldaLor.Advertising
             if(!DesignMode.DesignModeEnabled)
             {
                 //给service发送广告被显示的行为
-                var AdvertisingService = new SeldaLor.Service.AdvertisingService();
+                var service = new AdvertisingService();
                 // Not awaited, so Display returns without waiting for the report.
-                AdvertisingService.ShowAdAsync(AdvertPlaceKey, Key);
+                service.ShowAdAsync(AdvertPlaceKey, Key);
 
                 //如果是视频类型的广告，视频播放完成以后显示第二个广告，需要额外发送一次广告显示统计数据
                 if (Type == 3)
                 {
-                    AdvertisingService.ShowAdAsync(AdvertPlaceKey, Key2);
+                    service.ShowAdAsync(AdvertPlaceKey, Key2);
                 }
             }
         }
@@ -100,25 +100,25 @@ namespace SeldaLor.Advertising
         {
             // The sender's type name picks how to find the tapped element, and that element's Name
             // selects the creative, "first" by default.
-            string first = sender.GetType().Name;
-            string second = "first";
+            string senderType = sender.GetType().Name;
+            string creative = "first";
             if (e == null) return false;
             //都在实用FrameWorkElement.Name 来区分点击的第一个广告片和第二个
-            switch (first)
+            switch (senderType)
             {
                 case "AdVideo":
-                    second = (sender as UI.AdVideo).Name;
+                    creative = (sender as UI.AdVideo).Name;
                     break;
                 case "AdControl":
-                    string s = e.OriginalSource.GetType().Name;
+                    string sourceType = e.OriginalSource.GetType().Name;
                     //点到控件最下面黑边影响，不执行点击事件
-                    if (s == "Border" || s == "TextBlock" || s == "Grid") 
+                    if (sourceType == "Border" || sourceType == "TextBlock" || sourceType == "Grid") 
                         return false;
-                    else if (s == "Image")  //判断是否是Image, 最无奈办法
+                    else if (sourceType == "Image")  //判断是否是Image, 最无奈办法
                     {
                         // Climbs from the tapped Image to its parent Grid and then to the AdImage,
                         // whose Name tells the creatives apart.
-                        second = (((e.OriginalSource as Windows.UI.Xaml.Controls.Image)
+                        creative = (((e.OriginalSource as Windows.UI.Xaml.Controls.Image)
                                    .Parent as Windows.UI.Xaml.Controls.Grid).Parent as UI.AdImage).Name;  //剥洋葱
                     }
                     else
@@ -130,22 +130,20 @@ namespace SeldaLor.Advertising
 
             // A Name of exactly "second" selects Method2, Link2, MarketStoreUrl2, MarketWebUrl2
             // and Key2; any other name selects the unnumbered fields.
-            var method = (second == "second") ? Method2 : Method;
-            var link = string.Empty;
-            link = (second == "second") ? Link2?.ToString() : Link?.ToString();
+            var method = (creative == "second") ? Method2 : Method;
+            var link = (creative == "second") ? Link2 : Link;
 
-            var storeLink = (second == "second") ? MarketStoreUrl2 : MarketStoreUrl;
-            var webMarketLink = (second == "second") ? MarketWebUrl2 : MarketWebUrl;
+            var storeLink = (creative == "second") ? MarketStoreUrl2 : MarketStoreUrl;
+            var webMarketLink = (creative == "second") ? MarketWebUrl2 : MarketWebUrl;
 
             //给service发送广告被点击的行为
-            var as_1 = new SeldaLor.Service.AdvertisingService();
-            var targetid = string.Empty;
-            targetid = (second == "second") ? Key2?.ToString() : Key?.ToString();
-            var deviceid = string.Empty;
+            var service = new AdvertisingService();
+            var targetId = (creative == "second") ? Key2 : Key;
+            var deviceId = string.Empty;
 
             // The click is reported with an empty device id before any launch, so it counts even
             // when the link later fails.
-            as_1.ClickAdAsync(AdvertPlaceKey,targetid, deviceid);
+            service.ClickAdAsync(AdvertPlaceKey, targetId, deviceId);
 
             switch (method)
             {

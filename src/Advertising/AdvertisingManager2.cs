@@ -3,7 +3,7 @@
  * tasks, and handling toast and exit ads. Events are stored in Windows Runtime token tables, so
  * adding a handler returns a registration token, and the Fire methods raise events with a null
  * sender. A task scan runs a service fetch, then GetCompletedTasks, then a report call, then
- * UpdateAdRwardsAsync. That last step raises AdRewardsChanged on the UI thread, but only for
+ * UpdateAdRewardsAsync. That last step raises AdRewardsChanged on the UI thread, but only for
  * rewards the shared cache lets through. Opening the wall needs a valid token and a set
  * IntegralWallUri. UI work is passed to the main view's dispatcher.
  */
@@ -225,7 +225,7 @@ namespace SeldaLor.Advertising
                  // in-app path.
                  if (actualCommand.Type == DisplayLocation.InSystem)
                  {
-                     OpenIntegralWallInIE(uri);
+                     OpenIntegralWallInBrowser(uri);
 
                  }
                  else
@@ -235,13 +235,13 @@ namespace SeldaLor.Advertising
              });
         }
 
-        private static void OpenIntegralWallInIE(Uri uri)
+        private static void OpenIntegralWallInBrowser(Uri uri)
         {
             try
             {
                 // The launch operation is not awaited, so only exceptions thrown synchronously
                 // reach the catch.
-                var ignoreOperation = Launcher.LaunchUriAsync(uri);
+                _ = Launcher.LaunchUriAsync(uri);
             }
             catch
             {
@@ -257,7 +257,7 @@ namespace SeldaLor.Advertising
                 // the browser instead.
                 if (Window.Current == null)
                 {
-                    OpenIntegralWallInIE(uri);
+                    OpenIntegralWallInBrowser(uri);
                 }
                 else//存在主窗口
                 {
@@ -279,7 +279,7 @@ namespace SeldaLor.Advertising
                     // Also reached when the window's content is not a Frame.
                     if (frame == null)//浮窗呈现
                     {
-                        IntegralWallUI2 integralWallWindow = new IntegralWallUI2();
+                        IntegralWallUI integralWallWindow = new IntegralWallUI();
                         integralWallWindow.LoadCommand(command, true);
                         integralWallWindow.Show(uri);
                     }
@@ -287,7 +287,7 @@ namespace SeldaLor.Advertising
                     {
                         // The page gets the command and the URI together, wrapped in a
                         // SecurityNavigation, as its navigation parameter.
-                        frame.Navigate(typeof(IntegralWallPage2), new SecurityNavigation(command, uri));
+                        frame.Navigate(typeof(IntegralWallPage), new SecurityNavigation(command, uri));
                     }
                 }
             }
@@ -307,14 +307,13 @@ namespace SeldaLor.Advertising
             return _Cache.Remove(adRewardId);
         }
 
-        internal static async void UpdateAdRwardsAsync()
+        internal static async void UpdateAdRewardsAsync()
         {
             // Because this is async void, callers cannot await it or observe its exceptions. The
             // event fires only when the service reports completion and returns at least one
             // reward.
             AdvertisingService service = new AdvertisingService();
-            var task = service.UpdateAdRwardsAsync();
-            var result = await task;
+            var result = await service.UpdateAdRewardsAsync();
 
             if (result.IsCompleted&&result.AdRewards.Count>0)
             {
@@ -326,15 +325,14 @@ namespace SeldaLor.Advertising
         /// <summary>
         /// 动态扫描任务
         /// </summary>
-        internal static async void ScanTasksAsync(string completdTasks)
+        internal static async void ScanTasksAsync(string previousCompletedTasks)
         {
-            // Fetches tasks for the given completdTasks value and detects which are completed
+            // Fetches tasks for the given previousCompletedTasks value and detects which are completed
             // locally. It reports those through a second IntegralWallService, then refreshes
             // rewards. Nothing is reported or refreshed when the fetch is incomplete or no task is
             // completed.
             IntegralWallService service = new IntegralWallService();
-            var task = service.GetJifenTasksAsync(completdTasks);
-            var result = await task;
+            var result = await service.GetJifenTasksAsync(previousCompletedTasks);
 
             var tasks = result.AdTasks;
             if (result.IsCompleted)
@@ -347,7 +345,7 @@ namespace SeldaLor.Advertising
                         // Awaited so the rewards refresh starts only after the completion report
                         // finishes.
                         await new IntegralWallService().ScanTasksAsync(completedTasks);
-                        UpdateAdRwardsAsync();
+                        UpdateAdRewardsAsync();
                     }
                 }
             }
@@ -361,8 +359,7 @@ namespace SeldaLor.Advertising
             // Same flow as ScanTasksAsync, but the fetch takes no argument and the report goes
             // through UpdateAdTaskAsync on the same service instance.
             IntegralWallService service = new IntegralWallService();
-            var task = service.GetAdTasksAsync();
-            var result = await task;
+            var result = await service.GetAdTasksAsync();
             var tasks = result.AdTasks;
             if (result.IsCompleted)
             {
@@ -372,7 +369,7 @@ namespace SeldaLor.Advertising
                     if (!string.IsNullOrEmpty(completedTasks))
                     {
                         await service.UpdateAdTaskAsync(completedTasks);
-                        UpdateAdRwardsAsync();
+                        UpdateAdRewardsAsync();
                     }
                 }
             }
@@ -429,34 +426,33 @@ namespace SeldaLor.Advertising
                 {
 
                     ToastNotificationActivatedEventArgs e = args as ToastNotificationActivatedEventArgs;
-                    string[] postvalues = e.Argument.Split('|');
+                    string[] postValues = e.Argument.Split('|');
                     string key = "mgadurl";
 
-                    if (e.Argument.Contains(key) && postvalues.Length != 2)
+                    if (e.Argument.Contains(key) && postValues.Length != 2)
                     {
                         //如果包含mgadurl说明是通过广告打开的
                         string url = e.Argument.Substring(key.Length + 1, e.Argument.Length - key.Length - 1);
-                        string aepskey = string.Empty;
-                        string aekey = string.Empty;
-                        if (postvalues.Length > 2)
+                        string advertPlaceKey = string.Empty;
+                        string advertKey = string.Empty;
+                        if (postValues.Length > 2)
                         {
-                            url = postvalues[0].Substring(key.Length + 1, (postvalues[0]).Length - key.Length - 1);
-                            aepskey = postvalues[1];
-                            aekey = postvalues[2];
+                            url = postValues[0].Substring(key.Length + 1, postValues[0].Length - key.Length - 1);
+                            advertPlaceKey = postValues[1];
+                            advertKey = postValues[2];
                         }
 
                         // The click is recorded only when keys were present, and it is awaited
                         // before the URL is launched.
-                        if (aepskey != string.Empty)
+                        if (advertPlaceKey != string.Empty)
                         {
-                            await new AdvertisingService().ClickAdAsync(aepskey, aekey, string.Empty);
+                            await new AdvertisingService().ClickAdAsync(advertPlaceKey, advertKey, string.Empty);
                         }
                         await Launcher.LaunchUriAsync(new Uri(url));
 
                         // The app exits after launching the ad URL. An exception anywhere above
                         // also exits the app, through the catch.
                         Application.Current.Exit();
-                        url = null;
                     }
                 }
             }

@@ -19,8 +19,8 @@ namespace SeldaLor.Advertising
         /// <summary>
         /// Set by SaveUrl. Show treats null as meaning there is no exit ad.
         /// </summary>
-        static Advertisement ExistAdvertisement { get; set; }
-        static string Adurl { get; set; }
+        static Advertisement ExitAdvertisement { get; set; }
+        static string AdUrl { get; set; }
 
         /// <summary>
         /// Appends to the ad's own MarketStoreUrl, MarketWebUrl or Link field, so saving the same
@@ -29,35 +29,35 @@ namespace SeldaLor.Advertising
         internal static void SaveUrl(Advertisement ad)
         {
             string url = string.Empty;
-            ExistAdvertisement = ad;
+            ExitAdvertisement = ad;
             ExitHttpRequest request = new ExitHttpRequest();
-            switch (ExistAdvertisement.Method)
+            switch (ExitAdvertisement.Method)
             {
 
                 // Store ads use MarketStoreUrl first, then MarketWebUrl, then Link.
                 case AdMethod.Store://应用商店
-                    if (!string.IsNullOrEmpty(ExistAdvertisement.MarketStoreUrl))
+                    if (!string.IsNullOrEmpty(ExitAdvertisement.MarketStoreUrl))
                     {
                         try
                         {
                             // The parameter is added only when the store URL contains "http", in
                             // any letter case. Other store URLs are kept as they are.
-                            if (ExistAdvertisement.MarketStoreUrl.ToLower().Contains("http"))
+                            if (ExitAdvertisement.MarketStoreUrl.ToLower().Contains("http"))
                             {
-                                if (ExistAdvertisement.MarketStoreUrl.Contains("?"))
+                                if (ExitAdvertisement.MarketStoreUrl.Contains("?"))
                                 {
-                                    ExistAdvertisement.MarketStoreUrl += "&advertplacekey=" + ExistAdvertisement.AdvertPlaceKey;
+                                    ExitAdvertisement.MarketStoreUrl += "&advertplacekey=" + ExitAdvertisement.AdvertPlaceKey;
                                 }
                                 else
                                 {
-                                    ExistAdvertisement.MarketStoreUrl += "?&advertplacekey=" + ExistAdvertisement.AdvertPlaceKey;
+                                    ExitAdvertisement.MarketStoreUrl += "?&advertplacekey=" + ExitAdvertisement.AdvertPlaceKey;
                                 }
                             }
-                          url =  ExistAdvertisement.MarketStoreUrl;
+                            url = ExitAdvertisement.MarketStoreUrl;
                          
                             // The store URL is stored directly and the method returns, so it does
                             // not go through ExitUrl like the other paths.
-                            Adurl = url;
+                            AdUrl = url;
                             return;
                         }
                         catch (Exception ex)
@@ -65,19 +65,19 @@ namespace SeldaLor.Advertising
                             ExceptionHelper.ShowError("市场投放地址有问题", ex);
                         }
                     }
-                    else if (!string.IsNullOrEmpty(ExistAdvertisement.MarketWebUrl))
+                    else if (!string.IsNullOrEmpty(ExitAdvertisement.MarketWebUrl))
                     {
                         try
                         {
-                            if (ExistAdvertisement.MarketWebUrl.Contains("?"))
+                            if (ExitAdvertisement.MarketWebUrl.Contains("?"))
                             {
-                                ExistAdvertisement.MarketWebUrl += "&advertplacekey=" + ExistAdvertisement.AdvertPlaceKey;
+                                ExitAdvertisement.MarketWebUrl += "&advertplacekey=" + ExitAdvertisement.AdvertPlaceKey;
                             }
                             else
                             {
-                                ExistAdvertisement.MarketWebUrl += "?&advertplacekey=" + ExistAdvertisement.AdvertPlaceKey;
+                                ExitAdvertisement.MarketWebUrl += "?&advertplacekey=" + ExitAdvertisement.AdvertPlaceKey;
                             }
-                            url = ExistAdvertisement.MarketWebUrl;
+                            url = ExitAdvertisement.MarketWebUrl;
 
                         }
                         catch (Exception ex)
@@ -89,15 +89,15 @@ namespace SeldaLor.Advertising
                     {
                         try
                         {
-                            if (ExistAdvertisement.Link.Contains("?"))
+                            if (ExitAdvertisement.Link.Contains("?"))
                             {
-                                ExistAdvertisement.Link += "&advertplacekey=" + ExistAdvertisement.AdvertPlaceKey;
+                                ExitAdvertisement.Link += "&advertplacekey=" + ExitAdvertisement.AdvertPlaceKey;
                             }
                             else
                             {
-                                ExistAdvertisement.Link += "?&advertplacekey=" + ExistAdvertisement.AdvertPlaceKey;
+                                ExitAdvertisement.Link += "?&advertplacekey=" + ExitAdvertisement.AdvertPlaceKey;
                             }
-                          url = ExistAdvertisement.Link;
+                            url = ExitAdvertisement.Link;
                         }
                         catch (Exception ex)
                         {
@@ -114,15 +114,15 @@ namespace SeldaLor.Advertising
                 case AdMethod.Web://网页
                     try
                     {
-                        if (ExistAdvertisement.Link.Contains("?"))
+                        if (ExitAdvertisement.Link.Contains("?"))
                         {
-                            ExistAdvertisement.Link += "&advertplacekey=" + ExistAdvertisement.AdvertPlaceKey;
+                            ExitAdvertisement.Link += "&advertplacekey=" + ExitAdvertisement.AdvertPlaceKey;
                         }
                         else
                         {
-                            ExistAdvertisement.Link += "?&advertplacekey=" + ExistAdvertisement.AdvertPlaceKey;
+                            ExitAdvertisement.Link += "?&advertplacekey=" + ExitAdvertisement.AdvertPlaceKey;
                         }
-                        url = ExistAdvertisement.Link;
+                        url = ExitAdvertisement.Link;
                     }
                     catch (Exception ex)
                     {
@@ -133,22 +133,21 @@ namespace SeldaLor.Advertising
 
             // Reached on every path except a successful store URL. For any other Method, or when
             // appending threw, url is still empty when it is passed here.
-            Adurl = request.ExitUrl(ExistAdvertisement.AdvertPlaceKey, ExistAdvertisement.Key, url);
+            AdUrl = request.ExitUrl(ExitAdvertisement.AdvertPlaceKey, ExitAdvertisement.Key, url);
         }
 
         internal static int Show()
         {
             // Return codes: 1 with no saved ad, 2 when the Uri constructor or launch call throws
             // synchronously, 0 otherwise.
-            int result = 0;
-            if (ExistAdvertisement == null)
+            if (ExitAdvertisement == null)
             {
-               return result= 1;
+                return 1;
             }
             try
             {
                 // Not awaited, so a launch that fails later still returns 0.
-                Launcher.LaunchUriAsync(new Uri(Adurl));
+                Launcher.LaunchUriAsync(new Uri(AdUrl));
             }
             catch(Exception ex)
             {
@@ -158,7 +157,7 @@ namespace SeldaLor.Advertising
 
             
 
-            return result;
+            return 0;
         }
 
     }

@@ -15,7 +15,7 @@ namespace SeldaLor.Advertising
         {
             // Created before the try, so any failure still returns this ad with whatever Type was
             // set so far.
-            ImageAd temp = new ImageAd();
+            ImageAd ad = new ImageAd();
             try
             {
                 XElement rootElement = XDocument.Load("xml/Temp.xml").Root;
@@ -25,15 +25,15 @@ namespace SeldaLor.Advertising
                     // Type. An entry without attributes throws and ends the scan.
                     if (node.FirstAttribute.Value == adid)
                     {
-                        // If the first child node is text and not an element, ele is null and the
+                        // If the first child node is text and not an element, element is null and the
                         // next line throws.
-                        XElement ele = node.FirstNode as XElement;
-                        temp.Type = Convert.ToInt32(ele.Value);
+                        XElement element = node.FirstNode as XElement;
+                        ad.Type = Convert.ToInt32(element.Value);
                     }
                 }
             }
             catch (Exception) { }
-            return new KeyValuePair<Advertisement, AdErrorArgs>(temp, null);
+            return new KeyValuePair<Advertisement, AdErrorArgs>(ad, null);
         }
     }
 }

@@ -44,15 +44,15 @@ namespace SeldaLor.Service
             });
         }
 
-        internal Task<AsyncResult> ShowAdAsync(string adId, string adUnitId)
+        internal Task<AsyncResult> ShowAdAsync(string advertPlaceKey, string advertKey)
         {
-            if (String.IsNullOrWhiteSpace(adId))
+            if (String.IsNullOrWhiteSpace(advertPlaceKey))
             {
-                throw new ArgumentException("adId");
+                throw new ArgumentException("advertPlaceKey");
             }
-            if (String.IsNullOrWhiteSpace(adUnitId))
+            if (String.IsNullOrWhiteSpace(advertKey))
             {
-                throw new ArgumentException("adUnitId");
+                throw new ArgumentException("advertKey");
             }
             return Task.Run<AsyncResult>(() =>
             {
@@ -60,40 +60,40 @@ namespace SeldaLor.Service
                 // The ad ID goes in advertplacekey and the ad unit ID in advertkey, the same
                 // mapping ClickAdAsync uses. Unlike GetAdAsync, request errors are not caught here
                 // and fault the returned task.
-                requestData.HttpArgs.Add(new HttpArg("advertplacekey", adId));
-                requestData.HttpArgs.Add(new HttpArg("advertkey", adUnitId));
+                requestData.HttpArgs.Add(new HttpArg("advertplacekey", advertPlaceKey));
+                requestData.HttpArgs.Add(new HttpArg("advertkey", advertKey));
                 HttpXmlRequest<AsyncResult> request = new HttpXmlRequest<AsyncResult>(requestData);
                 return request.RequestAsync(XmlParser.ParseShowAd);
             });
         }
 
-        internal Task<AsyncResult> ClickAdAsync(string adId, string adUnitId, string exitadurl)
+        internal Task<AsyncResult> ClickAdAsync(string advertPlaceKey, string advertKey, string exitAdUrl)
         {
-            if (String.IsNullOrWhiteSpace(adId))
+            if (String.IsNullOrWhiteSpace(advertPlaceKey))
             {
-                throw new ArgumentException("adId");
+                throw new ArgumentException("advertPlaceKey");
             }
-            if (String.IsNullOrWhiteSpace(adUnitId))
+            if (String.IsNullOrWhiteSpace(advertKey))
             {
-                throw new ArgumentException("adUnitId");
+                throw new ArgumentException("advertKey");
             }
             return Task.Run<AsyncResult>(() =>
             {
                 HttpRequestData requestData = new HttpRequestData(UrlInvariant.ClickAdUrl);
-                requestData.HttpArgs.Add(new HttpArg("advertplacekey", adId));
-                requestData.HttpArgs.Add(new HttpArg("advertkey", adUnitId));
+                requestData.HttpArgs.Add(new HttpArg("advertplacekey", advertPlaceKey));
+                requestData.HttpArgs.Add(new HttpArg("advertkey", advertKey));
                 // Only an exactly empty string drops the argument; a null or whitespace exitadurl
                 // is still added.
-                if (exitadurl != String.Empty)
+                if (exitAdUrl != String.Empty)
                 {
-                    requestData.HttpArgs.Add(new HttpArg("exitadurl", exitadurl));
+                    requestData.HttpArgs.Add(new HttpArg("exitadurl", exitAdUrl));
                 }
                 HttpXmlRequest<AsyncResult> request = new HttpXmlRequest<AsyncResult>(requestData);
                 return request.RequestAsync(XmlParser.ParseClickAd);
             });
         }
 
-        internal Task<AdRewardsAsyncResult> UpdateAdRwardsAsync()
+        internal Task<AdRewardsAsyncResult> UpdateAdRewardsAsync()
         {
             return Task.Run<AdRewardsAsyncResult>(() =>
             {

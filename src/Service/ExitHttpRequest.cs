@@ -15,19 +15,19 @@ namespace SeldaLor.Service
         private HttpRequestData _RequestData;
         private System.Net.Http.HttpClient _HttpClient;
 
-        internal string ExitUrl(string adId,string adUnitId,string exitadurl)
+        internal string ExitUrl(string advertPlaceKey, string advertKey, string exitAdUrl)
         {
             _HttpClient = new System.Net.Http.HttpClient();
             _RequestData = new HttpRequestData(UrlInvariant.ClickAdUrl);
 
-            _RequestData.HttpArgs.Add(new HttpArg("advertplacekey", adId));
-            _RequestData.HttpArgs.Add(new HttpArg("advertkey", adUnitId));
-            _RequestData.HttpArgs.Add(new HttpArg("exitadurl", exitadurl));
+            _RequestData.HttpArgs.Add(new HttpArg("advertplacekey", advertPlaceKey));
+            _RequestData.HttpArgs.Add(new HttpArg("advertkey", advertKey));
+            _RequestData.HttpArgs.Add(new HttpArg("exitadurl", exitAdUrl));
             _RequestData.HttpArgs.Add(new HttpArg("Token", ApplicationManager2.Token));
             _HttpClient.DefaultRequestHeaders.Add("appkey", ApplicationManager2.Info.Key);
-            foreach (var req in _RequestData.Headers)
+            foreach (var header in _RequestData.Headers)
             {
-                _HttpClient.DefaultRequestHeaders.Add(req.Key, req.Value);
+                _HttpClient.DefaultRequestHeaders.Add(header.Key, header.Value);
             }
             // A URL that already carries a "_=" parameter is used as is; otherwise
             // HttpRequestData.CreateUri assembles the URI from the request data.

@@ -28,7 +28,7 @@ namespace SeldaLor.Tests
             try
             {
                 Assert.True(AdManager.Manager.AdUnitExist("saved-1"));
-                var ad = await AdManager.Manager.GetAdvertisementsync("saved-1");
+                var ad = await AdManager.Manager.GetAdvertisementAsync("saved-1");
                 Assert.Equal("ad-saved", ad.Key.Id);
                 Assert.Equal(320.5, ad.Key.Width);
             }

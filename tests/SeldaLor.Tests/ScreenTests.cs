@@ -69,7 +69,7 @@ namespace SeldaLor.Tests
 
             SeldaLor.Advertising.AdvertisingManager.OpenIntegralWall(new StoreNavigationCommand { ParentContainer = frame });
             await Ui.Find<WebView>("integralWallBrowser", w => !string.IsNullOrEmpty(w.DocumentText));
-            Assert.Equal("IntegralWallPage2", frame.Content.GetType().Name);
+            Assert.Equal("IntegralWallPage", frame.Content.GetType().Name);
         }
 
         [Fact]

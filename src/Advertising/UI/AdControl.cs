@@ -92,7 +92,7 @@ namespace SeldaLor.Advertising.UI
             var manager = AdManager.Manager;
             if (!manager.AdUnitExist(unitId))
                 manager.Add(new AdUnit(unitId));
-            var pair = await manager.GetAdvertisementsync(unitId);
+            var pair = await manager.GetAdvertisementAsync(unitId);
             if (pair.Value != null)
             {
                 this.ErrorOccurred?.Invoke(this, new AdErrorEventArgs(pair.Value));
@@ -119,7 +119,7 @@ namespace SeldaLor.Advertising.UI
             {
                 var video = new AdVideo { Name = "first", videotime = ad.VideoTime };
                 video.VideoCompleted += (sender, e) => this.AdVideoCompleted?.Invoke(this, new global::Windows.UI.Xaml.RoutedEventArgs { OriginalSource = video });
-                video.VideoTaped += (sender, e) => { e.Handled = true; this.Click(video, e); };
+                video.VideoTapped += (sender, e) => { e.Handled = true; this.Click(video, e); };
                 video.Source = ad.Source;
                 this._View = video;
             }

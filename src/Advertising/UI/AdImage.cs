@@ -23,7 +23,7 @@ namespace SeldaLor.Advertising.UI
             // The count starts at 5 and the label stays empty until the first tick, which shows
             // "4s"; the fifth tick clears the label and ends the countdown, five seconds after
             // TimeStart.
-            this.beginsecond = 5;
+            this.secondsLeft = 5;
 
             this.timer = new DispatcherTimer();
             this.timer.Interval = TimeSpan.FromSeconds(1);
@@ -31,42 +31,40 @@ namespace SeldaLor.Advertising.UI
             this.HorizontalContentAlignment = HorizontalAlignment.Stretch;
             this.VerticalContentAlignment = VerticalAlignment.Stretch;
 
-            HorizontalContentAlignment = HorizontalAlignment.Stretch;
-            VerticalContentAlignment = VerticalAlignment.Stretch;
             _Image = new Image();
             _Image.Stretch = Stretch.Fill;
 
             // The Image goes in as child 0 and the TextBlock as child 1, so the TextBlock draws
             // over the image and the index-based alignment below depends on this order.
-            Grid g = new Grid();
-            g.Children.Add(_Image);
-            tb = new TextBlock();
-            tb.FontSize = 40;
-            tb.Foreground = new SolidColorBrush(Colors.Yellow);
-            g.Children.Add(tb);
+            Grid grid = new Grid();
+            grid.Children.Add(_Image);
+            countdownText = new TextBlock();
+            countdownText.FontSize = 40;
+            countdownText.Foreground = new SolidColorBrush(Colors.Yellow);
+            grid.Children.Add(countdownText);
 
-            g.Children[0].SetValue(FrameworkElement.HorizontalAlignmentProperty, HorizontalAlignment.Stretch);
-            g.Children[0].SetValue(FrameworkElement.VerticalAlignmentProperty, VerticalAlignment.Stretch);
-            g.Children[1].SetValue(FrameworkElement.HorizontalAlignmentProperty, HorizontalAlignment.Right);
-            g.Children[1].SetValue(FrameworkElement.VerticalAlignmentProperty, VerticalAlignment.Top);
-            Content = g;
+            grid.Children[0].SetValue(FrameworkElement.HorizontalAlignmentProperty, HorizontalAlignment.Stretch);
+            grid.Children[0].SetValue(FrameworkElement.VerticalAlignmentProperty, VerticalAlignment.Stretch);
+            grid.Children[1].SetValue(FrameworkElement.HorizontalAlignmentProperty, HorizontalAlignment.Right);
+            grid.Children[1].SetValue(FrameworkElement.VerticalAlignmentProperty, VerticalAlignment.Top);
+            Content = grid;
         }
 
-        private TextBlock tb;
+        private TextBlock countdownText;
         private DispatcherTimer timer;
         /// <summary>
         /// The count of seconds left is never reset, so calling TimeStart again after the countdown
         /// has ended drops it below zero on the next tick and raises the over event again.
         /// </summary>
-        private int beginsecond;
+        private int secondsLeft;
 
         private void Timer_Tick(object sender, object e)
         {
-            this.beginsecond--;
-            tb.Text = beginsecond > 0 ? beginsecond.ToString()+"s" : string.Empty;
+            this.secondsLeft--;
+            countdownText.Text = secondsLeft > 0 ? secondsLeft.ToString()+"s" : string.Empty;
 
             // Using <= rather than == also catches counts that are already below zero.
-            if (this.beginsecond <= 0)
+            if (this.secondsLeft <= 0)
             {
                 timer.Stop();
                 FireImageOverEvent();
@@ -193,17 +191,17 @@ namespace SeldaLor.Advertising.UI
             }
             else
             {
-                Uri source = (Uri)Source;
+                Uri source = Source;
                 // We try to find it from our own cache container.
-                var imagecachecontent = await ImageCacheContainer.Container.LookUpAsync(source);
+                var cacheItem = await ImageCacheContainer.Container.LookUpAsync(source);
                 // A Source set again meanwhile has started its own load, which shows its image.
                 if (source != Source)
                 {
                     return;
                 }
-                if (imagecachecontent != null)
+                if (cacheItem != null)
                 {
-                    _Image.Source = CreateBitmapImage(imagecachecontent.LocalUri);
+                    _Image.Source = CreateBitmapImage(cacheItem.LocalUri);
                 }
                 else
                 {

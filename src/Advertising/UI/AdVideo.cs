@@ -47,25 +47,25 @@ namespace SeldaLor.Advertising.UI
 
             // The MediaElement must be child 0, because LoadVideo and ClearVideo look it up by
             // that index.
-            var _TransportControls = new Windows.UI.Xaml.Controls.MediaElement();
-            _TransportControls.Tapped += (ss, ee) =>
+            var mediaElement = new Windows.UI.Xaml.Controls.MediaElement();
+            mediaElement.Tapped += (sender, e) =>
             {
                 // Raises the tap with the control itself as sender, not the MediaElement.
-                FireVideoTapedEvent(this, ee);
+                FireVideoTappedEvent(this, e);
             };
 
-            _TransportControls.AutoPlay = true;
+            mediaElement.AutoPlay = true;
 
-            _TransportControls.MediaOpened += _mediaplayerelement_MediaOpened;
+            mediaElement.MediaOpened += OnMediaOpened;
 
             grid = new Grid();
-            grid.Children.Add(_TransportControls);
+            grid.Children.Add(mediaElement);
 
 
-            tb = new TextBlock();
-            tb.FontSize = 40;
-            tb.Foreground = new SolidColorBrush(Colors.Yellow);
-            grid.Children.Add(tb);
+            countdownText = new TextBlock();
+            countdownText.FontSize = 40;
+            countdownText.Foreground = new SolidColorBrush(Colors.Yellow);
+            grid.Children.Add(countdownText);
             // Child 1 is the countdown text, pinned to the top-left over the video.
             grid.Children[1].SetValue(HorizontalAlignmentProperty, HorizontalAlignment.Left);
             grid.Children[1].SetValue(VerticalAlignmentProperty, VerticalAlignment.Top);
@@ -81,13 +81,13 @@ namespace SeldaLor.Advertising.UI
         }
 
 
-        private TextBlock tb;
+        private TextBlock countdownText;
         /// <summary>
         /// Seconds left in the countdown; while null, timer ticks change nothing.
         /// </summary>
         internal double? videotime;
 
-        private void _mediaplayerelement_MediaOpened(object sender, RoutedEventArgs e)
+        private void OnMediaOpened(object sender, RoutedEventArgs e)
         {
             // LoadVideo creates the timer in the same synchronous step as assigning the source, so
             // it already exists when MediaOpened is handled.
@@ -107,8 +107,8 @@ namespace SeldaLor.Advertising.UI
                 await Log.WriteAsync("视频地址错误" + Source.ToString());
             }
 
-            var _mediaplayerelement = grid.Children[0] as Windows.UI.Xaml.Controls.MediaElement;
-            if (_mediaplayerelement != null)
+            var mediaElement = grid.Children[0] as Windows.UI.Xaml.Controls.MediaElement;
+            if (mediaElement != null)
             {
                 if (Source == null || string.IsNullOrEmpty(Source.AbsoluteUri))
                 {
@@ -119,7 +119,7 @@ namespace SeldaLor.Advertising.UI
                 else
                 {
                     CreateMedia(Source).Dispose();
-                    _mediaplayerelement.Source = Source;
+                    mediaElement.Source = Source;
                     // Only one timer is ever created, and it is reused for later sources;
                     // videotime is not reset here.
                     if (timer == null)
@@ -146,7 +146,7 @@ namespace SeldaLor.Advertising.UI
             // gives 0.5, shows "0秒", stops the timer and raises VideoCompleted.
             this.videotime = this.videotime - 1;
 
-            tb.Text = Math.Floor(this.videotime.Value).ToString() + "秒";
+            countdownText.Text = Math.Floor(this.videotime.Value).ToString() + "秒";
             if (this.videotime < 1 && this.videotime != null)
             {
                 timer.Stop();
@@ -156,15 +156,15 @@ namespace SeldaLor.Advertising.UI
 
         async Task ClearVideo()
         {
-            var _mediaplayerelement = grid.Children[0] as Windows.UI.Xaml.Controls.MediaElement;
-            if (_mediaplayerelement != null)
+            var mediaElement = grid.Children[0] as Windows.UI.Xaml.Controls.MediaElement;
+            if (mediaElement != null)
             {
                 // The source is cleared on the main view's UI thread through its dispatcher, and
                 // the method awaits that call.
                 await Windows.ApplicationModel.Core.CoreApplication.MainView.CoreWindow.Dispatcher.RunAsync(CoreDispatcherPriority.Normal,
                  () =>
                  {
-                     _mediaplayerelement.Source = null;
+                     mediaElement.Source = null;
                  });
             }
         }

@@ -20,7 +20,7 @@ namespace SeldaLor.Advertising.UI
         /// them directly, which replaces any earlier handler.
         /// </summary>
         public EventHandler VideoCompleted;
-        public EventHandler<TappedRoutedEventArgs> VideoTaped;
+        public EventHandler<TappedRoutedEventArgs> VideoTapped;
         public EventHandler ImageOver;
 
         public event EventHandler ImageOpened;
@@ -48,15 +48,15 @@ namespace SeldaLor.Advertising.UI
         /// <summary>
         /// Forwards the caller's sender unchanged, unlike the other Fire methods, which pass this.
         /// </summary>
-        public void FireVideoTapedEvent(object sender, TappedRoutedEventArgs e)
+        public void FireVideoTappedEvent(object sender, TappedRoutedEventArgs e)
         {
-            VideoTaped?.Invoke(sender, e);
+            VideoTapped?.Invoke(sender, e);
         }
         public void FireImageOverEvent()
         {
-            if (ImageOver is EventHandler hander)
+            if (ImageOver is EventHandler handler)
             {
-                hander(this, EventArgs.Empty);
+                handler(this, EventArgs.Empty);
             }
         }
 

@@ -33,7 +33,7 @@ namespace SeldaLor.Advertising.UI
         /// <summary>
         /// Guards the lazy creation of the single instance in Container.
         /// </summary>
-        private static System.Threading.Mutex mt = new System.Threading.Mutex();
+        private static System.Threading.Mutex _ContainerMutex = new System.Threading.Mutex();
 
         /// <summary>
         /// Name of the subfolder of local app data whose files LoadAsync compares against the
@@ -59,12 +59,12 @@ namespace SeldaLor.Advertising.UI
         {
             get
             {
-                mt.WaitOne();
+                _ContainerMutex.WaitOne();
                 if (_Container == null)
                 {
                     _Container = new ImageCacheContainer();
                 }
-                mt.ReleaseMutex();
+                _ContainerMutex.ReleaseMutex();
                 return _Container;
             }
         }
@@ -166,17 +166,16 @@ namespace SeldaLor.Advertising.UI
         {
             if (ImageCacheContainer._Container != null && ImageCacheContainer.Container._CacheChanged)
             {
-                Windows.ApplicationModel.SuspendingDeferral def = null;
+                Windows.ApplicationModel.SuspendingDeferral deferral = null;
                 if (args != null)
                 {
-                    def = args.SuspendingOperation.GetDeferral();
+                    deferral = args.SuspendingOperation.GetDeferral();
                 }
                 await ImageCacheContainer._Container.SaveAsync();
-                if (def != null)
+                if (deferral != null)
                 {
-                    def.Complete();
+                    deferral.Complete();
                 }
-                def = null;
             }
         }
 
@@ -206,16 +205,16 @@ namespace SeldaLor.Advertising.UI
                     dom.AppendChild(root);
                     foreach (ImageCacheItem item in this._Items)
                     {
-                        var i = dom.CreateElement("Image");
-                        i.SetAttribute("Original", item.OriginalUri.OriginalString);
-                        i.SetAttribute("Local", item.LocalUri.OriginalString);
+                        var element = dom.CreateElement("Image");
+                        element.SetAttribute("Original", item.OriginalUri.OriginalString);
+                        element.SetAttribute("Local", item.LocalUri.OriginalString);
                         // This format string must match the one LoadAsync parses.
-                        i.SetAttribute("Refresh", item.RefreshTime.ToString("yyyyMMddHHmmss"));
-                        root.AppendChild(i);
+                        element.SetAttribute("Refresh", item.RefreshTime.ToString("yyyyMMddHHmmss"));
+                        root.AppendChild(element);
                     }
-                    string str = dom.GetXml();
+                    string xml = dom.GetXml();
                     var localFolder = ApplicationData.Current.LocalFolder;
-                    Tools.Utility.SaveStringAsync(str, localFolder, ImageCacheContainer.CacheFile, CreationCollisionOption.ReplaceExisting).Wait();
+                    Tools.Utility.SaveStringAsync(xml, localFolder, ImageCacheContainer.CacheFile, CreationCollisionOption.ReplaceExisting).Wait();
                     this._CacheChanged = false;
                 }
                 catch
@@ -235,17 +234,17 @@ namespace SeldaLor.Advertising.UI
                 try
                 {
                     folder = ApplicationData.Current.LocalFolder;
-                    var strinfo = await Tools.Utility.LoadStringAsync(folder, CacheFile);
-                    if (strinfo != null)
+                    var xml = await Tools.Utility.LoadStringAsync(folder, CacheFile);
+                    if (xml != null)
                     {
                         var dom = new XmlDocument();
-                        dom.LoadXml(strinfo);
+                        dom.LoadXml(xml);
                         var nodes = dom.DocumentElement.SelectNodes("Image");
                         foreach (var node in nodes)
                         {
                             // A missing attribute or malformed value throws into the outer catch,
                             // which stops reading further entries but keeps those already added.
-                            Uri orig = new Uri(node.Attributes.GetNamedItem("Original").InnerText);
+                            Uri original = new Uri(node.Attributes.GetNamedItem("Original").InnerText);
                             Uri local = new Uri(node.Attributes.GetNamedItem("Local").InnerText);
                             DateTime refresh = DateTime.ParseExact(node.Attributes.GetNamedItem("Refresh").InnerText, "yyyyMMddHHmmss", null);
                             // Example: an entry refreshed eight days ago fails this check and is
@@ -253,7 +252,7 @@ namespace SeldaLor.Advertising.UI
                             // below.
                             if (DateTime.Now - refresh <= TimeSpan.FromDays(7))
                             {
-                                var item = ImageCacheItem.Create(orig, local, refresh);
+                                var item = ImageCacheItem.Create(original, local, refresh);
                                 this._Items.Add(item);
                             }
                         }
@@ -263,30 +262,29 @@ namespace SeldaLor.Advertising.UI
                             // the loaded entries remain either way.
                             StorageFolder cacheFolder = await folder.GetFolderAsync(Folder);
                             var files = await cacheFolder.GetFilesAsync();
-                            var c = files.Count;
                             var removedFiles = new List<StorageFile>();
                             // A file is kept only if some entry's local address text equals its
                             // path by ordinal comparison; any difference in characters or case
                             // marks the file for deletion.
-                            foreach (var f in files)
+                            foreach (var file in files)
                             {
-                                bool bFind = false;
-                                foreach (var i in this._Items)
+                                bool found = false;
+                                foreach (var item in this._Items)
                                 {
-                                    if (string.CompareOrdinal(i.LocalUri.OriginalString, f.Path) == 0)
+                                    if (string.CompareOrdinal(item.LocalUri.OriginalString, file.Path) == 0)
                                     {
-                                        bFind = true;
+                                        found = true;
                                         break;
                                     }
                                 }
-                                if (bFind==false)
+                                if (!found)
                                 {
-                                    removedFiles.Add(f);
+                                    removedFiles.Add(file);
                                 }
                             }
-                            foreach (var rf in removedFiles)
+                            foreach (var file in removedFiles)
                             {
-                                rf.DeleteAsync();
+                                file.DeleteAsync();
                             }
                         }
                         catch
@@ -298,7 +296,6 @@ namespace SeldaLor.Advertising.UI
                 catch
                 {
                 }
-                folder = null;
             });
         }
     }

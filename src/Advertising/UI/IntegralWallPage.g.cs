@@ -2,10 +2,10 @@
 // the .xaml, and Connect, which the loader calls for each named or handled element in document order.
 namespace SeldaLor.Advertising.UI
 {
-    partial class IntegralWallPage2 : global::Windows.UI.Xaml.Markup.IComponentConnector, global::Windows.UI.Xaml.Markup.IComponentConnector2
+    partial class IntegralWallPage : global::Windows.UI.Xaml.Markup.IComponentConnector, global::Windows.UI.Xaml.Markup.IComponentConnector2
     {
         private global::Windows.UI.Xaml.Controls.Grid layoutRoot;
-        private global::SeldaLor.Advertising.UI.IntegralWallUI2 _IntegralWallUI;
+        private global::SeldaLor.Advertising.UI.IntegralWallUI _IntegralWallUI;
         private bool _contentLoaded;
 
         public void InitializeComponent()
@@ -24,7 +24,7 @@ namespace SeldaLor.Advertising.UI
                     this.layoutRoot = (global::Windows.UI.Xaml.Controls.Grid)target;
                     break;
                 case 2:
-                    this._IntegralWallUI = (global::SeldaLor.Advertising.UI.IntegralWallUI2)target;
+                    this._IntegralWallUI = (global::SeldaLor.Advertising.UI.IntegralWallUI)target;
                     break;
             }
             this._contentLoaded = true;

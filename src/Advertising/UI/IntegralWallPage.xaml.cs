@@ -9,8 +9,8 @@ using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Navigation;
 
 namespace SeldaLor.Advertising.UI {
-    sealed partial class IntegralWallPage2 : Page {
-        public IntegralWallPage2() {
+    sealed partial class IntegralWallPage : Page {
+        public IntegralWallPage() {
             InitializeComponent();
 
             _IntegralWallUI.Closed += OnClosed;

@@ -2,7 +2,7 @@
 // the .xaml, and Connect, which the loader calls for each named or handled element in document order.
 namespace SeldaLor.Advertising.UI
 {
-    partial class IntegralWallUI2 : global::Windows.UI.Xaml.Markup.IComponentConnector, global::Windows.UI.Xaml.Markup.IComponentConnector2
+    partial class IntegralWallUI : global::Windows.UI.Xaml.Markup.IComponentConnector, global::Windows.UI.Xaml.Markup.IComponentConnector2
     {
         private global::Windows.UI.Xaml.Controls.Grid LayoutRoot;
         private global::Windows.UI.Xaml.Controls.WebView integralWallBrowser;

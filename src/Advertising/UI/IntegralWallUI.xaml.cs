@@ -15,10 +15,10 @@ using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Navigation;
 
 namespace SeldaLor.Advertising.UI {
-    sealed partial class IntegralWallUI2 : UserControl {
+    sealed partial class IntegralWallUI : UserControl {
         internal event EventHandler<CancelEventArgs> Closed;
 
-        public IntegralWallUI2() {
+        public IntegralWallUI() {
             InitializeComponent();
 
             this.Loaded += OnLoaded;
@@ -138,14 +138,14 @@ namespace SeldaLor.Advertising.UI {
 
             if (e.NavigationMode == NavigationMode.Back) {
                 // When the root content is a Frame, the current page decides the flag. On
-                // IntegralWallPage2 it starts true, and the page's Closed handler flips it to
+                // IntegralWallPage it starts true, and the page's Closed handler flips it to
                 // false so the back navigation proceeds. Elsewhere it starts false, and Close sets
                 // it true if it removed a popup, which then cancels the frame's back navigation.
                 CancelEventArgs arg = new CancelEventArgs(true);
 
                 Frame rootFrame = Windows.UI.Xaml.Window.Current.Content as Frame;
                 if (rootFrame != null) {
-                    if (rootFrame.CurrentSourcePageType.FullName == typeof(IntegralWallPage2).FullName)
+                    if (rootFrame.CurrentSourcePageType.FullName == typeof(IntegralWallPage).FullName)
                         arg = new CancelEventArgs(true);
                     else
                         arg = new CancelEventArgs();

@@ -63,7 +63,7 @@ namespace SeldaLor.Service
         internal Task<IAsyncResult> ApplyMSPaySuccessAsync() 
         {
             return Task.Run(() => {
-                var sb = String.Format("{0}|{1}|{2}|{3}|{4}|{5}",
+                var signText = String.Format("{0}|{1}|{2}|{3}|{4}|{5}",
                     "microsoft",MSPayResult.Amount,MSPayResult.CurrencyCode,MSPayResult.TransactionId,"Succeeded",StrHelper.Md5(MSPayResult.SecretKey));
 
                 var requestData = new HttpRequestData(MSPayResult.NotifyUrl);
@@ -74,7 +74,7 @@ namespace SeldaLor.Service
                 requestData.HttpArgs.Add(new HttpArg("currencyCode", MSPayResult.CurrencyCode));
                 requestData.HttpArgs.Add(new HttpArg("status", "Succeeded"));
                 requestData.HttpArgs.Add(new HttpArg("version", "v1"));
-                requestData.HttpArgs.Add(new HttpArg("sign", StrHelper.Md5(sb)));
+                requestData.HttpArgs.Add(new HttpArg("sign", StrHelper.Md5(signText)));
                 var requester = new HttpXmlRequest<IAsyncResult>(requestData);
                 return requester.RequestAsync(XmlParser.ParseNullResult);
 

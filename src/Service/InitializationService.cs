@@ -59,18 +59,12 @@ namespace SeldaLor.Service
                     if (DeviceInfo.Info.TickCount != 0)
                         requestData.HttpArgs.Add(new HttpArg("TickCount", DeviceInfo.Info.TickCount.ToString()));
 
-                    IList<HttpArg> args = requestData.HttpArgs;
-
                     // The tag and the sign are awaited one after the other, so DeviceSign is
                     // requested only after DeviceTag has completed; a failure in either lands in
                     // the catch below.
-                    string deviceTag = await DeviceInfo.GetDeviceTagAsync();
-                    args.Add(new HttpArg("DeviceTag", deviceTag));
+                    requestData.HttpArgs.Add(new HttpArg("DeviceTag", await DeviceInfo.GetDeviceTagAsync()));
 
-                    args = requestData.HttpArgs;
-
-                    string deviceSign = await DeviceInfo.GetDeviceSignAsync();
-                    args.Add(new HttpArg("DeviceSign", deviceSign));
+                    requestData.HttpArgs.Add(new HttpArg("DeviceSign", await DeviceInfo.GetDeviceSignAsync()));
 
                     requestData.HttpArgs.Add(new HttpArg("IsDebug", DeviceInfo.Info.IsDebug.ToString()));
                     requestData.HttpArgs.Add(new HttpArg("Region", DeviceInfo.Info.Region));
@@ -88,7 +82,7 @@ namespace SeldaLor.Service
                     ExceptionHelper.ShowError("发送初始化请求失败", exp);
                     // The failure is packaged with code -1, which gives callers a result object to
                     // inspect rather than an exception.
-                    return AsyncResult.Package<InitAsyncResult>(Error.Throw(-1));
+                    return AsyncResult.Package<InitAsyncResult>(Error.Throw(ErrorCode.Unknown));
                 }
             });
         }

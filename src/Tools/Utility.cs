@@ -74,10 +74,10 @@ namespace SeldaLor.Tools
                 var item = await folder.TryGetItemAsync(fileName);
                 if (item != null)
                 {
-                    StorageFile iconFile = item as StorageFile;
-                    if (iconFile != null)
+                    StorageFile file = item as StorageFile;
+                    if (file != null)
                     {
-                        buffer = await FileIO.ReadBufferAsync(iconFile);
+                        buffer = await FileIO.ReadBufferAsync(file);
                     }
                 }
             }
@@ -99,7 +99,6 @@ namespace SeldaLor.Tools
             {
                 throw new Exception("fileName must not be null.");
             }
-            StorageFile file = null;
             try
             {
                 // With FailIfExists, an existing name makes this throw and the method returns
@@ -110,7 +109,7 @@ namespace SeldaLor.Tools
                 return createdFile;
             }
             catch (Exception) { }
-            return file;
+            return null;
         }
 
         internal static async Task<string> LoadStringAsync(StorageFolder folder, string fileName)

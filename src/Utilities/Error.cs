@@ -12,6 +12,7 @@ using SeldaLor.Tools;
 using Windows.Security.Cryptography;
 using Windows.Security.Cryptography.Core;
 using SeldaLor.Service;
+using SeldaLor.Service.Http;
 using Windows.ApplicationModel.Store;
 
 namespace SeldaLor.Utilities
@@ -25,32 +26,32 @@ namespace SeldaLor.Utilities
         /// Set only after every entry is added; Initialize checks it so a second call does not
         /// repeat the Add calls, which would throw on duplicate keys.
         /// </summary>
-        private static bool _IsInitilized = false;
+        private static bool _IsInitialized = false;
         private static Dictionary<int, string> _ErrorDic = new Dictionary<int, string>();
 
         private static void Initialize()
         {
-            if (_IsInitilized)
+            if (_IsInitialized)
             {
                 return;
             }
             // SDK
-            _ErrorDic.Add(-1, "Unknown error");
+            _ErrorDic.Add(ErrorCode.Unknown, "Unknown error");
             _ErrorDic.Add(-2, "Request canceled");
             _ErrorDic.Add(404, "The remote server returned an error: NotFound");
             // Code 500 carries the same message text as 404.
             _ErrorDic.Add(500, "The remote server returned an error: NotFound");
-            _ErrorDic.Add(10000, "Server return an empty response");
+            _ErrorDic.Add(ErrorCode.XmlStringNullOrEmpty, "Server return an empty response");
             _ErrorDic.Add(10001, "The server returned a response that could not be parsed");
-            _ErrorDic.Add(10002, "Can not connect server");
-            _ErrorDic.Add(10003, "Token disable");
+            _ErrorDic.Add(ErrorCode.HttpException, "Can not connect server");
+            _ErrorDic.Add(ErrorCode.TokenInvalid, "Token disable");
             _ErrorDic.Add(10004, "The server returned a unexpected value");
             _ErrorDic.Add(10005, "Signature failure");
             _ErrorDic.Add(10006, "Signature missing");
 
             _ErrorDic.Add(20000, "Can not open authentication UI right now");
 
-            _IsInitilized = true;
+            _IsInitialized = true;
         }
 
         /// <summary>
@@ -71,15 +72,15 @@ namespace SeldaLor.Utilities
         /// <returns>An instance of ApiException.</returns>
         internal static ApiException Throw(int errorCode, Exception ex)
         {
-            if (!_IsInitilized)
+            if (!_IsInitialized)
             {
                 Initialize();
             }
             
-            int code = -1;
+            int code = ErrorCode.Unknown;
             // Starts from the -1 entry and replaces it only for a known code, e.g. 10002 keeps its
             // own code and message, while 12345 becomes -1 with "Unknown error".
-            string message = _ErrorDic[-1];
+            string message = _ErrorDic[ErrorCode.Unknown];
             if (_ErrorDic.ContainsKey(errorCode))
             {
                 code = errorCode;

@@ -74,7 +74,7 @@ namespace SeldaLor.Service.Http
                 int code = Convert.ToInt32(xmlElement.GetAttribute("Code"));
 
                 // Token无效，重试
-                if (code == (int)ErrorCode.XMLTokenInvalid)
+                if (code == ErrorCode.XMLTokenInvalid)
                 {
                     // The token is cleared before Retry is called. This request is not resent and
                     // still returns the error built below.

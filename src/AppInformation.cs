@@ -50,16 +50,16 @@ namespace SeldaLor {
         public string PackageName { get; internal set; }
 
         public override string ToString() {
-            string str = "";
+            string text = "";
             // The check is on ApplicationManager.Info, not on this instance, so the text stays
             // empty until setup has produced Info, even if this object already has values.
             if (ApplicationManager.Info == null)
                 return "";
 
-            foreach (var variable in this.GetType().GetProperties())
-                str += string.Format("Name: {0}, Value: {1} \n", variable.Name, variable.GetValue(this));
+            foreach (var property in this.GetType().GetProperties())
+                text += string.Format("Name: {0}, Value: {1} \n", property.Name, property.GetValue(this));
 
-            return str;
+            return text;
         }
     }
 }

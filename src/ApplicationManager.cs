@@ -48,9 +48,9 @@ namespace SeldaLor {
         }
 
         private static async Task<IAsyncResult> SetupInternalAsync(string appKey) {
-            IAsyncResult ar = await ApplicationManager2.SetupAsync(appKey);
-            if (!ar.IsCompleted)
-                return ar;
+            IAsyncResult result = await ApplicationManager2.SetupAsync(appKey);
+            if (!result.IsCompleted)
+                return result;
 
             var info = new AppInformation();
             info.ID = Package.Current.Id.FamilyName + "!App";
@@ -68,7 +68,7 @@ namespace SeldaLor {
             info.PackageVersionCode = version;
             info.PackageName = Package.Current.Id.Name;
             _Info = info;
-            return ar;
+            return result;
         }
 
         public static bool IsRatingReview() {

@@ -80,7 +80,7 @@ namespace SeldaLor
             // rerun on the next resume or network change.
             RegisterEvent();
 
-            InitPathAsync();
+            InitPath();
 
             ManifestCapabilities.ValidateCapabilitiesAsync();
 
@@ -89,15 +89,13 @@ namespace SeldaLor
             // The returned task completes when SetupCore's inner task does. An invalid key throws
             // inside this lambda, so it reaches the caller as a faulted operation rather than a
             // direct exception.
-            var task = Task.Run<IAsyncResult>(async () =>
+            return Task.Run<IAsyncResult>(async () =>
             {
                 return await SetupCore(appKey);
-            });
-
-            return task.AsAsyncOperation<IAsyncResult>();
+            }).AsAsyncOperation<IAsyncResult>();
         }
 
-        private static void InitPathAsync()
+        private static void InitPath()
         {
             //直接喂给UrlInvariant.UwpFolderPath会不准确，接下来需要格式化
             string folderPath = Windows.Storage.ApplicationData.Current.LocalFolder.Path;
@@ -145,7 +143,7 @@ namespace SeldaLor
                 price = price.Substring(1);
             }
 
-            var task = Task.Run<IAsyncResult>(async () =>
+            return Task.Run<IAsyncResult>(async () =>
             {
                 HttpRequestData requestData = new HttpRequestData(UrlInvariant.UploadMSPayUrl);
                 requestData.HttpArgs.Add(new HttpArg("appkey", Info.Key));
@@ -156,9 +154,7 @@ namespace SeldaLor
                 requestData.HttpArgs.Add(new HttpArg("userId", AuthenticationManager2.CachedUserId));
                 HttpXmlRequest<IAsyncResult> request = new HttpXmlRequest<IAsyncResult>(requestData);
                 return await request.RequestAsync(XmlParser.ParseNullResult);
-            });
-
-            return task.AsAsyncOperation<IAsyncResult>();
+            }).AsAsyncOperation<IAsyncResult>();
         }
 
         internal static Task<IAsyncResult> SetupCore(string appKey)
@@ -359,13 +355,13 @@ namespace SeldaLor
                                     if (result.Response.Contains("success") && result.Response.Contains("status"))
                                     {
                                         Log.Debug(Info.Key + "<>" + AuthenticationManager2.UserProfile.Id);
-                                        Dictionary<string, string> parms = new Dictionary<string, string>
+                                        Dictionary<string, string> parameters = new Dictionary<string, string>
                                     {
                                         { "token", Token }, { "appkey", Info.Key }, { "customerkey", AuthenticationManager2.UserProfile.Id }
                                     };
                                         // The backend is told about the rating before the event fires,
                                         // and the event is raised with a null sender.
-                                        await HttpPost.PostAsync(UrlInvariant.RatingReviewUrl, parms);
+                                        await HttpPost.PostAsync(UrlInvariant.RatingReviewUrl, parameters);
                                         RatingReviewEvents?.Invoke(null, new RatingReviewEventArgs("success", Token, Info.Key, AuthenticationManager2.UserProfile.Id));
                                     }
                                 }
@@ -394,11 +390,11 @@ namespace SeldaLor
             {
                 if (Token != null && Token != "")
                 {
-                    Dictionary<string, string> parms = new Dictionary<string, string>{
+                    Dictionary<string, string> parameters = new Dictionary<string, string>{
                             { "token", Token }, { "appkey", Info.Key }, { "customerkey", AuthenticationManager2.UserProfile.Id }
                         };
                     // A blocking HTTP call, so the calling thread waits for the backend.
-                    string result = HttpPost.Post(UrlInvariant.IsRatingReviewUrl, parms);
+                    string result = HttpPost.Post(UrlInvariant.IsRatingReviewUrl, parameters);
                     if (result != null)
                     {
                         // The response is read as a count. "0" gives false and "2" gives true.

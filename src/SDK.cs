@@ -114,7 +114,7 @@ namespace SeldaLor
     #region NavigationCommands
 
     /// <summary>
-    /// 1.3.7	authentication
+    /// authentication
     /// </summary>
     internal sealed partial class AuthenticationNavigationCommand2 : INavigationCommand, IAuthenticationNavigationCommandClass
     {
@@ -223,8 +223,8 @@ namespace SeldaLor
                     Boolean exist = false;
                     foreach (T item in source)
                     {
-                        String iid = this.GetId<T>(item, isAd.Value);
-                        if (id == iid)
+                        String itemId = this.GetId<T>(item, isAd.Value);
+                        if (id == itemId)
                         {
                             exist = true;
                             break;
@@ -247,11 +247,11 @@ namespace SeldaLor
             String id = null;
             if (isAdReward)
             {
-                id = ((object)item as Advertising.AdReward2).Id;
+                id = (item as Advertising.AdReward2).Id;
             }
             else
             {
-                id = ((object)item as Payment.PaymentAsset).Id;
+                id = (item as Payment.PaymentAsset).Id;
             }
 
             return id;
@@ -310,19 +310,15 @@ namespace SeldaLor
         }
     }
 
-    /// <summary>
-    /// 2.6.4.
-    /// </summary>
     internal sealed class NavigationCommand : INavigationCommand
     {
         public NavigationCommand()
         {
         }
 
-        #region ISeldaLorNavigationCommand Members
+        #region INavigationCommand Members
 
         /// <summary>
-        /// 2.2 Commands
         /// 应用使用
         /// </summary>
         public DisplayLocation Type { get; set; }
@@ -356,38 +352,38 @@ namespace SeldaLor
             Uri result = uri;
             try
             {
-                System.Text.StringBuilder b = new System.Text.StringBuilder(result.OriginalString);
+                System.Text.StringBuilder builder = new System.Text.StringBuilder(result.OriginalString);
                 if (1 < result.Query.Length)
                 {
-                    b.Append("&");
+                    builder.Append("&");
                 }
                 else if (0 == result.Query.Length)
                 {
-                    b.Append("?");
+                    builder.Append("?");
                 }
 
                 if (!String.IsNullOrEmpty(command.Comment))
                 {
-                    b.Append("comment=").Append(System.Uri.EscapeDataString(command.Comment)).Append("&");
+                    builder.Append("comment=").Append(System.Uri.EscapeDataString(command.Comment)).Append("&");
                 }
 
                 if (!String.IsNullOrEmpty(command.CallbackId))
                 {
-                    b.Append("&callback=").Append(System.Uri.EscapeDataString(command.CallbackId)).Append("&");
+                    builder.Append("&callback=").Append(System.Uri.EscapeDataString(command.CallbackId)).Append("&");
                 }
-                b.Append("token=").Append(ApplicationManager2.Token).Append("&");
-                b.Append("_=").Append(DateTime.Now.Ticks.ToString());
+                builder.Append("token=").Append(ApplicationManager2.Token).Append("&");
+                builder.Append("_=").Append(DateTime.Now.Ticks.ToString());
 
                 StoreNavigationCommand2 store = command as StoreNavigationCommand2;
                 if (null != store)
                 {
                     if (!String.IsNullOrWhiteSpace(store.DigitalGoodsKey) && 0 < store.DigitalGoodsCount)
                     {
-                        b.Append("&goodskey=").Append(System.Uri.EscapeDataString(store.DigitalGoodsKey)).Append("&goodsnum=").Append(store.DigitalGoodsCount.ToString());
+                        builder.Append("&goodskey=").Append(System.Uri.EscapeDataString(store.DigitalGoodsKey)).Append("&goodsnum=").Append(store.DigitalGoodsCount.ToString());
                     }
                 }
 
-                result = new Uri(b.ToString(), UriKind.Absolute);
+                result = new Uri(builder.ToString(), UriKind.Absolute);
             }
             catch (Exception ex)
             {
@@ -400,7 +396,7 @@ namespace SeldaLor
     }
 
     /// <summary>
-    /// 1.3.11	转入应用商店
+    /// 转入应用商店
     /// </summary>
     internal sealed partial class StoreNavigationCommand2 : INavigationCommand, IStoreNavigationCommandClass
     {

@@ -80,9 +80,8 @@ namespace SeldaLor.Payment
             var newAssets = _Cache.GetDistinct(assets);
             if (newAssets.Count > 0)
             {
-                var updatedAssets = newAssets.AsEnumerable();
-                var _ignore = CoreApplication.MainView.CoreWindow.Dispatcher.RunAsync(CoreDispatcherPriority.Normal,
-                    () => AssetsChanged?.Invoke(null, new AssetsChangedEventArgs2(updatedAssets)));
+                _ = CoreApplication.MainView.CoreWindow.Dispatcher.RunAsync(CoreDispatcherPriority.Normal,
+                    () => AssetsChanged?.Invoke(null, new AssetsChangedEventArgs2(newAssets)));
             }
         }
 
@@ -128,7 +127,7 @@ namespace SeldaLor.Payment
             Log.DebugPayment(uri.ToString());
             // The dispatch is not awaited, so OpenStore returns before the store or dialog
             // appears.
-            var _ignore = CoreApplication.MainView.CoreWindow.Dispatcher.RunAsync(CoreDispatcherPriority.Normal,
+            _ = CoreApplication.MainView.CoreWindow.Dispatcher.RunAsync(CoreDispatcherPriority.Normal,
                 () =>
                 {
                     var storeCommand = command as StoreNavigationCommand2;
@@ -154,7 +153,7 @@ namespace SeldaLor.Payment
                     switch (command.Type)
                     {
                         case DisplayLocation.InSystem:
-                            OpenStoreInIE(uri);
+                            OpenStoreInBrowser(uri);
                             break;
                         default:
                             if (uri.ToString().Contains("goodskey"))
@@ -175,12 +174,12 @@ namespace SeldaLor.Payment
                 });
         }
 
-        private static void OpenStoreInIE(Uri uri)
+        private static void OpenStoreInBrowser(Uri uri)
         {
             try
             {
                 // The launch result is not awaited.
-                var _ignore = Launcher.LaunchUriAsync(uri);
+                _ = Launcher.LaunchUriAsync(uri);
             }
             catch (Exception ex)
             {
@@ -202,7 +201,7 @@ namespace SeldaLor.Payment
                 if (Window.Current == null)
                 {
                     Log.DebugPayment("Windows.UI.Xaml.Window.Current is null", uri.ToString());
-                    OpenStoreInIE(uri);
+                    OpenStoreInBrowser(uri);
                     return;
                 }
                 //拿到Frame，即APP主页的Frame
@@ -252,7 +251,7 @@ namespace SeldaLor.Payment
         {
             // Runs on the thread pool. It returns true whenever the service completes with at
             // least one asset, even if the cache filters all of them out and no event follows.
-            var fetch = Task.Run<bool>(async () =>
+            return Task.Run<bool>(async () =>
             {
                 AssetsAsyncResult result = await new AssetService().UpdateAssetsAsync();
                 if (result.IsCompleted && result.Assets.Count > 0)
@@ -261,8 +260,7 @@ namespace SeldaLor.Payment
                     return true;
                 }
                 return false;
-            });
-            return fetch.AsAsyncOperation<bool>();
+            }).AsAsyncOperation<bool>();
         }
 
         private static void OpenPayChannel(INavigationCommand command, Uri uri, bool isOnlyShowMSPay)

@@ -47,15 +47,15 @@ namespace SeldaLor.Payment.UI
 
         public override string ToString()
         {
-            string s = "OneGoodMode[Price=" + this.Price + ",OtherPaymentUrl=" + this.OtherPaymentUrl + ",OtherPaymentNum=" + this.OtherPaymentNum + ", PayMethods={";
+            string text = "OneGoodMode[Price=" + this.Price + ",OtherPaymentUrl=" + this.OtherPaymentUrl + ",OtherPaymentNum=" + this.OtherPaymentNum + ", PayMethods={";
             // Every entry, the last included, ends with a CR LF pair before "}]" is appended, so
             // an empty list gives "{}]".
             for(int i = 0; i < this.PayMethods.Count; i ++)
             {
-                s += this.PayMethods[i].ToString() + "\r\n";
+                text += this.PayMethods[i].ToString() + "\r\n";
             }
-            s += "}]";
-            return s;
+            text += "}]";
+            return text;
         }
     }
 

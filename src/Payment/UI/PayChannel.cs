@@ -43,8 +43,8 @@ namespace SeldaLor.Payment.UI
             Log.DebugPayment("PayChannel_Init");
             try
             {
-                AssetService assetServece = new AssetService();
-                var result = await assetServece.GetPayChannelAsync(goodsKey);
+                AssetService assetService = new AssetService();
+                var result = await assetService.GetPayChannelAsync(goodsKey);
                 Log.DebugPayment(result.ToString());
                 await CoreApplication.MainView.CoreWindow.Dispatcher
                     .RunAsync(CoreDispatcherPriority.Normal, () => {
@@ -60,153 +60,153 @@ namespace SeldaLor.Payment.UI
                             Log.DebugPayment(DeviceInfo.Info.UILanguage);
                             InitMode.Icon = DeviceInfo.Info.UILanguage.Contains("zh") ? "https://pic.example/images/server/payment/sdk_payments.png" : "https://pic.example/images/server/payment/sdk_paymentwall.png";
                         }
-                        int otherpymnu = 6;
+                        int otherPaymentNum = 6;
                         if (good.OtherPaymentNum != 0)
                         {
-                            otherpymnu = good.OtherPaymentNum;
+                            otherPaymentNum = good.OtherPaymentNum;
                         }
                         Log.DebugPayment(good.PayMethods.Count.ToString());
                         txtPayNum.Text = good.Price;
                         //设置支付方式
-                        if (good.PayMethods.Count >= 1 && otherpymnu >= 1)
+                        if (good.PayMethods.Count >= 1 && otherPaymentNum >= 1)
                         {
                             btn1.Visibility = Visibility.Visible;
                             btn1.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(good.PayMethods[0].Icon)) };
                             btn1.Tag = good.PayMethods[0];
                         }
-                        if (good.PayMethods.Count >= 2 && otherpymnu >= 2)
+                        if (good.PayMethods.Count >= 2 && otherPaymentNum >= 2)
                         {
                             btn2.Visibility = Visibility.Visible;
                             btn2.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(good.PayMethods[1].Icon)) };
                             btn2.Tag = good.PayMethods[1];
                         }
-                        if (good.PayMethods.Count >= 3 && otherpymnu >= 3)
+                        if (good.PayMethods.Count >= 3 && otherPaymentNum >= 3)
                         {
                             grid3.Visibility = Visibility.Visible;
                             btn3.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(good.PayMethods[2].Icon)) };
                             btn3.Tag = good.PayMethods[2];
                         }
-                        if (good.PayMethods.Count >= 4 && otherpymnu >= 4)
+                        if (good.PayMethods.Count >= 4 && otherPaymentNum >= 4)
                         {
                             grid4.Visibility = Visibility.Visible;
                             btn4.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(good.PayMethods[3].Icon)) };
                             btn4.Tag = good.PayMethods[3];
                         }
-                        if (good.PayMethods.Count >= 5 && otherpymnu >= 5)
+                        if (good.PayMethods.Count >= 5 && otherPaymentNum >= 5)
                         {
                             grid5.Visibility = Visibility.Visible;
                             btn5.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(good.PayMethods[4].Icon)) };
                             btn5.Tag = good.PayMethods[4];
                         }
-                        if (good.PayMethods.Count >= 6 && otherpymnu >= 6)
+                        if (good.PayMethods.Count >= 6 && otherPaymentNum >= 6)
                         {
                             grid6.Visibility = Visibility.Visible;
                             btn6.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(good.PayMethods[5].Icon)) };
                             btn6.Tag = good.PayMethods[5];
                         }
-                        if (good.PayMethods.Count >= 7 && otherpymnu >= 7)
+                        if (good.PayMethods.Count >= 7 && otherPaymentNum >= 7)
                         {
                             grid7.Visibility = Visibility.Visible;
                             btn7.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(good.PayMethods[6].Icon)) };
                             btn7.Tag = good.PayMethods[6];
                         }
-                        if (good.PayMethods.Count >= 8 && otherpymnu >= 8)
+                        if (good.PayMethods.Count >= 8 && otherPaymentNum >= 8)
                         {
                             grid8.Visibility = Visibility.Visible;
                             btn8.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(good.PayMethods[7].Icon)) };
                             btn8.Tag = good.PayMethods[7];
                         }
-                        if (good.PayMethods.Count >= 9 && otherpymnu >= 9)
+                        if (good.PayMethods.Count >= 9 && otherPaymentNum >= 9)
                         {
                             grid9.Visibility = Visibility.Visible;
                             btn9.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(good.PayMethods[8].Icon)) };
                             btn9.Tag = good.PayMethods[8];
                         }
-                        if (good.PayMethods.Count >= 10 && otherpymnu >= 10)
+                        if (good.PayMethods.Count >= 10 && otherPaymentNum >= 10)
                         {
                             grid10.Visibility = Visibility.Visible;
                             btn10.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(good.PayMethods[9].Icon)) };
                             btn10.Tag = good.PayMethods[9];
                         }
-                        if (good.PayMethods.Count >= 11 && otherpymnu >= 11)
+                        if (good.PayMethods.Count >= 11 && otherPaymentNum >= 11)
                         {
                             grid11.Visibility = Visibility.Visible;
                             btn11.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(good.PayMethods[10].Icon)) };
                             btn11.Tag = good.PayMethods[10];
                         }
-                        if (good.PayMethods.Count >= 12 && otherpymnu >= 12)
+                        if (good.PayMethods.Count >= 12 && otherPaymentNum >= 12)
                         {
                             grid12.Visibility = Visibility.Visible;
                             btn12.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(good.PayMethods[11].Icon)) };
                             btn12.Tag = good.PayMethods[11];
                         }
-                        if (otherpymnu == 1 && good.PayMethods.Count > 1)
+                        if (otherPaymentNum == 1 && good.PayMethods.Count > 1)
                         {
                             btn1.Visibility = Visibility.Visible;
                             btn1.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(InitMode.Icon)) };
                             btn1.Tag = InitMode;
                         }
-                        if (otherpymnu == 2 && good.PayMethods.Count > 2)
+                        if (otherPaymentNum == 2 && good.PayMethods.Count > 2)
                         {
                             btn2.Visibility = Visibility.Visible;
                             btn2.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(InitMode.Icon)) };
                             btn2.Tag = InitMode;
                         }
-                        if (otherpymnu == 3 && good.PayMethods.Count > 3)
+                        if (otherPaymentNum == 3 && good.PayMethods.Count > 3)
                         {
                             grid3.Visibility = Visibility.Visible;
                             btn3.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(InitMode.Icon)) };
                             btn3.Tag = InitMode;
                         }
-                        if (otherpymnu == 4 && good.PayMethods.Count > 4)
+                        if (otherPaymentNum == 4 && good.PayMethods.Count > 4)
                         {
                             grid4.Visibility = Visibility.Visible;
                             btn4.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(InitMode.Icon)) };
                             btn4.Tag = InitMode;
                         }
-                        if (otherpymnu == 5 && good.PayMethods.Count > 5)
+                        if (otherPaymentNum == 5 && good.PayMethods.Count > 5)
                         {
                             grid5.Visibility = Visibility.Visible;
                             btn5.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(InitMode.Icon)) };
                             btn5.Tag = InitMode;
                         }
-                        if (otherpymnu == 6 && good.PayMethods.Count > 6)
+                        if (otherPaymentNum == 6 && good.PayMethods.Count > 6)
                         {
                             grid6.Visibility = Visibility.Visible;
                             btn6.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(InitMode.Icon)) };
                             btn6.Tag = InitMode;
                         }
-                        if (otherpymnu == 7 && good.PayMethods.Count > 7)
+                        if (otherPaymentNum == 7 && good.PayMethods.Count > 7)
                         {
                             grid7.Visibility = Visibility.Visible;
                             btn7.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(InitMode.Icon)) };
                             btn7.Tag = InitMode;
                         }
-                        if (otherpymnu == 8 && good.PayMethods.Count > 8)
+                        if (otherPaymentNum == 8 && good.PayMethods.Count > 8)
                         {
                             grid8.Visibility = Visibility.Visible;
                             btn8.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(InitMode.Icon)) };
                             btn8.Tag = InitMode;
                         }
-                        if (otherpymnu == 9 && good.PayMethods.Count > 9)
+                        if (otherPaymentNum == 9 && good.PayMethods.Count > 9)
                         {
                             grid9.Visibility = Visibility.Visible;
                             btn9.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(InitMode.Icon)) };
                             btn9.Tag = InitMode;
                         }
-                        if (otherpymnu == 10 && good.PayMethods.Count > 10)
+                        if (otherPaymentNum == 10 && good.PayMethods.Count > 10)
                         {
                             grid10.Visibility = Visibility.Visible;
                             btn10.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(InitMode.Icon)) };
                             btn10.Tag = InitMode;
                         }
-                        if (otherpymnu == 11 && good.PayMethods.Count > 11)
+                        if (otherPaymentNum == 11 && good.PayMethods.Count > 11)
                         {
                             grid11.Visibility = Visibility.Visible;
                             btn11.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(InitMode.Icon)) };
                             btn11.Tag = InitMode;
                         }
-                        if (otherpymnu == 12 && good.PayMethods.Count > 12)
+                        if (otherPaymentNum == 12 && good.PayMethods.Count > 12)
                         {
                             grid12.Visibility = Visibility.Visible;
                             btn12.Background = new ImageBrush { ImageSource = new BitmapImage(new Uri(InitMode.Icon)) };
@@ -280,21 +280,21 @@ namespace SeldaLor.Payment.UI
             if (H5) {
                 frameObject = navigationCommand.ParentContainer;
             }
-            var nav = frameObject as Frame;
+            var frame = frameObject as Frame;
 
             var target = Uri.EscapeUriString(uri.OriginalString);
             Log.DebugPayment(target);
-            if (nav == null && frameObject == null){
-                nav = Window.Current.Content as Frame;
+            if (frame == null && frameObject == null){
+                frame = Window.Current.Content as Frame;
             }
-            if (nav == null)
+            if (frame == null)
             {
                 Log.DebugPayment("frame is null");
                 var window = new StoreControl();
                 window.LoadCommand(command, true);
                 window.Show(new Uri(target, UriKind.RelativeOrAbsolute));
             } else {
-                nav.Navigate(typeof(StorePage), new SecurityNavigation(command, uri));
+                frame.Navigate(typeof(StorePage), new SecurityNavigation(command, uri));
             }
         }
 
@@ -309,15 +309,11 @@ namespace SeldaLor.Payment.UI
         async void Button_Click(object sender, RoutedEventArgs e)
         {
             Log.DebugPayment("PayChannel_Button_Click");
-            var PayMethodModel = (sender as Button).Tag as PayMethodMode;
-            Log.DebugPayment(PayMethodModel.ToString());
-            string paymentType = "";
-            string paymentCode = "";
-            string paymentCountry = "";
-
-            paymentType = PayMethodModel.PaymentType;
-            paymentCode = PayMethodModel.PaymentCode;
-            paymentCountry = PayMethodModel.PaymentCountry;
+            var payMethod = (sender as Button).Tag as PayMethodMode;
+            Log.DebugPayment(payMethod.ToString());
+            string paymentType = payMethod.PaymentType;
+            string paymentCode = payMethod.PaymentCode;
+            string paymentCountry = payMethod.PaymentCountry;
             Close();
             var target = uri.OriginalString + String.Format("&paymentType={0}&paymentCode={1}&paymentCountry={2}", paymentType, paymentCode, paymentCountry);
             Log.DebugPayment(target);
@@ -342,10 +338,10 @@ namespace SeldaLor.Payment.UI
             PaymentManager2.FireMSPayingEvent(goodsKey ?? "");
             string url = uri.OriginalString + "&paymentType=S&paymentCode=microsoft";
             Log.DebugMsPay(url);
-            AssetService assetServece = new AssetService();
+            AssetService assetService = new AssetService();
             try
             {
-                var result = await assetServece.ApplyMSPayAsync(url, goodsKey);
+                var result = await assetService.ApplyMSPayAsync(url, goodsKey);
                 PayChannel.MSPayResult = result as MSPaymentMode;
                 Log.DebugMsPay(PayChannel.MSPayResult.ToString());
             }
@@ -375,10 +371,10 @@ namespace SeldaLor.Payment.UI
                 Log.DebugMsPay(result.Status.ToString());
                 if (result.Status == ProductPurchaseStatus.AlreadyPurchased)
                 {
-                    var product = await CurrentApp.GetUnfulfilledConsumablesAsync();
-                    foreach (var p in product)
+                    var consumables = await CurrentApp.GetUnfulfilledConsumablesAsync();
+                    foreach (var consumable in consumables)
                     {
-                        await CurrentApp.ReportConsumableFulfillmentAsync(p.ProductId, p.TransactionId);
+                        await CurrentApp.ReportConsumableFulfillmentAsync(consumable.ProductId, consumable.TransactionId);
                     }
                     result = await CurrentApp.RequestProductPurchaseAsync(listing.Value.ProductId);
                     Log.DebugMsPay(result.Status.ToString());
@@ -389,7 +385,7 @@ namespace SeldaLor.Payment.UI
                     case ProductPurchaseStatus.NotFulfilled:
                         PayChannel.MSPayResult.TransactionId = result.TransactionId.ToString();
                         Log.DebugMsPay(PayChannel.MSPayResult.TransactionId);
-                        await assetServece.ApplyMSPaySuccessAsync();
+                        await assetService.ApplyMSPaySuccessAsync();
                         Log.DebugMsPay("发货完毕");
                         //一定要报告信息给服务器，完成发货
                         try
@@ -404,10 +400,10 @@ namespace SeldaLor.Payment.UI
 
                         List<PaymentAsset> assets = new List<PaymentAsset>();
                         //需要发放的物品
-                        int Num = 0;
-                        int.TryParse(PayChannel.MSPayResult.Amount, out Num);
+                        int count = 0;
+                        int.TryParse(PayChannel.MSPayResult.Amount, out count);
                         assets.Add(new PaymentAsset() { Id = goodsKey,
-                            Count= Num,
+                            Count= count,
                             Comment=comment,
                             Goods =new DigitalGood {
                                 ProductId = PayChannel.MSPayResult.ProductId,
@@ -419,14 +415,14 @@ namespace SeldaLor.Payment.UI
                         Log.DebugMsPay("微软支付完成，订单号为：", PayChannel.MSPayResult.OrderKey);
                         break;
                     default:
-                        await assetServece.ApplyMSPayCancelAsync();
+                        await assetService.ApplyMSPayCancelAsync();
                         Log.DebugMsPay("微软支付失败，取消订单");
                         break;
                 }
             }
             catch (Exception ex)
             {
-                await assetServece.ApplyMSPayCancelAsync();
+                await assetService.ApplyMSPayCancelAsync();
                 ExceptionHelper.ShowError("微软支付异常",ex);
             }
             await Log.UploadMsPay();

@@ -13,18 +13,17 @@ namespace SeldaLor.Bubble
 
             internal PwResult(string para)
             {
-                string[] spl = para.Split(',');
-                if (spl.Length >= 2)
+                string[] parts = para.Split(',');
+                if (parts.Length >= 2)
                 {
-                    Id = spl[0];
-                    if (spl[1].Contains("."))
+                    Id = parts[0];
+                    if (parts[1].Contains("."))
                     {
-                        var tmp = spl[1].Split('.');
-                        PwGold = tmp[0];
+                        PwGold = parts[1].Split('.')[0];
                     }
                     else
                     {
-                        PwGold = spl[1];
+                        PwGold = parts[1];
                     }
                 }
             }
@@ -56,13 +55,13 @@ namespace SeldaLor.Bubble
 
             internal AdInstallResult(string para)
             {
-                string[] spl = para.Split(',');
-                if (spl.Length >= 4)
+                string[] parts = para.Split(',');
+                if (parts.Length >= 4)
                 {
-                    Id = spl[0];
-                    AdvertplaceId = spl[1];
-                    AdvertId = spl[2];
-                    PfnName = spl[3];
+                    Id = parts[0];
+                    AdvertplaceId = parts[1];
+                    AdvertId = parts[2];
+                    PfnName = parts[3];
                 }
             }
 

@@ -23,17 +23,17 @@ namespace SeldaLor.Bubble
                 _bubbleCloseAction?.Invoke(null, null);
             }else if(method == "checkAdInstall")
             {
-                BubbleAdvert.AdInstallResult obj = new BubbleAdvert.AdInstallResult(para);
-                return obj.CheckInstall();
+                BubbleAdvert.AdInstallResult installResult = new BubbleAdvert.AdInstallResult(para);
+                return installResult.CheckInstall();
             }else if(method == "pwChange")
             {
-                BubbleAdvert.PwResult obj = new BubbleAdvert.PwResult(para);
-                obj.CheckInstall();
+                BubbleAdvert.PwResult pwResult = new BubbleAdvert.PwResult(para);
+                pwResult.CheckInstall();
             }
             return method + para;
         }
 
-        internal static event EventHandler _closeAction
+        internal static event EventHandler CloseAction
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
             add

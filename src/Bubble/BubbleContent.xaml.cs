@@ -83,13 +83,13 @@ namespace SeldaLor.Bubble
 
         private void _WebView_NavigationStarting(WebView sender, WebViewNavigationStartingEventArgs args)
         {
-            BubbleBridge._closeAction += BubbleEx__closeAction;
+            BubbleBridge.CloseAction += OnCloseAction;
             this._WebView.AddWebAllowedObject("external", new BubbleBridge());
         }
 
-        private void BubbleEx__closeAction(object sender, EventArgs e)
+        private void OnCloseAction(object sender, EventArgs e)
         {
-            BubbleBridge._closeAction -= BubbleEx__closeAction;
+            BubbleBridge.CloseAction -= OnCloseAction;
             Close(true);
         }
 
@@ -102,7 +102,7 @@ namespace SeldaLor.Bubble
         private EventHandler<bool> _bubbleClosed;
         private void Close(bool value = true)
         {
-            BubbleBridge._closeAction -= BubbleEx__closeAction;
+            BubbleBridge.CloseAction -= OnCloseAction;
             if (this._PopupContainer != null)
             {
                 _bubbleClosed?.Invoke(null, value);

@@ -181,7 +181,7 @@ namespace SeldaLor.User
                                 AuthenticateInApp(command, callback);
                                 break;
                             case DisplayLocation.InSystem:
-                                AuthenticateInIE(callback);
+                                AuthenticateInBrowser(callback);
                                 break;
                         }
                     }
@@ -234,7 +234,7 @@ namespace SeldaLor.User
                                 NewAuthenticateInApp(command, callback);
                                 break;
                             case DisplayLocation.InSystem:
-                                AuthenticateInIE(callback);
+                                AuthenticateInBrowser(callback);
                                 break;
                         }
                     }
@@ -256,7 +256,7 @@ namespace SeldaLor.User
                 if (Window.Current == null)
                 {
                     Log.DebugLogin("Windows.UI.Xaml.Window.Current == null");
-                    AuthenticateInIE(callback);
+                    AuthenticateInBrowser(callback);
                     return;
                 }
                 _SignInControl = new SignInControl();
@@ -264,13 +264,13 @@ namespace SeldaLor.User
                 Log.DebugLogin("开始拉起登录界面");
                 // The handler clears _IsOpened before reporting, so a call made from the result
                 // handler starts a new flow instead of toggling.
-                bool b = _SignInControl.Show((o, result) =>
+                bool shown = _SignInControl.Show((o, result) =>
                                                  {
                                                      _IsOpened = false;
                                                      FireAuthenticationCallback(callback, result);
                                                  });
-                Log.DebugLogin("" + b);
-                if (!b)
+                Log.DebugLogin("" + shown);
+                if (!shown)
                 {
                     FireAuthenticationCallback(callback, new AuthenticationAsyncResult2(Error.Throw(20000)));
                 }
@@ -305,7 +305,7 @@ namespace SeldaLor.User
             {
                 if (Window.Current == null)
                 {
-                    AuthenticateInIE(callback);
+                    AuthenticateInBrowser(callback);
                     return;
                 }
                 _NewSignInControl = new SignInControl();
@@ -333,7 +333,7 @@ namespace SeldaLor.User
         /// original string. The launch is not awaited, so the flow is marked open and the callback
         /// stored immediately; the result arrives later through Resuming.
         /// </summary>
-        private static void AuthenticateInIE(EventHandler<AuthenticationAsyncResult2> callback)
+        private static void AuthenticateInBrowser(EventHandler<AuthenticationAsyncResult2> callback)
         {
             try
             {
@@ -567,11 +567,11 @@ namespace SeldaLor.User
 
                         var user = doc.DocumentElement;
 
-                        var userId = user.SelectSingleNode("User");
+                        var userNode = user.SelectSingleNode("User");
 
-                        if (userId != null)
+                        if (userNode != null)
                         {
-                            var id = userId.InnerText;
+                            var id = userNode.InnerText;
 
                             if (!string.IsNullOrWhiteSpace(id))
                             {
@@ -592,9 +592,9 @@ namespace SeldaLor.User
                         }
                         foreach (XmlNode account in user.SelectNodes("ComboUser"))
                         {
-                            var a = account.Attributes.GetNamedItem("account").InnerText;
-                            var p = account.Attributes.GetNamedItem("psd").InnerText;
-                            UserList.Add(new KeyValuePair<string, string>(a, p));
+                            var name = account.Attributes.GetNamedItem("account").InnerText;
+                            var password = account.Attributes.GetNamedItem("psd").InnerText;
+                            UserList.Add(new KeyValuePair<string, string>(name, password));
                         }
                     }
                 }).ConfigureAwait(false);

@@ -1204,17 +1204,17 @@ namespace SeldaLor.User
             if (this.buffer != null)
             {
                 var file = await KnownFolders.PicturesLibrary.CreateFileAsync(DateTime.Now.Ticks + ".jpg", CreationCollisionOption.ReplaceExisting);
-                using (var ras = await file.OpenAsync(FileAccessMode.ReadWrite))
+                using (var stream = await file.OpenAsync(FileAccessMode.ReadWrite))
                 {
-                    var encoder = await BitmapEncoder.CreateAsync(BitmapEncoder.JpegEncoderId, ras);
+                    var encoder = await BitmapEncoder.CreateAsync(BitmapEncoder.JpegEncoderId, stream);
                     encoder.SetPixelData(
                        BitmapPixelFormat.Bgra8,
                        BitmapAlphaMode.Ignore,
                        imgWidth,
                        imgHeight,
                        //logical DPI
-                       (double)Windows.Graphics.Display.DisplayInformation.GetForCurrentView().LogicalDpi,
-                       (double)Windows.Graphics.Display.DisplayInformation.GetForCurrentView().LogicalDpi,
+                       Windows.Graphics.Display.DisplayInformation.GetForCurrentView().LogicalDpi,
+                       Windows.Graphics.Display.DisplayInformation.GetForCurrentView().LogicalDpi,
                        buffer.ToArray());
                     await encoder.FlushAsync();
                 }

@@ -49,10 +49,10 @@ namespace SeldaLor.Game
             // parameter to parse.
             var json = JsonConvert.SerializeObject(e.Assets);
 
-            var paras = new[] {json};
+            var arguments = new[] {json};
             try
             {
-                await webview.InvokeScriptAsync("MG_PayBack", paras);
+                await webview.InvokeScriptAsync("MG_PayBack", arguments);
             }
             catch (Exception exception)
             {
@@ -85,11 +85,11 @@ namespace SeldaLor.Game
                 token = string.IsNullOrEmpty(AuthenticationManager2.UserProfile.Token) ? token : AuthenticationManager2.UserProfile.Token;
             }
 
-            var paras = new[] {account, id, token};
+            var arguments = new[] {account, id, token};
             try
             {
 
-                await webview.InvokeScriptAsync("MG_CallBack", paras);
+                await webview.InvokeScriptAsync("MG_CallBack", arguments);
             }
             catch (Exception e)
             {
@@ -171,7 +171,7 @@ namespace SeldaLor.Game
 
             // Purchases from the page always request one item, shown in-app in the same container
             // as the game.
-            var cmd = new StoreNavigationCommand2
+            var storeCommand = new StoreNavigationCommand2
             {
                 Type = DisplayLocation.InApp,
                 Comment = model.Comment,
@@ -184,7 +184,7 @@ namespace SeldaLor.Game
                 H5 = true
             };
 
-            PaymentManager2.OpenStore(cmd);
+            PaymentManager2.OpenStore(storeCommand);
         }
     }
 }

@@ -170,10 +170,10 @@ namespace SeldaLor.Utilities
             }
             // MarketStoreUrl is read without a null check, so the first Ad must carry it; an empty
             // value is stored as string.Empty. MarketWebUrl, below, is optional.
-            var abc = ads[0].Attributes.GetNamedItem("MarketStoreUrl").InnerText;
-            if (!string.IsNullOrEmpty(abc))
+            var marketStoreUrl = ads[0].Attributes.GetNamedItem("MarketStoreUrl").InnerText;
+            if (!string.IsNullOrEmpty(marketStoreUrl))
             {
-                ad1.MarketStoreUrl = abc;
+                ad1.MarketStoreUrl = marketStoreUrl;
             }
             else
             {
@@ -216,10 +216,10 @@ namespace SeldaLor.Utilities
                     ad1.MarketWebUrl2 = string.Empty;
                 }
 
-                IXmlNode n = ads[1].Attributes.GetNamedItem("Source");
-                if (n != null)
+                IXmlNode sourceNode = ads[1].Attributes.GetNamedItem("Source");
+                if (sourceNode != null)
                 {
-                    ad1.Source2 = new Uri(n.InnerText, UriKind.Absolute);
+                    ad1.Source2 = new Uri(sourceNode.InnerText, UriKind.Absolute);
                 }
                 if (ads[1].Attributes.GetNamedItem("Key") != null)
                 {

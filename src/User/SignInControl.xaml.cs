@@ -123,7 +123,7 @@ namespace SeldaLor.User
             btnForgotPassword.Tapped += OnForgotPasswordTapped;
             btnPhoneUserAgreement.Click += OnUserAgreementClick;
             btnNormalUserAgreement.Click += OnUserAgreementClick;
-            btnAccountMange.Tapped += OnAccountMangeTapped;
+            btnAccountMange.Tapped += OnAccountManageTapped;
         }
 
         /// <summary>
@@ -205,7 +205,7 @@ namespace SeldaLor.User
         /// AuthenticationUri, for example "?action=tologin", and pass the result to
         /// NavigateToWebPage, which opens it outside the app.
         /// </summary>
-        private void OnAccountMangeTapped(object sender, TappedRoutedEventArgs e)
+        private void OnAccountManageTapped(object sender, TappedRoutedEventArgs e)
         {
             string url = AuthenticationManager2.AuthenticationUri.OriginalString + "?action=tologin";
             NavigateToWebPage(url);
@@ -679,10 +679,10 @@ namespace SeldaLor.User
             //验证码倒计时
             if (_GetCodeTimer.IsEnabled)
             {
-                var Delta = DateTime.UtcNow - this._LastDateTime;
-                if (Delta.TotalSeconds > 0)
+                var delta = DateTime.UtcNow - this._LastDateTime;
+                if (delta.TotalSeconds > 0)
                 {
-                    this._ElapsedTime += (int)Delta.TotalSeconds;
+                    this._ElapsedTime += (int)delta.TotalSeconds;
                     if (this._ElapsedTime > GetCodeInterval)
                     {
                         this._ElapsedTime = 0;
@@ -782,23 +782,23 @@ namespace SeldaLor.User
         /// </summary>
         private string GetErrorInfo(IAsyncResult result)
         {
-            string error_code = ResourceLoader.GetForCurrentView("SeldaLor/Resources").GetString("SignInControlErrorCode");
-            string Message;
-            var code = ((NewAccountError)result.Error).ErrorCode;
+            string errorCodeLabel = ResourceLoader.GetForCurrentView("SeldaLor/Resources").GetString("SignInControlErrorCode");
+            string message;
+            var code = result.Error.ErrorCode;
             if (code >= 400 && code < 600)
             {
-                Message = "当前服务不可用 (" + error_code;
-                Message += ":";
-                Message += code.ToString();
+                message = "当前服务不可用 (" + errorCodeLabel;
+                message += ":";
+                message += code.ToString();
             }
             else
             {
-                Message = ((NewAccountError)result.Error).ErrorMessage + " (";
-                Message += error_code;
-                Message += ":";
-                Message += code.ToString();
+                message = result.Error.ErrorMessage + " (";
+                message += errorCodeLabel;
+                message += ":";
+                message += code.ToString();
             }
-            return Message + ")";
+            return message + ")";
         }
         /// <summary>
         /// Uses the arguments when an account is passed and the sign-in text boxes otherwise. If
@@ -807,29 +807,22 @@ namespace SeldaLor.User
         /// disabled and the overlay stays shown until the await returns. Success closes the control
         /// and failure fills the sign-in banner; the overlay and button are restored in both cases.
         /// </summary>
-        private async Task SignIn(string _account = null, string _password = null)
+        private async Task SignIn(string account = null, string password = null)
         {
-            string Account;
-            string Password;
-            if (string.IsNullOrEmpty(_account))
+            if (string.IsNullOrEmpty(account))
             {
-                Account = this.txtAccount.Text;
-                Password = this.txtPassword.Text;
+                account = this.txtAccount.Text;
+                password = this.txtPassword.Text;
             }
-            else
+            if (!string.IsNullOrEmpty(account) && !string.IsNullOrEmpty(password))
             {
-                Account = _account;
-                Password = _password;
-            }
-            if (!string.IsNullOrEmpty(Account) && !string.IsNullOrEmpty(Password))
-            {
-                AuthenticationManager2.TempAccount = Account;
-                AuthenticationManager2.TempPsd = Password;
+                AuthenticationManager2.TempAccount = account;
+                AuthenticationManager2.TempPsd = password;
                 HideSignInError();
                 this.btnSignIn.IsEnabled = false;
                 ShowLoadingBar();
-                AuthenticationService serv = new AuthenticationService();
-                var result = await serv.SignInAsync(Account, Password);
+                AuthenticationService service = new AuthenticationService();
+                var result = await service.SignInAsync(account, password);
                 if (result.IsCompleted)
                 {
                     Close();
@@ -1235,7 +1228,7 @@ namespace SeldaLor.User
         }
         /// <summary>
         /// After the registration check, it requests the sign-in URL. The continuation is not bound
-        /// to the UI thread, so SetPriviniaVisiable marshals its work to the main view's dispatcher.
+        /// to the UI thread, so SetPriviniaVisible marshals its work to the main view's dispatcher.
         /// </summary>
         private async void btnZhiSignUp_Tapped(object sender, TappedRoutedEventArgs e)
         {
@@ -1244,13 +1237,13 @@ namespace SeldaLor.User
                 return;
             }
             AuthenticationService service = new AuthenticationService();
-            service.GetPriviniaUrlAsync().ContinueWith(SetPriviniaVisiable);
+            service.GetPriviniaUrlAsync().ContinueWith(SetPriviniaVisible);
         }
         /// <summary>
         /// Shows the full-screen web panel, URL-decodes the returned URL and navigates the WebView
         /// to it, all on the dispatcher. The dispatch is not awaited.
         /// </summary>
-        private void SetPriviniaVisiable(Task<UrlAsyncResult> urlAsyncResult)
+        private void SetPriviniaVisible(Task<UrlAsyncResult> urlAsyncResult)
         {
             CoreApplication.MainView.CoreWindow.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
             {

@@ -12,7 +12,6 @@ using SeldaLor.Tools;
 using SeldaLor.User;
 using SeldaLor.Utilities;
 using System;
-using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace SeldaLor.Service
